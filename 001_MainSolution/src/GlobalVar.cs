@@ -11,6 +11,7 @@ using System.Threading;
 using System.Drawing;
 using System.Configuration;
 using System.Security.Cryptography;
+using PNA4500RotoreInterface;
 
 namespace MainSolution
 {
@@ -76,6 +77,7 @@ namespace MainSolution
         /// </summary>
         public static List<DBinfoList> DBlist;
         public static int _idxDBlist = 0;
+        public static string path_dBsettings = "";
 
         public static string session_nameIHC;
         public static string session_nameMAP;
@@ -136,6 +138,8 @@ namespace MainSolution
             Str_ = 1,
             Date = 2,
             Bool = 3,
+            GENERAL = Str_, String_ = Str_, eString = Str_, STRING = Str_, STRING_TYPE = Str_, tpString = Str_, String = Str_,
+            eInteger = Num_, INTEGER = Num_, Int_ = Num_, INT_TYPE = Num_, DOUBLE = Num_, eBool = Bool, BOOL_TYPE = Bool,
         };
         #region DB_STATUS
         public enum eRecStatus
@@ -147,8 +151,13 @@ namespace MainSolution
             ModEasy = 4, //per i modificati delle modalita' rapide ma non expert, al fine del salvataggio ripristino da file prima del salvataggio la configurazione expert 
             ModExpert = 5,//ulteriore stadio modifiche
             Collaudo = 6,
+            All = 7,
+            Checked = 8,
         };
         #endregion
+        public enum RetState { OK = 0 };
+        public enum EepromError { READ_ERROR = -3, NULL_TABLE = -4 };
+        public enum eAcquisitionModes { eSearch = 1 };
         #endregion
         #region STRING_CONSTANTS
 
@@ -170,6 +179,7 @@ namespace MainSolution
         public static string prj_place = "";
         public static string prj_company = "";
         public static string prj_operator = "";
+        public static string guidProject = "";
         public static string session_name = "";
         public static string session_level = "";
 
@@ -213,11 +223,14 @@ namespace MainSolution
         public static string IHCfilterVal = "";
         public static string[] __lblPreset = new string[MAXPRESET];
         public static int __indexPreset = 0;
+        public static bool GlobalPreset = false;
         #endregion
         #region BOOL
         public static bool PanExpertActive = false;
         public static bool ModePanAllview = false;
         public static bool ModeGridIdx = true;
+        public static bool AutomaticScreenshot = false;
+        public static string ScreenshotPath = "";
         #endregion
 
         #region DATA_FORMAT
@@ -297,6 +310,8 @@ namespace MainSolution
                 case eRecStatus.ModExpert: f = " (RecStatus & 16 = 16)"; break;
                 case eRecStatus.Debug: f = " (RecStatus & 32 = 32)"; break;
                 case eRecStatus.Collaudo: f = " (RecStatus & 64 = 64)"; break;
+                case eRecStatus.All: f = " (1 = 1)"; break;
+                case eRecStatus.Checked: f = " (RecStatus & 4 != 4)"; break;
             }
 
             return f;
@@ -482,7 +497,7 @@ namespace MainSolution
 
         public const int TRACE_NUMBER = 1;
         public const int MODELOGGPS = 1;
-        public const int MAXRX = 9;
+        public static int MAXRX = 9;
         public const double ResetMaxLevel = -200;
         public const int NUM_SUBRECEIVER = 3;
 
@@ -565,8 +580,8 @@ namespace MainSolution
         /// 
         public static ushort SelectedReceiver = 0;
         public static TracePwrUnits TracePwrUnitsOCTA = TracePwrUnits.dBm;
-        public static TraceMeas TraceMeasOCTA = null;
-        public static TraceState TraceStateOCTA = null;
+        public static TraceMeas TraceMeasOCTA = TraceMeas.peak;
+        public static TraceState TraceStateOCTA = TraceState.live;
         public static bool Units_dBm = true;
 
         /// <summary>
@@ -791,6 +806,8 @@ namespace MainSolution
         public static string AntennaName = "";
         public static string AntennaDesc = "";
         public static bool AntennaOmni = true;
+        public static string AntennaGuid = "";
+        public static string InfoAntenneUpdate = "";
 
         public static long refIDPuntiAntenna = -1;
         public static long[] AntOffset_X = null;
@@ -830,6 +847,7 @@ namespace MainSolution
         /// DA PLOT
         /// </summary>
         public static double[] YdataWfall = new double[16384];
+        public static string PointLevelSpectrum = "";
 
         #region GPS
         public static bool EnableGpsPowerOn = false;
@@ -934,6 +952,7 @@ namespace MainSolution
         /// thread lanci ciclico comandi vna hw
         /// </summary>
         public static bool RunVnaThread = false;
+        public static bool ActiveCommunication = false;
 
         #endregion
         #region ROTORE
@@ -2186,6 +2205,7 @@ namespace MainSolution
         #region DEBUG FIFO OVERFLOW
         public static UInt64 CounterFifoFull = 0;
         public static bool DebugFifoFull = false;
+        public static byte Overload_Flag = 0;
         #endregion
         #endregion
     }

@@ -1,0 +1,17 @@
+using System.Drawing;
+
+namespace MainSolution {
+
+    /// <summary>
+    /// Copia dei colori di un plotter, salvata prima dei colori di stampa e poi ripristinata.
+    /// Colours of a plotter, backed up before the print colours are set and restored afterwards.
+    /// </summary>
+    public class PloterColorInfo
+    {
+        public Color BkgColor { get; set; }
+        public Color GridColor { get; set; }
+        public Color RefLineColor { get; set; }
+        public Color NoteColor { get; set; }
+        public Color DataDrawColor1 { get; set; }
+    }
+}
