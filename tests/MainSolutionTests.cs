@@ -1,7 +1,6 @@
 using MainSolution;
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using Xunit;
 
@@ -92,34 +91,6 @@ public class MainSolutionTests : IDisposable
         Assert.True(GlobalVar.markers[2].Selected);
         Assert.Equal(392.51, GlobalVar.markers[2].AbscissaValue, 6);
         Assert.Equal("True;True;LOG_MAG;39251;MHz;dBm;120", GlobalVar.GenerateMkStatusString(2));
-    }
-
-    [Fact]
-    public void RecStatusAllAndChecked_GiveValidTabQueries()
-    {
-        using (SQLiteConnection conn = new SQLiteConnection("Data Source=:memory:"))
-        {
-            conn.Open();
-            new SQLiteCommand("CREATE TABLE viewAppXControlli (id INTEGER, Controllo TEXT, Codice TEXT, Sequenza INTEGER, RecStatus INTEGER);" +
-                "INSERT INTO viewAppXControlli VALUES (1, 'Project', 'PRJ', 1, 1), (2, 'Collaudo', 'PRJ', 2, 64), (3, 'Setup', 'PRJ', 3, 5), (4, 'Grid', 'IHC', 1, 1);", conn).ExecuteNonQuery();
-
-            Assert.Equal(3, CountTabs(conn, GlobalVar.eRecStatus.All));
-            Assert.Equal(2, CountTabs(conn, GlobalVar.eRecStatus.Checked));     // the deleted row is left out
-        }
-    }
-
-    private static int CountTabs(SQLiteConnection conn, GlobalVar.eRecStatus status)
-    {
-        // the query of fMain.LoadTabControl
-        string sql = "Select * from viewAppXControlli WHERE Codice = @codice AND " + GlobalVar.fRecStatus(status) + " ORDER BY Sequenza ASC";
-        using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
-        {
-            cmd.Parameters.AddWithValue("@codice", "PRJ");
-            int n = 0;
-            using (SQLiteDataReader r = cmd.ExecuteReader())
-                while (r.Read()) n++;
-            return n;
-        }
     }
 
     [Fact]

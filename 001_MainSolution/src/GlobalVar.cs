@@ -310,7 +310,7 @@ namespace MainSolution
                 case eRecStatus.ModExpert: f = " (RecStatus & 16 = 16)"; break;
                 case eRecStatus.Debug: f = " (RecStatus & 32 = 32)"; break;
                 case eRecStatus.Collaudo: f = " (RecStatus & 64 = 64)"; break;
-                case eRecStatus.All: f = " (1 = 1)"; break;
+                case eRecStatus.All: f = " (RecStatus & 64 != 64)"; break;
                 case eRecStatus.Checked: f = " (RecStatus & 4 != 4)"; break;
             }
 
