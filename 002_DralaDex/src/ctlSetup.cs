@@ -1,7 +1,5 @@
 using System.Timers;
 using System.Windows.Forms;
-using BusinessEntityLayer;
-using CrystalDecisions.Shared;
 using DataAccessLayer;
 using MainSolution;
 

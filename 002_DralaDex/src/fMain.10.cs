@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Windows.Forms;
 using DataAccessLayer;
-using BusinessEntityLayer;
 
 
 namespace DralaDex

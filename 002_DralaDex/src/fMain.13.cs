@@ -471,7 +471,7 @@ namespace DralaDex
             catch (Exception ex)
             {
                 String Msg = "ctlGrid (SearchIndexOmnigrid): " + ex.Message + "\n" + ex.StackTrace;
-                fMain.Log(Msg, "EXC");
+                Log(Msg, "EXC");
             }
             return idxTrovato;
         }
@@ -528,7 +528,7 @@ namespace DralaDex
                 catch (Exception ex)
                 {
                     String Msg = "fMain (provider.Intercept): " + ex.Message + "\n" + ex.StackTrace;
-                    fMain.Log(Msg, "Main");
+                    Log(Msg, "Main");
                 }
             }
         }

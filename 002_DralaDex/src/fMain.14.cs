@@ -4,27 +4,16 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Diagnostics;
 using MainSolution;
-using EvrivexWindow;
-using Settings;
-using PNA4500;
-using Tracking;
 using DataAccessLayer;
 using System.Media;
-using Status;
 using System.Security.Cryptography;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using DralaDex.Properties;
 using System.Linq;
-using StatisticsNS;
 using static MainSolution.TetraInfo;
-using DataAccessLayer_Sqlite;
-using OfflineLayer;
-using PolarPlot_LS;
-using OfflineISO;
 using System.Xml.Serialization;
-using CrystalDecisions.Shared;
 using PNA4500DllInterface;
 
 namespace DralaDex

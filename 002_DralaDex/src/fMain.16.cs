@@ -7,11 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using MainSolution;
 using DataAccessLayer;
-using DataAccessLayer.DataTypes;
-using DataAccessLayer.ControlOps;
 using System.Threading;
-using MainSolution.USBParts;
-using BusinessEntityLayer.Calibration; // [2021 05 02]
 using System.Data.SqlClient;           // [2021 05 02]
 using System.Configuration; // [2021 12 02]
 using DralaDex.Properties; // [2022 06 06]

@@ -394,11 +394,13 @@ namespace DralaDex
         #endregion
 
         /// <summary>
-        /// Reloads the application, then rebuilds the controls. RefrechCPtable is raised only after
-        /// the controls have been rebuilt.
+        /// The box sets the Easy/Expert mode (PanExpertActive, ModeGridIdx), then the application
+        /// is reloaded and the controls rebuilt. RefrechCPtable is raised only after the controls
+        /// have been rebuilt.
         /// </summary>
         private void enEasyExp_CheckedChanged(object sender, EventArgs e)
         {
+            MainSolution.GlobalVar.PanExpertActive = MainSolution.GlobalVar.ModeGridIdx = enEasyExp.Checked;
             CaricaApp( MainSolution.GlobalVar.refApp );
             InitControls2();
             MainSolution.GlobalVar.RefrechCPtable = true;
@@ -471,16 +473,5 @@ namespace DralaDex
             return base.ProcessCmdKey(ref msg, keyData);
         }
         #endregion
-
-        protected override void Dispose(bool disposing)
-        {
-            // Child components are released only on an explicit Dispose, not when called from a
-            // finalizer.
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 }

@@ -8,14 +8,9 @@ using System.Threading;
 using System.IO;
 using System.Data.SQLite;
 using MainSolution;
-using BusinessEntityLayer;
-using static DataAccessLayer.DA;
-using static BusinessEntityLayer.PolarBE;
 using System.Media;
 using System.Xml.Serialization;
-using EEpromLib;
 using Microsoft.Win32;
-using static DralaDex.fSplashScreen;
 
 namespace DralaDex
 {
@@ -508,7 +503,7 @@ namespace DralaDex
 
 
 
-        private void PrintMainDebug(string s, int r, bool logOnStatusbar)
+        private void PrintMainDebug(string s, int r, bool logOnStatusbar = false)
         {
             if (uc_D != null)
             {
@@ -528,7 +523,7 @@ namespace DralaDex
             {
                 if (logOnStatusbar)
                 {
-                    SetTStatusHw1Cb(s, (MainSolution.LogIndex)r);
+                    SetTStatusHw1Cb(s, r);
                 }
             }
             else

@@ -353,16 +353,6 @@ namespace DralaDex
 
         #region INIZIALIZZAZIONE
         /// <summary>
-        /// raddoppia gli apici per usare il testo dentro una stringa SQL
-        /// </summary>
-        private static string SqlText(string s)
-        {
-            // Doubling single quotes keeps text values inside their SQL literal. Null becomes an
-            // empty literal.
-            return s == null ? "" : s.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Aligns antennas, matched by guidAntenna, between the current project (tblDBset) and the
         /// shared settings database (tblPrj). Antennas missing on one side are copied across with
         /// their points. When the settings copy is newer, its code is only added to

@@ -3,17 +3,10 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Crowd.Utility.Net;
-using Crowd.Utility;
-using Crowd.FrequencyCorrection;
-using ProdottiConfigurator.Utility;
 
-using BusinessEntityLayer;
 using DataAccessLayer;
-using ProdottiConfigurator;
 
 
-using RohdeSchwarz.SLD;
 using MainSolution;
 
 using DralaDex.Properties;
@@ -60,19 +53,19 @@ namespace DralaDex
                         // Threshold defaults have the form "level|R,G,B", e.g. "-59|0,255,0" is
                         // level -59 drawn in pure green. The returned level goes to the threshold
                         // and the out colour to the matching colour map slot.
-                        GlobalVar.IHC_sogliaMap[0].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev1_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-59|0,255,0"), out tmp);
+                        GlobalVar.IHC_sogliaMap[0].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev1_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-59|0,255,0"), ref tmp);
                         GlobalVar.IHC_ColorMap[0] = tmp;
 
-                        GlobalVar.IHC_sogliaMap[1].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev2_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-81|154,205,50"), out tmp);
+                        GlobalVar.IHC_sogliaMap[1].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev2_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-81|154,205,50"), ref tmp);
                         GlobalVar.IHC_ColorMap[1] = tmp;
 
-                        GlobalVar.IHC_sogliaMap[2].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev3_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-89|255,255,0"), out tmp);
+                        GlobalVar.IHC_sogliaMap[2].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev3_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-89|255,255,0"), ref tmp);
                         GlobalVar.IHC_ColorMap[2] = tmp;
 
-                        GlobalVar.IHC_sogliaMap[3].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev4_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-93|255,165,0"), out tmp);
+                        GlobalVar.IHC_sogliaMap[3].UiVal = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev4_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-93|255,165,0"), ref tmp);
                         GlobalVar.IHC_ColorMap[3] = tmp;
 
-                        int val5 = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev5_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-93|255,0,0"), out tmp);
+                        int val5 = GetValue_IHC_sogliaMap((string)GetSQLConfigurazioniG(global, "IHC_sogliaMap", "Lev5_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "-93|255,0,0"), ref tmp);
                         GlobalVar.IHC_ColorMap[4] = tmp;
                         #endregion
 

@@ -5,22 +5,12 @@ using System.Diagnostics;
 using MainSolution;
 using System.Drawing;
 using System.IO;
-using DataAccessLayer.CommonClass;
-using OCTA.Common;
-using OCTA.FFT;
 
 using System.Threading;
 using System.Drawing.Imaging;
-using DralaDex.DataAccessLayer;
 
-using OCTA;
-using DralaDex.DralaDexCommon;
 using System.Xml.Serialization;
-using OCTA.SmartGraphics.View;
-using OCTA.SmartGraphics.ViewManager;
-using DralaDex.DLLInterface;
 
-using Sheet = MainSolution.Sheet;
 
 namespace DralaDex
 {
@@ -140,6 +130,38 @@ namespace DralaDex
                 }
                 StatusLabelThread.Text = Traduci("THREAD STOPPED", "stl_0101");
                 timer1.Enabled = false;
+            }
+        }
+
+        /// <summary>
+        /// Click sul label del thread: ferma il thread se gira, lo riavvia se era stato fermato.
+        /// Only a thread started by StartHWcommunucation (hardware in use) can be restarted.
+        /// </summary>
+        private void StatusLabelThread_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (VnaThread == null || !GlobalVar.UseHW) return;
+                if (VnaThread.IsAlive)
+                {
+                    StopVnaThread();
+                }
+                else
+                {
+                    StartVnaThread();
+                    if (File.Exists(Application.StartupPath + "\\Images\\greenCircle.png"))
+                        StatusLabelThread.Image = Image.FromFile(Application.StartupPath + "\\Images\\greenCircle.png");
+                    else
+                        StatusLabelThread.Image = null;
+                    StatusLabelThread.Text = Traduci("THREAD STARTED", "stl_0100");
+                    timer1.Interval = GlobalVar.TimerInterval;
+                    timer1.Enabled = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                string _esito = "fMain (StatusLabelThread_Click): " + ex.Message + "\n" + ex.StackTrace;
+                Log(_esito, "Main");
             }
         }
 

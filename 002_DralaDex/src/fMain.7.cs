@@ -4,18 +4,12 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using BusinessEntityLayer;
 using CrystalDecisions.CrystalReports.Engine;
-using Eladtek_MapUtils;
 using OfficeOpenXml.Drawing.Chart;
 using OfficeOpenXml.Style;
 using PNA4500DllInterface;
-using Shapes;
-using BusinessLogicLayer;
 using DataAccessLayer;
 using MainSolution;
-using MainSwConfiguration;
-using MapperLayer;
 using OfficeOpenXml;
 using OfficeOpenXml.Drawing;
 

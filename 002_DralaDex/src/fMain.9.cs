@@ -2,9 +2,7 @@ using System;
 using System.IO.Ports;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using CrystalDecisions.Shared;
 using CrystalDecisions.CrystalReports.Engine;
-using BusinessEntityLayer;
 using MainSolution;
 using DralaDex;
 
@@ -35,7 +33,7 @@ namespace DralaDex
 
                 //Flow a. DecodeCmdVNALib, error -1 if fail 
                 log = "";
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_GET_GPS_INFO, ref req, ref recvBytes) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_GET_GPS_INFO, ref req, ref recvBytes) < 0)
                 {
                     log = "CmdReadGpsData() failed: unknown error on dll";
                     PrintDebug(log);
@@ -152,7 +150,7 @@ namespace DralaDex
                 recvBytes = idx;
 
                 log = "";
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_SEND_I2C, ref req, ref recvBytes) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_SEND_I2C, ref req, ref recvBytes) < 0)
                 {
                     log = "WriteI2C() failed: unknown error on dll";
                     PrintDebug(log);
@@ -224,7 +222,7 @@ namespace DralaDex
                 recvBytes = idx;
 
                 log = "";
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_RECV_I2C, ref req, ref recvBytes) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_RECV_I2C, ref req, ref recvBytes) < 0)
                 {
                     log = "ReadI2C() failed: unknown error on dll";
                     PrintDebug(log);
@@ -307,7 +305,7 @@ namespace DralaDex
                 reqLen += data.Length;
 
                 string log = "";
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_EE_WR, ref req, ref recvBytes) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_EE_WR, ref req, ref recvBytes) < 0)
                 {
                     log = "CmdWriteDataToEEprom() failed: unknown error on dll";
                     PrintDebug(log);
@@ -393,7 +391,7 @@ namespace DralaDex
                 reqLen += data.Length;
 
                 string log = "";
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_EE_RD, ref req, ref recvBytes) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_EE_RD, ref req, ref recvBytes) < 0)
                 {
                     log = "CmdReadDataToEEprom() failed: unknown error on dll";
                     PrintDebug(log);
@@ -504,7 +502,7 @@ namespace DralaDex
                 reqLen += data.Length;
 
                 string log = "";
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_CY_CONTROL_XFER, ref req, ref recvBytes) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_CY_CONTROL_XFER, ref req, ref recvBytes) < 0)
                 {
                     log = "CmdCyControlXfer() failed: unknown error on dll";
                     PrintDebug(log);
@@ -581,7 +579,7 @@ namespace DralaDex
             string log = "";
             // Unlike the other commands here this is not gated on GlobalVar.UseHW. The one-byte
             // buffer carries no fields.
-            if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_TOGGLE_GPS_ON, ref req, ref recvBytes) < 0)
+            if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_TOGGLE_GPS_ON, ref req, ref recvBytes) < 0)
             {
                 log = "CmdGpsRecvOn() failed: unknown error on dll";
                 PrintDebug(log);
@@ -604,7 +602,7 @@ namespace DralaDex
 
             string log = "";
             // Also not gated on GlobalVar.UseHW.
-            if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_EXTIO_TOGGLE_GPS_OFF, ref req, ref recvBytes) < 0)
+            if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_EXTIO_TOGGLE_GPS_OFF, ref req, ref recvBytes) < 0)
             {
                 log = "CmdGpsRecvOff() failed: unknown error on dll";
                 PrintDebug(log);
@@ -665,7 +663,7 @@ namespace DralaDex
                     ind = ind + tmp3.Length;
 
                     //Flow a. DecodeCmdVNALib, error -1 if fail 
-                    rslt = PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_GET_SPECTRUM, ref req, ref Recv);
+                    rslt = PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_GET_SPECTRUM, ref req, ref Recv);
 
                     if (rslt < 0)
                     {
@@ -786,7 +784,7 @@ namespace DralaDex
                         Array.Copy(tmp, 0, req, ind, tmp.Length);
                         ind = ind + tmp.Length;
 
-                        rslt = PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_GET_CONSTELLATION, ref req, ref Recv);
+                        rslt = PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_GET_CONSTELLATION, ref req, ref Recv);
 
                         // A result of 12 or less (an error or a header-only reply) ends the
                         // retries. Otherwise the request is repeated until the DLL reports at
@@ -872,7 +870,7 @@ namespace DralaDex
                 Array.Copy(tmp, 0, req, ind, tmp.Length);
 
                 //Flow a. DecodeCmdVNALib, error -1 if fail 
-                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_CMD_GET_STATISTICS_TETRA, ref req, ref Recv) < 0)
+                if (PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_GET_STATISTICS_TETRA, ref req, ref Recv) < 0)
                 {
                     return -1;
                 }
@@ -940,7 +938,7 @@ namespace DralaDex
             int jIdx = 0;
             do
             {
-                rslt = PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(FENBENIX_GET_TETRA_DECODE, ref iget, ref Recv);
+                rslt = PNA4500DllInterface.PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_GET_TETRA_DECODE, ref iget, ref Recv);
 
                 // 64 bytes is the fixed main-cell part of the reply. With maxjIdx = 1 only one
                 // attempt is made either way.

@@ -34,6 +34,7 @@ namespace DralaDex
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(fMain));
             this.flowPanelMnu = new System.Windows.Forms.FlowLayoutPanel();
             this.panelMnu = new System.Windows.Forms.Panel();
+            this.enEasyExp = new System.Windows.Forms.CheckBox();
             this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.tStripCPU = new System.Windows.Forms.ToolStripStatusLabel();
             this.tStatusScan = new System.Windows.Forms.ToolStripStatusLabel();
@@ -50,6 +51,7 @@ namespace DralaDex
             this.chkDebug = new System.Windows.Forms.CheckBox();
             this.imgOverload = new System.Windows.Forms.PictureBox();
             this.imgPCOverload = new System.Windows.Forms.PictureBox();
+            this.panelMnu.SuspendLayout();
             this.statusStrip.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.imgOverload)).BeginInit();
@@ -67,11 +69,26 @@ namespace DralaDex
             // panelMnu
             // 
             this.panelMnu.BackColor = System.Drawing.SystemColors.Control;
+            this.panelMnu.Controls.Add(this.enEasyExp);
             this.panelMnu.Dock = System.Windows.Forms.DockStyle.Left;
             this.panelMnu.Location = new System.Drawing.Point(0, 0);
             this.panelMnu.Name = "panelMnu";
             this.panelMnu.Size = new System.Drawing.Size(55, 659);
             this.panelMnu.TabIndex = 0;
+            // 
+            // enEasyExp
+            // 
+            this.enEasyExp.AccessibleName = "Exp|Expert mode";
+            this.enEasyExp.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.enEasyExp.Font = new System.Drawing.Font("Segoe UI", 9F);
+            this.enEasyExp.Location = new System.Drawing.Point(0, 0);
+            this.enEasyExp.Name = "enEasyExp";
+            this.enEasyExp.Size = new System.Drawing.Size(50, 50);
+            this.enEasyExp.TabIndex = 0;
+            this.enEasyExp.Text = "Exp";
+            this.enEasyExp.UseVisualStyleBackColor = true;
+            this.enEasyExp.Visible = false;
+            this.enEasyExp.CheckedChanged += new System.EventHandler(this.enEasyExp_CheckedChanged);
             // 
             // statusStrip
             // 
@@ -129,6 +146,7 @@ namespace DralaDex
             this.panelMain.Name = "panelMain";
             this.panelMain.Size = new System.Drawing.Size(1280, 570);
             this.panelMain.TabIndex = 25;
+            this.panelMain.SizeChanged += new System.EventHandler(this.panelMain_SizeChanged);
             // 
             // lbPrjName
             // 
@@ -256,6 +274,9 @@ namespace DralaDex
             this.Text = "OCTA SW";
             this.Load += new System.EventHandler(this.fMain_Load);
             this.Shown += new System.EventHandler(this.fMain_Formshown);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.fMain_Closing);
+            this.Resize += new System.EventHandler(this.fMain_Resize);
+            this.panelMnu.ResumeLayout(false);
             this.statusStrip.ResumeLayout(false);
             this.statusStrip.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
@@ -270,6 +291,7 @@ namespace DralaDex
 
         private FlowLayoutPanel flowPanelMnu;
         private Panel panelMnu;
+        private CheckBox enEasyExp;
         private StatusStrip statusStrip;
         private ToolStripStatusLabel tStripCPU;
         private ToolStripStatusLabel tStatusScan;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MainSolution;
-using Sweep_Engine;
 using System.Threading;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;

@@ -1,0 +1,16 @@
+namespace DralaDex
+{
+    /// <summary>
+    /// Stati di lavoro di una voce del front end (GlobalVar.FrontendWork.state[i].UiVal).
+    /// FE_READY (0): the entry is under calibration and waits for values; FE_BUSY (-1): the loop
+    /// of fMain.10 sends the entry's normal front-end command (same values as fMain.15 writes).
+    /// </summary>
+    public static class FrontendWork
+    {
+        public enum frontEndState
+        {
+            FE_BUSY = -1,
+            FE_READY = 0,
+        }
+    }
+}

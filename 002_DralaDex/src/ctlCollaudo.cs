@@ -1,0 +1,105 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using MainSolution;
+
+namespace DralaDex
+{
+    /// <summary>
+    /// Scheda Collaudo (solo in service mode): apre e chiude la finestra di servizio (fService).
+    /// Service tab: opens and closes the service form built on fMain.ServiceFormIntrf.
+    /// </summary>
+    public partial class ctlCollaudo : UserControl
+    {
+        public fMain reffMain { get; set; }
+
+        /// <summary>
+        /// Finestra di servizio; creata da InitCollaudo e tenuta finche' esiste il controllo, perche'
+        /// il thread di misura la chiama (UpdateCalibration, UpdatePLLstate) anche a finestra nascosta.
+        /// The service form; created by InitCollaudo and kept while this control lives, because the
+        /// measurement thread calls it (UpdateCalibration, UpdatePLLstate) even while it is hidden.
+        /// </summary>
+        public fService ServiceForm { get; private set; }
+
+        /// <summary>
+        /// Vero mentre la finestra di servizio e' aperta; fMain.CloseService lo rimette a false.
+        /// True while the service form is shown; fMain.CloseService sets it back to false.
+        /// </summary>
+        public bool OpenServiceForm { get; set; }
+
+        public ctlCollaudo()
+        {
+            InitializeComponent();
+        }
+
+        #region Init
+        public void InitCollaudo()
+        {
+            try
+            {
+                if (ServiceForm == null) ServiceForm = new fService(reffMain.ServiceFormIntrf, reffMain);
+                OpenServiceForm = false;
+                BtnServiceChanged(false);
+                InitTraduzioni();
+            }
+            catch (Exception ex)
+            {
+                reffMain.Log("ctlCollaudo (InitCollaudo): " + ex.Message + "\n" + ex.StackTrace, "Main");
+            }
+        }
+
+        public void InitTraduzioni()
+        {
+            lblInfo.Text = reffMain.Traduci("Service and calibration of the receiver", "lblInfoCollaudo");
+            BtnServiceChanged(OpenServiceForm);
+        }
+        #endregion
+
+        #region Finestra di servizio / Service form
+        /// <summary>
+        /// Aggiorna il pulsante allo stato della finestra; puo' arrivare da un altro thread.
+        /// Shows the form state on the button; may be called from another thread.
+        /// </summary>
+        public void BtnServiceChanged(bool open)
+        {
+            if (btnService.InvokeRequired)
+            {
+                FlagChanged d = new FlagChanged(BtnServiceChanged);
+                try { this.Invoke(d, new object[] { open }); }
+                catch (Exception) { }
+                return;
+            }
+            btnService.Text = open ? reffMain.Traduci("Close Service", "btnServiceClose") : reffMain.Traduci("Open Service", "btnServiceOpen");
+            btnService.BackColor = open ? Color.Lime : SystemColors.Control;
+            btnService.Refresh();
+        }
+
+        public void CloseFormService()
+        {
+            if (ServiceForm != null && ServiceForm.Visible) ServiceForm.Hide();
+            OpenServiceForm = false;
+            BtnServiceChanged(false);
+        }
+
+        private void btnService_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!OpenServiceForm)
+                {
+                    if (ServiceForm == null || ServiceForm.IsDisposed) ServiceForm = new fService(reffMain.ServiceFormIntrf, reffMain);
+                    OpenServiceForm = true;
+                    ServiceForm.Show();
+                    BtnServiceChanged(true);
+                }
+                else
+                    CloseFormService();
+            }
+            catch (Exception ex)
+            {
+                reffMain.Log("ctlCollaudo (btnService_Click): " + ex.Message + "\n" + ex.StackTrace, "Main");
+            }
+        }
+        #endregion
+    }
+}

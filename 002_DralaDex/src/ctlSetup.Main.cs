@@ -1,0 +1,432 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using MainSolution;
+
+namespace DralaDex
+{
+    /// <summary>
+    /// Impostazioni: frequenza centrale, canale, span, banda CP, preset, TETRA, CP, sotto-ricevitori,
+    /// antenna e rotore, soglie IHC, backup dei database. Le modifiche passano per i metodi di fMain.
+    /// Setup screen: centre frequency, channel, span, CP bandwidth, presets, TETRA sweep, CP, sub
+    /// receivers, antenna and rotor, IHC thresholds, database backup, through fMain's own methods.
+    /// </summary>
+    public partial class ctlSetup
+    {
+        public fMain reffMain { get; set; }
+
+        #region Variabili / Variables
+        private bool loading = false;       // vero mentre InitSetup riempie i controlli / true while InitSetup fills the controls
+        private readonly CheckBox[] chkSub = new CheckBox[3];
+        private readonly TextBox[] txtSub = new TextBox[3];
+        private readonly ComboBox[] comboSubBw = new ComboBox[3];
+        private readonly NumericUpDown[] numLev = new NumericUpDown[4];
+        private readonly Panel[] panelColor = new Panel[5];
+        #endregion
+
+        public ctlSetup()
+        {
+            InitializeComponent();
+            BuildRows();
+        }
+
+        #region Init
+        /// <summary>
+        /// Righe dei sotto-ricevitori e delle soglie IHC, uguali tra loro: create qui.
+        /// The three sub-receiver rows and the IHC threshold rows are alike, so they are built here.
+        /// </summary>
+        private void BuildRows()
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                int k = i;
+                chkSub[i] = new CheckBox { Text = "Sub " + (i + 1).ToString(), Location = new Point(10, 24 + i * 30), AutoSize = true };
+                chkSub[i].CheckedChanged += (s, e) => { if (!loading) GlobalVar.SubReciverUi.isActive[k] = chkSub[k].Checked; };
+                txtSub[i] = new TextBox { Location = new Point(80, 22 + i * 30), Width = 100 };
+                txtSub[i].Leave += (s, e) => { if (!loading) reffMain.GetFreqSubReceiver(txtSub[k].Text, k); };
+                comboSubBw[i] = new ComboBox { Location = new Point(190, 22 + i * 30), Width = 110, DropDownStyle = ComboBoxStyle.DropDownList };
+                comboSubBw[i].Items.AddRange(GlobalVar.FilterBwPresetStr);
+                comboSubBw[i].SelectionChangeCommitted += (s, e) => { GlobalVar.SubReciverUi.BwIdx[k] = (short)comboSubBw[k].SelectedIndex; };
+                grpSub.Controls.AddRange(new Control[] { chkSub[i], txtSub[i], comboSubBw[i] });
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                int k = i;
+                panelColor[i] = new Panel { Location = new Point(10, 24 + i * 28), Size = new Size(22, 22), BorderStyle = BorderStyle.FixedSingle, Cursor = Cursors.Hand };
+                panelColor[i].Click += (s, e) => PickColor(k);
+                grpIHC.Controls.Add(panelColor[i]);
+                if (i == 4) continue;   // l'ultimo colore e' "sotto la soglia 4" / the last colour is "below threshold 4"
+                numLev[i] = new NumericUpDown { Location = new Point(40, 24 + i * 28), Width = 70, Minimum = -200, Maximum = 0 };
+                numLev[i].ValueChanged += (s, e) => { if (!loading) GlobalVar.IHC_sogliaMap[k].UiVal = (int)numLev[k].Value; };
+                grpIHC.Controls.Add(numLev[i]);
+            }
+            comboCPbw.Items.AddRange(GlobalVar.FilterBwPresetStr);
+            // le enum hanno nomi doppi per lo stesso valore: un elemento per valore / the enums have several names per value: one item per value
+            foreach (Sweep_Mode m in Enum.GetValues(typeof(Sweep_Mode))) if (!comboSweepMode.Items.Contains(m)) comboSweepMode.Items.Add(m);
+            foreach (CP_Mode m in Enum.GetValues(typeof(CP_Mode))) if (!comboCPmode.Items.Contains(m)) comboCPmode.Items.Add(m);
+            comboCPmode.FormattingEnabled = true;
+            comboCPmode.Format += (s, e) => { int v = (int)(CP_Mode)e.ListItem; if (v < GlobalVar.CP_ModeTypeList.Length) e.Value = GlobalVar.CP_ModeTypeList[v]; };
+            foreach (int t in GlobalVar.CP_TimeList) comboCPtime.Items.Add(t.ToString() + " s");
+            foreach (int s in GlobalVar.SpanDefaultList) comboSpan.Items.Add((s * 1000).ToString());
+        }
+
+        /// <summary>
+        /// Mostra i valori correnti (alla creazione e ogni volta che si entra nella scheda).
+        /// Shows the current values; fMain calls it whenever the Setup or Collaudo tab is entered.
+        /// </summary>
+        public void InitSetup()
+        {
+            loading = true;
+            try
+            {
+                txtFreq.Text = GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal);
+                numCH.Value = Math.Max(numCH.Minimum, Math.Min(numCH.Maximum, GlobalVar.TetraChannel.UiVal));
+                comboSpan.Text = GlobalVar.GloabalSpan.UiVal.ToString();
+                if (GlobalVar.BwFilterIdx.UiVal < comboCPbw.Items.Count) comboCPbw.SelectedIndex = GlobalVar.BwFilterIdx.UiVal;
+                checFreqCorr.Checked = GlobalVar.AutoCorrectionFreq;
+                bool tetraRaster = GlobalVar.FilterBwPresetStep[GlobalVar.BwFilterIdx.UiVal] == 25000;
+                lblchannel.Visible = numCH.Visible = checFreqCorr.Visible = btnCF.Visible = tetraRaster;
+
+                LoadPresetList();
+                chkGlobalPreset.Checked = GlobalVar.GlobalPreset;
+
+                comboSweepMode.SelectedItem = GlobalVar.ModeSweepSearch;
+                numThreshold.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.SogliaSweepMode.UiVal));
+                numTimeout.Value = Math.Max(numTimeout.Minimum, Math.Min(numTimeout.Maximum, GlobalVar.TimeoutSweepMode.UiVal));
+                txtChList.Text = GlobalVar.ListaSweepCH ?? "";
+                chkNeigh.Checked = GlobalVar.NeighboursSearch;
+                chkMultiLac.Checked = GlobalVar.MultiLAC;
+
+                if (GlobalVar.CP_Time.UiVal < comboCPtime.Items.Count) comboCPtime.SelectedIndex = GlobalVar.CP_Time.UiVal;
+                comboCPmode.SelectedItem = GlobalVar.CP_ModeType;
+                comboStepDeg.SelectedItem = GlobalVar.CP_StepDeg.UiVal.ToString();
+
+                for (int i = 0; i < 3; i++)
+                {
+                    chkSub[i].Checked = GlobalVar.SubReciverUi.isActive[i];
+                    txtSub[i].Text = GlobalVar.FormatCenterFreq(GlobalVar.SubReciverUi.tuningFreq[i]);
+                    int bw = GlobalVar.SubReciverUi.BwIdx[i];
+                    comboSubBw[i].SelectedIndex = (bw >= 0 && bw < comboSubBw[i].Items.Count) ? bw : -1;
+                }
+
+                if (GlobalVar.DBlist != null && GlobalVar.DBlist.Count > 0)
+                {
+                    reffMain.CaricaTutteAntenne(ref comboAntenna);
+                    comboAntenna.SelectedValue = GlobalVar.IDantennaSelected;
+                }
+                chkAntFact.Checked = GlobalVar.EnableAntennaFact;
+                ShowAntenna();
+                chkRotor.Checked = GlobalVar.rotor._rotEnabled;
+                txtRotorCOM.Text = GlobalVar.rotor._rotCOM;
+
+                for (int i = 0; i < 5; i++)
+                {
+                    panelColor[i].BackColor = GlobalVar.IHC_ColorMap[i];
+                    if (i < 4) numLev[i].Value = Math.Max(-200, Math.Min(0, GlobalVar.IHC_sogliaMap[i].UiVal));
+                }
+            }
+            catch (Exception ex)
+            {
+                reffMain.Log("ctlSetup (InitSetup): " + ex.Message + "\n" + ex.StackTrace, "Main");
+            }
+            finally
+            {
+                loading = false;
+            }
+        }
+
+        public void InitTraduzioni()
+        {
+            grpFreq.Text = reffMain.Traduci("Frequency", "grpFreq");
+            lblFreq.Text = reffMain.Traduci("Center Frequency [MHz]", "lblCF");
+            lblchannel.Text = reffMain.Traduci("Channel", "lblchannel");
+            lblSpan.Text = reffMain.Traduci("Span [Hz]", "lblSpan");
+            lblCPbw.Text = reffMain.Traduci("CP Bandwidth", "lblCPbw");
+            checFreqCorr.Text = reffMain.Traduci("Frequency correction", "checFreqCorr");
+            grpPreset.Text = reffMain.Traduci("Preset", "grpPreset");
+            chkGlobalPreset.Text = reffMain.Traduci("Global", "chkGlobalPreset");
+            btnLoadPreset.Text = reffMain.Traduci("Load", "btnLoadPreset");
+            btnSavePreset.Text = reffMain.Traduci("Save", "btnSavePreset");
+            grpTetra.Text = reffMain.Traduci("TETRA Sweep", "grpTetra");
+            lblSweepMode.Text = reffMain.Traduci("Mode", "lblSweepMode");
+            lblThreshold.Text = reffMain.Traduci("CP Threshold", "lbl_0017");
+            lblTimeout.Text = reffMain.Traduci("Scan Analyze Timeout", "lbl_0014");
+            lblChList.Text = reffMain.Traduci("Channel List ", "lbl_0018");
+            chkNeigh.Text = reffMain.Traduci("Neighbours Scan", "lbl_0015");
+            chkMultiLac.Text = reffMain.Traduci("Multi LAC", "chkMultiLac");
+            grpCP.Text = reffMain.Traduci("CP Settings", "GRPCPSETTING");
+            lblCPtime.Text = reffMain.Traduci("Time Save", "lbl_0007");
+            lblCPmode.Text = reffMain.Traduci("Mode Save", "lbl_0008");
+            lblStepDeg.Text = reffMain.Traduci("Angle Step", "lblStepDeg");
+            grpSub.Text = reffMain.Traduci("Sub Receiver", "GRPSUBRECIV");
+            grpAnt.Text = reffMain.Traduci("Antenna", "key_0100");
+            chkAntFact.Text = reffMain.Traduci("Antenna factor", "chkAntFact");
+            chkOmni.Text = reffMain.Traduci("Omni Antenna", "key_0001");
+            btnAddAnt.Text = reffMain.Traduci("Add", "btnAddAnt");
+            btnUpdAnt.Text = reffMain.Traduci("Update", "btnUpdAnt");
+            chkRotor.Text = reffMain.Traduci("Rotor", "chkRotor");
+            grpIHC.Text = reffMain.Traduci("IHC Thresholds", "grpIHC");
+            btnBackup.Text = reffMain.Traduci("Backup DB", "btnBackup");
+            colAntFreq.HeaderText = reffMain.Traduci("Frequency [Hz]", "colAntFreq");
+            colAntOffset.HeaderText = reffMain.Traduci("Offset", "key_0002") + " [dB]";
+        }
+
+        private void LoadPresetList()
+        {
+            comboPreset.Items.Clear();
+            for (int i = 0; i < GlobalVar.__lblPreset.Length; i++)
+                comboPreset.Items.Add(string.IsNullOrEmpty(GlobalVar.__lblPreset[i]) ? "Preset" + (i + 1).ToString() : GlobalVar.__lblPreset[i]);
+            comboPreset.SelectedIndex = Math.Max(0, Math.Min(comboPreset.Items.Count - 1, GlobalVar.__indexPreset));
+            txtPresetName.Text = comboPreset.Text;
+        }
+        #endregion
+
+        #region Frequenza / Frequency
+        private void ApplyFreq()
+        {
+            reffMain.SetFreqCenterFormCb(txtFreq.Text, true, false);
+        }
+
+        private void btnCF_Click(object sender, EventArgs e)
+        {
+            ApplyFreq();
+        }
+
+        private void txtFreq_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter) { ApplyFreq(); e.SuppressKeyPress = true; }
+        }
+
+        /// <summary>
+        /// Canale TETRA scelto: il centro va sulla frequenza del canale. ChangeCenterFreq rimette lo
+        /// stesso valore in numCH, che qui allora non fa nulla.
+        /// A TETRA channel puts the centre on its frequency; ChangeCenterFreq writes the same channel
+        /// back into numCH, which then does nothing here.
+        /// </summary>
+        private void numCH_ValueChanged(object sender, EventArgs e)
+        {
+            // solo un cambio dell'utente: fMain scrive numCH anche da SetChannelCenterForm / only a change made by the user
+            if (loading || !numCH.ContainsFocus || (int)numCH.Value == GlobalVar.TetraChannel.UiVal) return;
+            reffMain.SetFreqCenterFormCb(GlobalVar.FormatCenterFreq(GlobalVar.ConvertCHtoFreq((int)numCH.Value)), true, false);
+        }
+
+        private void comboSpan_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            if (comboSpan.SelectedItem != null) reffMain.SetSpanFormCb(comboSpan.SelectedItem.ToString(), true);
+            txtFreq.Text = GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal);
+        }
+
+        private void comboSpan_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter) { reffMain.SetSpanFormCb(comboSpan.Text, true); e.SuppressKeyPress = true; }
+        }
+
+        private void comboCPbw_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            reffMain.ChangeCPbwForm(comboCPbw.SelectedIndex);
+        }
+
+        private void checFreqCorr_CheckedChanged(object sender, EventArgs e)
+        {
+            if (loading) return;
+            GlobalVar.SetEnFreqCorrection(checFreqCorr.Checked);
+            // la correzione puo' spostare il centro sul canale / the correction may move the centre onto the channel
+            reffMain.SetFreqCenterFormCb(GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal), true, false);
+        }
+        #endregion
+
+        #region Preset
+        private bool CheckProject()
+        {
+            if (GlobalVar.IDloadProject > 0) return true;
+            MessageBox.Show(reffMain.Traduci("Open a project first", "msg_NoProject"), GlobalVar.appAndCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            return false;
+        }
+
+        private void comboPreset_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            txtPresetName.Text = comboPreset.SelectedItem.ToString();
+        }
+
+        /// <summary>
+        /// Carica il preset scelto (del progetto o globale) e applica frequenza, span e banda.
+        /// Loads the chosen preset (project or global) and applies bandwidth, span and centre.
+        /// </summary>
+        private void btnLoadPreset_Click(object sender, EventArgs e)
+        {
+            if (!CheckProject() || comboPreset.SelectedIndex < 0) return;
+            GlobalVar.__indexPreset = comboPreset.SelectedIndex;
+            GlobalVar.GlobalPreset = chkGlobalPreset.Checked;
+            reffMain.LoadDBSettingsGlobalPreset(GlobalVar.GlobalPreset);
+            reffMain.SetCPbwFormCb(GlobalVar.BwFilterIdx.UiVal, true);
+            reffMain.SetSpanFormCb(GlobalVar.GloabalSpan.UiVal.ToString(), true);
+            reffMain.SetFreqCenterFormCb(GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal), true, false);
+            reffMain.SaveDBIndexPresetGlobal();
+            InitSetup();
+        }
+
+        private void btnSavePreset_Click(object sender, EventArgs e)
+        {
+            if (!CheckProject() || comboPreset.SelectedIndex < 0) return;
+            int idx = comboPreset.SelectedIndex;
+            GlobalVar.__lblPreset[idx] = txtPresetName.Text;
+            GlobalVar.__indexPreset = idx;
+            GlobalVar.GlobalPreset = chkGlobalPreset.Checked;
+            reffMain.SaveDBSettingGlobalPreset(idx, GlobalVar.GlobalPreset);
+            reffMain.SaveDBIndexPresetGlobal();
+            LoadPresetList();
+        }
+        #endregion
+
+        #region TETRA e CP / TETRA sweep and CP
+        private void comboSweepMode_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            GlobalVar.ModeSweepSearch = (Sweep_Mode)comboSweepMode.SelectedItem;
+        }
+
+        private void numThreshold_ValueChanged(object sender, EventArgs e)
+        {
+            if (!loading) GlobalVar.SogliaSweepMode.UiVal = (double)numThreshold.Value;
+        }
+
+        private void numTimeout_ValueChanged(object sender, EventArgs e)
+        {
+            if (!loading) GlobalVar.TimeoutSweepMode.UiVal = (int)numTimeout.Value;
+        }
+
+        private void txtChList_Leave(object sender, EventArgs e)
+        {
+            GlobalVar.ListaSweepCH = txtChList.Text;
+            reffMain.DecodeListSweep(GlobalVar.ListaSweepCH);
+        }
+
+        private void chkNeigh_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!loading) GlobalVar.NeighboursSearch = chkNeigh.Checked;
+        }
+
+        private void chkMultiLac_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!loading) GlobalVar.MultiLAC = chkMultiLac.Checked;
+        }
+
+        private void comboCPtime_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            GlobalVar.CP_Time.UiVal = comboCPtime.SelectedIndex;
+        }
+
+        private void comboCPmode_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            GlobalVar.CP_ModeType = (CP_Mode)comboCPmode.SelectedItem;
+        }
+
+        private void comboStepDeg_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            GlobalVar.CP_StepDeg.UiVal = Convert.ToInt32(comboStepDeg.SelectedItem);
+        }
+        #endregion
+
+        #region Antenna e rotore / Antenna and rotor
+        /// <summary>
+        /// Nome, tipo e punti di correzione dell'antenna caricata (AntOffset_X/Y).
+        /// Name, type and correction points of the loaded antenna (AntOffset_X/Y).
+        /// </summary>
+        private void ShowAntenna()
+        {
+            txtAntName.Text = GlobalVar.IDantennaSelected > 0 ? GlobalVar.AntennaName : "";
+            txtAntDesc.Text = GlobalVar.IDantennaSelected > 0 ? GlobalVar.AntennaDesc : "";
+            chkOmni.Checked = GlobalVar.AntennaOmni;
+            gridAnt.Rows.Clear();
+            if (GlobalVar.IDantennaSelected <= 0 || GlobalVar.AntOffset_X == null) return;
+            for (int i = 0; i < GlobalVar.AntOffset_X.Length; i++)
+                gridAnt.Rows.Add(GlobalVar.AntOffset_X[i], GlobalVar.AntOffset_Y[i]);
+        }
+
+        private void comboAntenna_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            GlobalVar.IDantennaSelected = Convert.ToInt64(comboAntenna.SelectedValue);
+            reffMain.LoadAntennaInfo(GlobalVar.IDantennaSelected);
+            ShowAntenna();
+        }
+
+        private void chkAntFact_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!loading) GlobalVar.EnableAntennaFact = chkAntFact.Checked;
+        }
+
+        /// <summary>
+        /// Punti della tabella (Hz, dB) in AntOffset_X/Y, ordinati per frequenza come vuole
+        /// CalculateAntennaFactor. Table points into AntOffset_X/Y, sorted by frequency.
+        /// </summary>
+        private bool ReadAntPoints()
+        {
+            SortedList<long, double> pts = new SortedList<long, double>();
+            foreach (DataGridViewRow r in gridAnt.Rows)
+            {
+                if (r.IsNewRow) continue;
+                long f; double o;
+                if (!long.TryParse(Convert.ToString(r.Cells[0].Value), out f) || !double.TryParse(Convert.ToString(r.Cells[1].Value), out o) || pts.ContainsKey(f))
+                {
+                    MessageBox.Show(reffMain.Traduci("Invalid antenna point", "msg_AntPoint") + ": " + Convert.ToString(r.Cells[0].Value), GlobalVar.appAndCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
+                }
+                pts.Add(f, o);
+            }
+            GlobalVar.AntOffset_X = new long[pts.Count];
+            GlobalVar.AntOffset_Y = new double[pts.Count];
+            pts.Keys.CopyTo(GlobalVar.AntOffset_X, 0);
+            pts.Values.CopyTo(GlobalVar.AntOffset_Y, 0);
+            return true;
+        }
+
+        private void btnAddAnt_Click(object sender, EventArgs e)
+        {
+            if (txtAntName.Text.Trim().Length == 0 || !ReadAntPoints()) return;
+            long id = reffMain.AddAntenna(txtAntName.Text.Trim(), txtAntDesc.Text, chkOmni.Checked);
+            if (id > 0) GlobalVar.IDantennaSelected = id;
+            reffMain.LoadAntennaInfo(GlobalVar.IDantennaSelected);
+            InitSetup();
+        }
+
+        private void btnUpdAnt_Click(object sender, EventArgs e)
+        {
+            if (GlobalVar.IDantennaSelected <= 0 || txtAntName.Text.Trim().Length == 0 || !ReadAntPoints()) return;
+            reffMain.UpdateAntenna(txtAntName.Text.Trim(), txtAntDesc.Text, chkOmni.Checked, GlobalVar.IDantennaSelected);
+            reffMain.LoadAntennaInfo(GlobalVar.IDantennaSelected);
+            InitSetup();
+        }
+
+        private void chkRotor_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!loading) GlobalVar.rotor._rotEnabled = chkRotor.Checked;
+        }
+
+        private void txtRotorCOM_Leave(object sender, EventArgs e)
+        {
+            GlobalVar.rotor._rotCOM = txtRotorCOM.Text.Trim();
+        }
+        #endregion
+
+        #region Soglie IHC e backup / IHC thresholds and backup
+        private void PickColor(int idx)
+        {
+            using (ColorDialog dlg = new ColorDialog { Color = GlobalVar.IHC_ColorMap[idx] })
+            {
+                if (dlg.ShowDialog() != DialogResult.OK) return;
+                GlobalVar.IHC_ColorMap[idx] = dlg.Color;
+                panelColor[idx].BackColor = dlg.Color;
+            }
+        }
+
+        private void btnBackup_Click(object sender, EventArgs e)
+        {
+            string msg = "";
+            Cursor.Current = Cursors.WaitCursor;
+            bool ok = reffMain.BackupDB(ref msg);
+            Cursor.Current = Cursors.Default;
+            MessageBox.Show(msg, GlobalVar.appAndCompanyName, MessageBoxButtons.OK, ok ? MessageBoxIcon.Information : MessageBoxIcon.Error);
+        }
+        #endregion
+    }
+}
