@@ -3,7 +3,8 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build OCTA.slnx -c Release -nologo -v q
-packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-export MONO_IOMAP=all
-xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" \
-    tests/bin/Release/net48/Tests.dll -parallel none -noshadow "$@"
+out=tests/bin/Release/net48
+# the tests start fMain, which keeps its files under the user's Documents ($HOME under Mono)
+export HOME=$(mktemp -d) MONO_IOMAP=all
+trap 'rm -rf "$HOME"' EXIT
+xvfb-run -a -s "-screen 0 1400x1000x24" mono "$out/xunit.console.exe" "$out/Tests.dll" -parallel none -noappdomain -noshadow "$@"
