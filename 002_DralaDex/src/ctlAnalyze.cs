@@ -132,12 +132,9 @@ namespace DralaDex
         {
             int ch = GlobalVar.CalculateChannel(centerFreq);
             double f = GlobalVar.ConvertCHtoFreq(ch);
-            if (GlobalVar.markers[0] != null)
-            {
-                GlobalVar.markers[0].AbscissaValue = f;
-                GlobalVar.markers[0].FreqOCTAIdx.UiVal = reffMain.FindIdxMk(f);
-                reffMain.SetMKenable(true, true, 0);
-            }
+            GlobalVar.markers[0].AbscissaValue = f;
+            GlobalVar.markers[0].FreqOCTAIdx.UiVal = reffMain.FindIdxMk(f);
+            reffMain.SetMKenable(true, true, 0);
             try
             {
                 reffMain.SetNewManualTetra(GlobalVar.ConvertCHtoFreqHz(ch), f);
@@ -275,9 +272,9 @@ namespace DralaDex
                 string info = (GlobalVar.TetraInfoStr.Length > 0 ? GlobalVar.TetraInfoStr[0] ?? "" : "");
                 string info2 = (GlobalVar.TetraInfoStr2.Length > 0 ? GlobalVar.TetraInfoStr2[0] ?? "" : "");
                 g.DrawString(info + (info.Length > 0 ? "\n" : "") + info2, f, Brushes.White, 90, 2);
-                float x = picInfo.ClientSize.Width / 2f;
-                g.DrawString("VER\nMin\nMax\nAvg\nDisp\nStdDev\nCount", f, Brushes.Gray, x, 2);
-                g.DrawString(GlobalVar.TetraInfoStrVER ?? "", f, Brushes.White, x + 60, 2);
+                float y = 2 + f.Height * 12;
+                g.DrawString("VER\nMin\nMax\nAvg\nDisp\nStdDev\nCount", f, Brushes.Gray, 2, y);
+                g.DrawString(GlobalVar.TetraInfoStrVER ?? "", f, Brushes.White, 90, y);
             }
         }
         #endregion

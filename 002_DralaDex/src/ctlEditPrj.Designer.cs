@@ -104,6 +104,7 @@ namespace DralaDex
             this.gridPrj.Size = new System.Drawing.Size(500, 210);
             this.gridPrj.Name = "gridPrj";
             this.gridPrj.SelectionChanged += new System.EventHandler(this.gridPrj_SelectionChanged);
+            this.gridPrj.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.grid_DataBindingComplete);
             // lblPrjName
             this.lblPrjName.AutoSize = true;
             this.lblPrjName.Location = new System.Drawing.Point(10, 245);
@@ -202,6 +203,7 @@ namespace DralaDex
             this.gridSess.Size = new System.Drawing.Size(440, 240);
             this.gridSess.Name = "gridSess";
             this.gridSess.SelectionChanged += new System.EventHandler(this.gridSess_SelectionChanged);
+            this.gridSess.DataBindingComplete += new System.Windows.Forms.DataGridViewBindingCompleteEventHandler(this.grid_DataBindingComplete);
             // lblSessName
             this.lblSessName.AutoSize = true;
             this.lblSessName.Location = new System.Drawing.Point(10, 275);

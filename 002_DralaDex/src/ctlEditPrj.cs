@@ -87,6 +87,23 @@ namespace DralaDex
             return dt;
         }
 
+        /// <summary>
+        /// Intestazioni tradotte e id nascosti, quando la griglia ha creato le colonne.
+        /// Translated headers and hidden ids, once the grid has created its columns.
+        /// </summary>
+        private void grid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
+        {
+            DataGridView g = (DataGridView)sender;
+            string[,] cols = { { "idProgetti", null }, { "dscProgetto", lblPrjName.Text }, { "luogo", lblPlace.Text }, { "azienda", lblCompany.Text },
+                               { "utente", lblOperator.Text }, { "note", lblNote.Text }, { "idSessione", null }, { "dscSessione", lblSessName.Text }, { "level", lblLevel.Text } };
+            for (int i = 0; i < cols.GetLength(0); i++)
+            {
+                if (!g.Columns.Contains(cols[i, 0])) continue;
+                if (cols[i, 1] == null) g.Columns[cols[i, 0]].Visible = false;
+                else g.Columns[cols[i, 0]].HeaderText = cols[i, 1];
+            }
+        }
+
         private static long SelectedId(DataGridView grid, string col)
         {
             if (grid.CurrentRow == null || grid.CurrentRow.IsNewRow) return -1;
@@ -125,12 +142,6 @@ namespace DralaDex
             try
             {
                 gridPrj.DataSource = Query("SELECT idProgetti, dscProgetto, luogo, azienda, utente, note FROM tblProgetti ORDER BY idProgetti");
-                gridPrj.Columns["idProgetti"].Visible = false;
-                gridPrj.Columns["dscProgetto"].HeaderText = lblPrjName.Text;
-                gridPrj.Columns["luogo"].HeaderText = lblPlace.Text;
-                gridPrj.Columns["azienda"].HeaderText = lblCompany.Text;
-                gridPrj.Columns["utente"].HeaderText = lblOperator.Text;
-                gridPrj.Columns["note"].HeaderText = lblNote.Text;
                 if (GlobalVar.IDloadProject > 0) SelectRow(gridPrj, "idProgetti", GlobalVar.IDloadProject);
                 LoadSessions();
             }
@@ -276,9 +287,6 @@ namespace DralaDex
             lblImage.Visible = txtImage.Visible = btnImage.Visible = HasMap;
             if (!enabled) { gridSess.DataSource = null; return; }
             gridSess.DataSource = Query("SELECT s.idSessione, s.dscSessione, s.level FROM tblSessioni s, tblSysApplicazioni a WHERE s.idSysApplicazione = a.idSysApplicazione AND a.Codice = @p0 AND s.idProgetti = @p1 AND s.eliminated = 0 ORDER BY s.idSessione", GlobalVar.refApp, GlobalVar.IDloadProject);
-            gridSess.Columns["idSessione"].Visible = false;
-            gridSess.Columns["dscSessione"].HeaderText = lblSessName.Text;
-            gridSess.Columns["level"].HeaderText = lblLevel.Text;
             if (GlobalVar.IDloadSessione > 0) SelectRow(gridSess, "idSessione", GlobalVar.IDloadSessione);
         }
 

@@ -212,7 +212,7 @@ namespace DralaDex
             // lblSplit
             this.lblSplit.AutoSize = true;
             this.lblSplit.Location = new System.Drawing.Point(5, 120);
-            this.lblSplit.Text = "Spectrum/Waterfall %";
+            this.lblSplit.Text = "Spectrum %";
             this.lblSplit.Name = "lblSplit";
             // comboSplit
             this.comboSplit.Location = new System.Drawing.Point(105, 117);

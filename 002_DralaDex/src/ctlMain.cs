@@ -94,7 +94,7 @@ namespace DralaDex
             lblDbDiv.Text = reffMain.Traduci("dB/div", "lblDbDiv");
             lblDivX.Text = reffMain.Traduci("Div. X", "lblDivX");
             lblDivY.Text = reffMain.Traduci("Div. Y", "lblDivY");
-            lblSplit.Text = reffMain.Traduci("Spectrum/Waterfall %", "lblSplit");
+            lblSplit.Text = reffMain.Traduci("Spectrum %", "lblSplit");
             lblCPview.Text = reffMain.Traduci("CP View", "lblCPview");
             chkMaxHold.Text = reffMain.Traduci("Max Hold", "chkMaxHold");
             chkMinHold.Text = reffMain.Traduci("Min Hold", "chkMinHold");
@@ -205,7 +205,6 @@ namespace DralaDex
             double freq = 0;
             if (!reffMain.CalcFreqFromPlot(plotter_scan, ref pt, ref freq)) return;
             int mk = comboMk.SelectedIndex >= 0 ? comboMk.SelectedIndex : 0;
-            if (GlobalVar.markers[mk] == null) return;     // i marker nascono con la connessione / markers exist once a device is connected
             reffMain.SetMKenable(true, true, mk);
             GlobalVar.markers[mk].FreqOCTAIdx.UiVal = reffMain.TrovaIdxPlot(plotter_scan, pt);
             GlobalVar.markers[mk].AbscissaValue = freq;
@@ -247,7 +246,7 @@ namespace DralaDex
         private void ShowMarker()
         {
             int mk = comboMk.SelectedIndex;
-            if (mk < 0 || GlobalVar.markers[mk] == null) return;
+            if (mk < 0) return;
             bool l = loading;
             loading = true;
             chkMk.Checked = GlobalVar.markers[mk].Enabled;
@@ -257,13 +256,13 @@ namespace DralaDex
 
         private void comboMk_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            if (GlobalVar.markers[comboMk.SelectedIndex] != null && GlobalVar.markers[comboMk.SelectedIndex].Enabled) reffMain.SetMKenable(true, true, comboMk.SelectedIndex);
+            if (GlobalVar.markers[comboMk.SelectedIndex].Enabled) reffMain.SetMKenable(true, true, comboMk.SelectedIndex);
             ShowMarker();
         }
 
         private void chkMk_CheckedChanged(object sender, EventArgs e)
         {
-            if (loading || comboMk.SelectedIndex < 0 || GlobalVar.markers[comboMk.SelectedIndex] == null) return;
+            if (loading || comboMk.SelectedIndex < 0) return;
             int mk = comboMk.SelectedIndex;
             reffMain.SetMKenable(chkMk.Checked, chkMk.Checked, mk);
             if (!chkMk.Checked) GlobalVar.markers[mk].DisplayString = "";
@@ -272,7 +271,7 @@ namespace DralaDex
 
         private void chkMkDelta_CheckedChanged(object sender, EventArgs e)
         {
-            if (!loading && comboMk.SelectedIndex >= 0 && GlobalVar.markers[comboMk.SelectedIndex] != null) GlobalVar.markers[comboMk.SelectedIndex].DeltaEnable = chkMkDelta.Checked;
+            if (!loading && comboMk.SelectedIndex >= 0) GlobalVar.markers[comboMk.SelectedIndex].DeltaEnable = chkMkDelta.Checked;
         }
         #endregion
 

@@ -138,7 +138,7 @@ namespace DralaDex
             UnloadControlMain_0();
             if (TabControl2.Controls.Count > 0)
             {
-                foreach (TabPage tp in this.TabControl2.TabPages)
+                foreach (TabPage tp in this.TabControl2.TabPages.Cast<TabPage>().ToArray())
                 {
                     tp.Dispose();
                 }
