@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SQLite;
-using System.IO;
 using System.Windows.Forms;
 using MainSolution;
 
@@ -127,6 +126,7 @@ namespace DralaDex
             reffMain.SaveDBsessionvar();
             reffMain.SaveDBIndexPresetGlobal();
             GlobalVar._idxDBlist = comboDB.SelectedIndex;
+            GlobalVar.refApp = GlobalVar.appPrj;   // StartControls2 carica l'app PRJ / StartControls2 loads the PRJ app
             GlobalVar.IDloadProject = -1;
             GlobalVar.IDloadSessione = -1;
             GlobalVar.prj_name = GlobalVar.session_name = GlobalVar.session_level = "";
@@ -171,20 +171,13 @@ namespace DralaDex
             GlobalVar.prj_note = txtNote.Text;
         }
 
-        private bool CheckName(TextBox t)
-        {
-            if (t.Text.Trim().Length > 0) return true;
-            MessageBox.Show(reffMain.Traduci("Insert a name", "msg_InsertName"), GlobalVar.appAndCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return false;
-        }
-
         /// <summary>
         /// Nuovo progetto dai campi; diventa il progetto aperto.
         /// New project from the fields; it becomes the open project.
         /// </summary>
         private void btnNewPrj_Click(object sender, EventArgs e)
         {
-            if (!CheckName(txtPrjName) || reffMain.WaitScan() == 1) return;
+            if (reffMain.WaitScan() == 1) return;
             string name = txtPrjName.Text, place = txtPlace.Text, company = txtCompany.Text, oper = txtOperator.Text, note = txtNote.Text;
             long id = -1;
             SetPrjGlobals();
@@ -195,7 +188,7 @@ namespace DralaDex
         private void btnEditPrj_Click(object sender, EventArgs e)
         {
             long id = SelectedId(gridPrj, "idProgetti");
-            if (id <= 0 || !CheckName(txtPrjName)) return;
+            if (id <= 0) return;
             // Edit_Project legge i globali: tornano quelli del progetto aperto se e' un altro / Edit_Project reads the globals, restored when another project is open
             string n = GlobalVar.prj_name, p = GlobalVar.prj_place, c = GlobalVar.prj_company, o = GlobalVar.prj_operator, t = GlobalVar.prj_note;
             SetPrjGlobals();
@@ -212,7 +205,7 @@ namespace DralaDex
         /// </summary>
         private void btnCopyPrj_Click(object sender, EventArgs e)
         {
-            if (SelectedId(gridPrj, "idProgetti") <= 0 || !CheckName(txtPrjName) || reffMain.WaitScan() == 1) return;
+            if (SelectedId(gridPrj, "idProgetti") <= 0 || reffMain.WaitScan() == 1) return;
             string name = txtPrjName.Text, place = txtPlace.Text, company = txtCompany.Text, oper = txtOperator.Text, note = txtNote.Text;
             long id = -1;
             SetPrjGlobals();
@@ -312,12 +305,7 @@ namespace DralaDex
         /// </summary>
         private void btnNewSess_Click(object sender, EventArgs e)
         {
-            if (!CheckName(txtSessName) || reffMain.WaitScan() == 1) return;
-            if (HasMap && !File.Exists(txtImage.Text))
-            {
-                MessageBox.Show(reffMain.Traduci("Select the floor plan image", "msg_SelectImage"), GlobalVar.appAndCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                return;
-            }
+            if (reffMain.WaitScan() == 1) return;
             reffMain.SaveDBsessionvar();
             GlobalVar.session_name = txtSessName.Text.Trim();
             GlobalVar.session_level = txtLevel.Text;
@@ -330,7 +318,7 @@ namespace DralaDex
         private void btnEditSess_Click(object sender, EventArgs e)
         {
             long id = SelectedId(gridSess, "idSessione"), idMappe = -1;
-            if (id <= 0 || !CheckName(txtSessName)) return;
+            if (id <= 0) return;
             string n = GlobalVar.session_name, l = GlobalVar.session_level;
             GlobalVar.session_name = txtSessName.Text.Trim();
             GlobalVar.session_level = txtLevel.Text;
@@ -344,7 +332,6 @@ namespace DralaDex
         {
             long id = SelectedId(gridSess, "idSessione");
             if (id <= 0) return;
-            if (MessageBox.Show(reffMain.Traduci("Delete the session", "msg_DelSess") + " " + txtSessName.Text + "?", GlobalVar.appAndCompanyName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
             if (id == GlobalVar.IDloadSessione)
             {
                 if (reffMain.WaitScan() == 1) return;

@@ -68,15 +68,38 @@ namespace DralaDex
             this.colAntOffset = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.chkRotor = new System.Windows.Forms.CheckBox();
             this.txtRotorCOM = new System.Windows.Forms.TextBox();
+            this.numRotorIdx = new System.Windows.Forms.NumericUpDown();
+            this.lblSlowScan = new System.Windows.Forms.Label();
+            this.numSlowScan = new System.Windows.Forms.NumericUpDown();
+            this.grpOpt = new System.Windows.Forms.GroupBox();
+            this.lblStep = new System.Windows.Forms.Label();
+            this.numStep = new System.Windows.Forms.NumericUpDown();
+            this.comboStepUnit = new System.Windows.Forms.ComboBox();
+            this.lblAvg = new System.Windows.Forms.Label();
+            this.numAvg = new System.Windows.Forms.NumericUpDown();
+            this.comboUnits = new System.Windows.Forms.ComboBox();
+            this.lblPreamp = new System.Windows.Forms.Label();
+            this.comboPreamp = new System.Windows.Forms.ComboBox();
+            this.lblMaxRx = new System.Windows.Forms.Label();
+            this.numMaxRx = new System.Windows.Forms.NumericUpDown();
+            this.chkAskMeas = new System.Windows.Forms.CheckBox();
+            this.chkScreenshot = new System.Windows.Forms.CheckBox();
+            this.chkRecPlay = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.numCH)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.numThreshold)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.numTimeout)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridAnt)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numRotorIdx)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numSlowScan)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numStep)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numAvg)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numMaxRx)).BeginInit();
             this.grpFreq.SuspendLayout();
             this.grpPreset.SuspendLayout();
             this.grpTetra.SuspendLayout();
             this.grpCP.SuspendLayout();
             this.grpAnt.SuspendLayout();
+            this.grpOpt.SuspendLayout();
             this.SuspendLayout();
             // grpFreq
             this.grpFreq.Controls.Add(this.lblFreq);
@@ -186,8 +209,8 @@ namespace DralaDex
             this.btnSavePreset.Name = "btnSavePreset";
             this.btnSavePreset.Click += new System.EventHandler(this.btnSavePreset_Click);
             // grpSub
-            this.grpSub.Location = new System.Drawing.Point(10, 284);
-            this.grpSub.Size = new System.Drawing.Size(330, 122);
+            this.grpSub.Location = new System.Drawing.Point(690, 312);
+            this.grpSub.Size = new System.Drawing.Size(330, 195);
             this.grpSub.Text = "Sub Receiver";
             this.grpSub.Name = "grpSub";
             // grpTetra
@@ -201,8 +224,10 @@ namespace DralaDex
             this.grpTetra.Controls.Add(this.txtChList);
             this.grpTetra.Controls.Add(this.chkNeigh);
             this.grpTetra.Controls.Add(this.chkMultiLac);
+            this.grpTetra.Controls.Add(this.lblSlowScan);
+            this.grpTetra.Controls.Add(this.numSlowScan);
             this.grpTetra.Location = new System.Drawing.Point(350, 8);
-            this.grpTetra.Size = new System.Drawing.Size(330, 178);
+            this.grpTetra.Size = new System.Drawing.Size(330, 206);
             this.grpTetra.Text = "TETRA Sweep";
             this.grpTetra.Name = "grpTetra";
             // lblSweepMode
@@ -265,6 +290,17 @@ namespace DralaDex
             this.chkMultiLac.Text = "Multi LAC";
             this.chkMultiLac.Name = "chkMultiLac";
             this.chkMultiLac.CheckedChanged += new System.EventHandler(this.chkMultiLac_CheckedChanged);
+            // lblSlowScan
+            this.lblSlowScan.AutoSize = true;
+            this.lblSlowScan.Location = new System.Drawing.Point(10, 176);
+            this.lblSlowScan.Text = "Slow Scan Timeout";
+            this.lblSlowScan.Name = "lblSlowScan";
+            // numSlowScan
+            this.numSlowScan.Location = new System.Drawing.Point(170, 173);
+            this.numSlowScan.Size = new System.Drawing.Size(80, 23);
+            this.numSlowScan.Increment = new decimal(new int[] { 100, 0, 0, 0 });
+            this.numSlowScan.Maximum = new decimal(new int[] { 60000, 0, 0, 0 });
+            this.numSlowScan.Name = "numSlowScan";
             // grpCP
             this.grpCP.Controls.Add(this.lblCPtime);
             this.grpCP.Controls.Add(this.comboCPtime);
@@ -272,7 +308,7 @@ namespace DralaDex
             this.grpCP.Controls.Add(this.comboCPmode);
             this.grpCP.Controls.Add(this.lblStepDeg);
             this.grpCP.Controls.Add(this.comboStepDeg);
-            this.grpCP.Location = new System.Drawing.Point(350, 190);
+            this.grpCP.Location = new System.Drawing.Point(350, 212);
             this.grpCP.Size = new System.Drawing.Size(330, 118);
             this.grpCP.Text = "CP Settings";
             this.grpCP.Name = "grpCP";
@@ -311,12 +347,12 @@ namespace DralaDex
             this.comboStepDeg.Name = "comboStepDeg";
             this.comboStepDeg.SelectionChangeCommitted += new System.EventHandler(this.comboStepDeg_SelectionChangeCommitted);
             // grpIHC
-            this.grpIHC.Location = new System.Drawing.Point(350, 312);
+            this.grpIHC.Location = new System.Drawing.Point(350, 334);
             this.grpIHC.Size = new System.Drawing.Size(150, 170);
             this.grpIHC.Text = "IHC Thresholds";
             this.grpIHC.Name = "grpIHC";
             // btnBackup
-            this.btnBackup.Location = new System.Drawing.Point(510, 320);
+            this.btnBackup.Location = new System.Drawing.Point(510, 342);
             this.btnBackup.Size = new System.Drawing.Size(170, 32);
             this.btnBackup.Text = "Backup DB";
             this.btnBackup.Name = "btnBackup";
@@ -332,6 +368,7 @@ namespace DralaDex
             this.grpAnt.Controls.Add(this.gridAnt);
             this.grpAnt.Controls.Add(this.chkRotor);
             this.grpAnt.Controls.Add(this.txtRotorCOM);
+            this.grpAnt.Controls.Add(this.numRotorIdx);
             this.grpAnt.Location = new System.Drawing.Point(690, 8);
             this.grpAnt.Size = new System.Drawing.Size(330, 300);
             this.grpAnt.Text = "Antenna";
@@ -397,6 +434,90 @@ namespace DralaDex
             this.txtRotorCOM.Size = new System.Drawing.Size(80, 23);
             this.txtRotorCOM.Name = "txtRotorCOM";
             this.txtRotorCOM.Leave += new System.EventHandler(this.txtRotorCOM_Leave);
+            // numRotorIdx
+            this.numRotorIdx.Location = new System.Drawing.Point(255, 264);
+            this.numRotorIdx.Size = new System.Drawing.Size(68, 23);
+            this.numRotorIdx.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
+            this.numRotorIdx.Name = "numRotorIdx";
+            // grpOpt
+            this.grpOpt.Controls.AddRange(new System.Windows.Forms.Control[] { this.lblStep, this.numStep, this.comboStepUnit, this.lblAvg, this.numAvg, this.comboUnits,
+                this.lblPreamp, this.comboPreamp, this.lblMaxRx, this.numMaxRx, this.chkAskMeas, this.chkScreenshot, this.chkRecPlay });
+            this.grpOpt.Location = new System.Drawing.Point(10, 284);
+            this.grpOpt.Size = new System.Drawing.Size(330, 194);
+            this.grpOpt.Text = "Options";
+            this.grpOpt.Name = "grpOpt";
+            // lblStep
+            this.lblStep.AutoSize = true;
+            this.lblStep.Location = new System.Drawing.Point(10, 26);
+            this.lblStep.Text = "Frequency Step";
+            this.lblStep.Name = "lblStep";
+            // numStep
+            this.numStep.DecimalPlaces = 3;
+            this.numStep.Location = new System.Drawing.Point(170, 23);
+            this.numStep.Size = new System.Drawing.Size(80, 23);
+            this.numStep.Maximum = new decimal(new int[] { 1500, 0, 0, 0 });
+            this.numStep.Name = "numStep";
+            // comboStepUnit
+            this.comboStepUnit.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboStepUnit.Items.AddRange(new object[] { "Hz", "kHz", "MHz" });
+            this.comboStepUnit.Location = new System.Drawing.Point(255, 23);
+            this.comboStepUnit.Size = new System.Drawing.Size(68, 23);
+            this.comboStepUnit.Name = "comboStepUnit";
+            // lblAvg
+            this.lblAvg.AutoSize = true;
+            this.lblAvg.Location = new System.Drawing.Point(10, 56);
+            this.lblAvg.Text = "Average";
+            this.lblAvg.Name = "lblAvg";
+            // numAvg
+            this.numAvg.Location = new System.Drawing.Point(170, 53);
+            this.numAvg.Size = new System.Drawing.Size(80, 23);
+            this.numAvg.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numAvg.Maximum = new decimal(new int[] { 32, 0, 0, 0 });
+            this.numAvg.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numAvg.Name = "numAvg";
+            // comboUnits
+            this.comboUnits.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboUnits.Items.AddRange(new object[] { "dBm", "dBuV" });
+            this.comboUnits.Location = new System.Drawing.Point(255, 53);
+            this.comboUnits.Size = new System.Drawing.Size(68, 23);
+            this.comboUnits.Name = "comboUnits";
+            // lblPreamp
+            this.lblPreamp.AutoSize = true;
+            this.lblPreamp.Location = new System.Drawing.Point(10, 86);
+            this.lblPreamp.Text = "Preamplifier";
+            this.lblPreamp.Name = "lblPreamp";
+            // comboPreamp
+            this.comboPreamp.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboPreamp.Location = new System.Drawing.Point(170, 83);
+            this.comboPreamp.Size = new System.Drawing.Size(153, 23);
+            this.comboPreamp.Name = "comboPreamp";
+            // lblMaxRx
+            this.lblMaxRx.AutoSize = true;
+            this.lblMaxRx.Location = new System.Drawing.Point(10, 116);
+            this.lblMaxRx.Text = "TETRA Receivers";
+            this.lblMaxRx.Name = "lblMaxRx";
+            // numMaxRx
+            this.numMaxRx.Location = new System.Drawing.Point(170, 113);
+            this.numMaxRx.Size = new System.Drawing.Size(80, 23);
+            this.numMaxRx.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numMaxRx.Maximum = new decimal(new int[] { 9, 0, 0, 0 });
+            this.numMaxRx.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numMaxRx.Name = "numMaxRx";
+            // chkAskMeas
+            this.chkAskMeas.AutoSize = true;
+            this.chkAskMeas.Location = new System.Drawing.Point(13, 144);
+            this.chkAskMeas.Text = "Confirm new measure";
+            this.chkAskMeas.Name = "chkAskMeas";
+            // chkScreenshot
+            this.chkScreenshot.AutoSize = true;
+            this.chkScreenshot.Location = new System.Drawing.Point(170, 144);
+            this.chkScreenshot.Text = "Automatic screenshot";
+            this.chkScreenshot.Name = "chkScreenshot";
+            // chkRecPlay
+            this.chkRecPlay.AutoSize = true;
+            this.chkRecPlay.Location = new System.Drawing.Point(13, 168);
+            this.chkRecPlay.Text = "Record / Play";
+            this.chkRecPlay.Name = "chkRecPlay";
             // ctlSetup
             this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -408,16 +529,24 @@ namespace DralaDex
             this.Controls.Add(this.grpIHC);
             this.Controls.Add(this.btnBackup);
             this.Controls.Add(this.grpAnt);
+            this.Controls.Add(this.grpOpt);
             this.Font = new System.Drawing.Font("Segoe UI", 9F);
-            this.Size = new System.Drawing.Size(1030, 490);
+            this.Size = new System.Drawing.Size(1030, 512);
             this.AutoScroll = true;
             this.Name = "ctlSetup";
             ((System.ComponentModel.ISupportInitialize)(this.numCH)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.numThreshold)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.numTimeout)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridAnt)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numRotorIdx)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numSlowScan)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numStep)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numAvg)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numMaxRx)).EndInit();
             this.grpAnt.ResumeLayout(false);
             this.grpAnt.PerformLayout();
+            this.grpOpt.ResumeLayout(false);
+            this.grpOpt.PerformLayout();
             this.grpCP.ResumeLayout(false);
             this.grpCP.PerformLayout();
             this.grpTetra.ResumeLayout(false);
@@ -483,5 +612,22 @@ namespace DralaDex
         private System.Windows.Forms.DataGridViewTextBoxColumn colAntOffset;
         private System.Windows.Forms.CheckBox chkRotor;
         private System.Windows.Forms.TextBox txtRotorCOM;
+        private System.Windows.Forms.NumericUpDown numRotorIdx;
+        private System.Windows.Forms.Label lblSlowScan;
+        private System.Windows.Forms.NumericUpDown numSlowScan;
+        private System.Windows.Forms.GroupBox grpOpt;
+        private System.Windows.Forms.Label lblStep;
+        private System.Windows.Forms.NumericUpDown numStep;
+        private System.Windows.Forms.ComboBox comboStepUnit;
+        private System.Windows.Forms.Label lblAvg;
+        private System.Windows.Forms.NumericUpDown numAvg;
+        private System.Windows.Forms.ComboBox comboUnits;
+        private System.Windows.Forms.Label lblPreamp;
+        private System.Windows.Forms.ComboBox comboPreamp;
+        private System.Windows.Forms.Label lblMaxRx;
+        private System.Windows.Forms.NumericUpDown numMaxRx;
+        private System.Windows.Forms.CheckBox chkAskMeas;
+        private System.Windows.Forms.CheckBox chkScreenshot;
+        private System.Windows.Forms.CheckBox chkRecPlay;
     }
 }

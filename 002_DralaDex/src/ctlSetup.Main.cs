@@ -21,6 +21,10 @@ namespace DralaDex
         private readonly CheckBox[] chkSub = new CheckBox[3];
         private readonly TextBox[] txtSub = new TextBox[3];
         private readonly ComboBox[] comboSubBw = new ComboBox[3];
+        private readonly ComboBox[] comboSubCP = new ComboBox[3];       // CP_TimeSub
+        private readonly CheckBox[] chkTrig = new CheckBox[3];          // TrigEnable
+        private readonly ComboBox[] comboTrigTime = new ComboBox[3];    // TrigTimeout (indice di CP_TimeList / index of CP_TimeList)
+        private readonly NumericUpDown[] numTrigVal = new NumericUpDown[3];
         private readonly NumericUpDown[] numLev = new NumericUpDown[4];
         private readonly Panel[] panelColor = new Panel[5];
         #endregion
@@ -32,23 +36,44 @@ namespace DralaDex
         }
 
         #region Init
+        private static ComboBox TimeCombo(int x, int y)
+        {
+            ComboBox c = new ComboBox { Location = new Point(x, y), Width = 62, DropDownStyle = ComboBoxStyle.DropDownList };
+            foreach (int t in GlobalVar.CP_TimeList) c.Items.Add(t.ToString() + " s");
+            return c;
+        }
+
+        private static int Idx(ComboBox c, int i) { return (i >= 0 && i < c.Items.Count) ? i : -1; }
+
+        private static decimal Fit(NumericUpDown n, double v) { return Math.Max(n.Minimum, Math.Min(n.Maximum, (decimal)v)); }
+
         /// <summary>
-        /// Righe dei sotto-ricevitori e delle soglie IHC, uguali tra loro: create qui.
-        /// The three sub-receiver rows and the IHC threshold rows are alike, so they are built here.
+        /// Righe dei sotto-ricevitori (frequenza, banda; tempo CP e trigger) e delle soglie IHC, uguali
+        /// tra loro: create qui, come i gestori delle opzioni.
+        /// The sub-receiver rows (frequency, bandwidth; CP time and trigger) and the IHC threshold rows
+        /// are alike, so they are built here, with the handlers of the options.
         /// </summary>
         private void BuildRows()
         {
             for (int i = 0; i < 3; i++)
             {
-                int k = i;
-                chkSub[i] = new CheckBox { Text = "Sub " + (i + 1).ToString(), Location = new Point(10, 24 + i * 30), AutoSize = true };
+                int k = i, y = 22 + i * 56;
+                chkSub[i] = new CheckBox { Text = "Sub " + (i + 1).ToString(), Location = new Point(10, y + 2), AutoSize = true };
                 chkSub[i].CheckedChanged += (s, e) => { if (!loading) GlobalVar.SubReciverUi.isActive[k] = chkSub[k].Checked; };
-                txtSub[i] = new TextBox { Location = new Point(80, 22 + i * 30), Width = 100 };
+                txtSub[i] = new TextBox { Location = new Point(80, y), Width = 100 };
                 txtSub[i].Leave += (s, e) => { if (!loading) reffMain.GetFreqSubReceiver(txtSub[k].Text, k); };
-                comboSubBw[i] = new ComboBox { Location = new Point(190, 22 + i * 30), Width = 110, DropDownStyle = ComboBoxStyle.DropDownList };
+                comboSubBw[i] = new ComboBox { Location = new Point(190, y), Width = 130, DropDownStyle = ComboBoxStyle.DropDownList };
                 comboSubBw[i].Items.AddRange(GlobalVar.FilterBwPresetStr);
                 comboSubBw[i].SelectionChangeCommitted += (s, e) => { GlobalVar.SubReciverUi.BwIdx[k] = (short)comboSubBw[k].SelectedIndex; };
-                grpSub.Controls.AddRange(new Control[] { chkSub[i], txtSub[i], comboSubBw[i] });
+                comboSubCP[i] = TimeCombo(10, y + 27);
+                comboSubCP[i].SelectionChangeCommitted += (s, e) => { GlobalVar.SubReciverUi.CP_TimeSub[k] = comboSubCP[k].SelectedIndex; };
+                chkTrig[i] = new CheckBox { Text = "Trigger", Location = new Point(80, y + 29), AutoSize = true };
+                chkTrig[i].CheckedChanged += (s, e) => { if (!loading) GlobalVar.SubReciverUi.TrigEnable[k] = chkTrig[k].Checked; };
+                comboTrigTime[i] = TimeCombo(150, y + 27);
+                comboTrigTime[i].SelectionChangeCommitted += (s, e) => { GlobalVar.SubReciverUi.TrigTimeout[k] = (short)comboTrigTime[k].SelectedIndex; };
+                numTrigVal[i] = new NumericUpDown { Location = new Point(220, y + 27), Width = 70, Minimum = -200, Maximum = 100, DecimalPlaces = 1 };
+                numTrigVal[i].ValueChanged += (s, e) => { if (!loading) GlobalVar.SubReciverUi.TrigValue[k] = (double)numTrigVal[k].Value; };
+                grpSub.Controls.AddRange(new Control[] { chkSub[i], txtSub[i], comboSubBw[i], comboSubCP[i], chkTrig[i], comboTrigTime[i], numTrigVal[i] });
             }
             for (int i = 0; i < 5; i++)
             {
@@ -69,6 +94,21 @@ namespace DralaDex
             comboCPmode.Format += (s, e) => { int v = (int)(CP_Mode)e.ListItem; if (v < GlobalVar.CP_ModeTypeList.Length) e.Value = GlobalVar.CP_ModeTypeList[v]; };
             foreach (int t in GlobalVar.CP_TimeList) comboCPtime.Items.Add(t.ToString() + " s");
             foreach (int s in GlobalVar.SpanDefaultList) comboSpan.Items.Add((s * 1000).ToString());
+            comboPreamp.Items.AddRange(Enum.GetNames(typeof(PreAmplifierIndex)));
+
+            // impostazioni dei preset che nessun'altra scheda mostra / preset settings no other tab shows
+            numSlowScan.ValueChanged += (s, e) => { if (!loading) GlobalVar.SlowScanTime = (int)numSlowScan.Value; };
+            numStep.ValueChanged += (s, e) => { if (!loading) GlobalVar.FrequencyStep.UiVal = (double)numStep.Value; };
+            comboStepUnit.SelectionChangeCommitted += (s, e) => { GlobalVar.FrequencyStepUnit = comboStepUnit.Text; };
+            numAvg.ValueChanged += (s, e) => { if (!loading) GlobalVar.PlotAvgDepth.UiVal = (int)numAvg.Value; };
+            comboUnits.SelectionChangeCommitted += (s, e) => { GlobalVar.Units_dBm = comboUnits.SelectedIndex == 0; };
+            comboPreamp.SelectionChangeCommitted += (s, e) => { GlobalVar.FrontendIdx = comboPreamp.SelectedIndex; GlobalVar.DecodePreamplifer(GlobalVar.FrontendIdx); };
+            // gli array per ricevitore vanno rifatti / the per-receiver arrays are rebuilt
+            numMaxRx.ValueChanged += (s, e) => { if (!loading) { GlobalVar.MAXRX = (int)numMaxRx.Value; reffMain.InitVar_MAXRX(); } };
+            chkAskMeas.CheckedChanged += (s, e) => { if (!loading) GlobalVar.cfgNewMeasConfirm = chkAskMeas.Checked; };
+            chkScreenshot.CheckedChanged += (s, e) => { if (!loading) GlobalVar.AutomaticScreenshot = chkScreenshot.Checked; };
+            chkRecPlay.CheckedChanged += (s, e) => { if (!loading) GlobalVar.EnableRecPlayFile = chkRecPlay.Checked; };
+            numRotorIdx.ValueChanged += (s, e) => { if (!loading) GlobalVar.rotor._rotIndex = (short)numRotorIdx.Value; };
         }
 
         /// <summary>
@@ -81,9 +121,9 @@ namespace DralaDex
             try
             {
                 txtFreq.Text = GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal);
-                numCH.Value = Math.Max(numCH.Minimum, Math.Min(numCH.Maximum, GlobalVar.TetraChannel.UiVal));
+                numCH.Value = Fit(numCH, GlobalVar.TetraChannel.UiVal);
                 comboSpan.Text = GlobalVar.GloabalSpan.UiVal.ToString();
-                if (GlobalVar.BwFilterIdx.UiVal < comboCPbw.Items.Count) comboCPbw.SelectedIndex = GlobalVar.BwFilterIdx.UiVal;
+                comboCPbw.SelectedIndex = Idx(comboCPbw, GlobalVar.BwFilterIdx.UiVal);
                 checFreqCorr.Checked = GlobalVar.AutoCorrectionFreq;
                 bool tetraRaster = GlobalVar.FilterBwPresetStep[GlobalVar.BwFilterIdx.UiVal] == 25000;
                 lblchannel.Visible = numCH.Visible = checFreqCorr.Visible = btnCF.Visible = tetraRaster;
@@ -92,13 +132,14 @@ namespace DralaDex
                 chkGlobalPreset.Checked = GlobalVar.GlobalPreset;
 
                 comboSweepMode.SelectedItem = GlobalVar.ModeSweepSearch;
-                numThreshold.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.SogliaSweepMode.UiVal));
-                numTimeout.Value = Math.Max(numTimeout.Minimum, Math.Min(numTimeout.Maximum, GlobalVar.TimeoutSweepMode.UiVal));
+                numThreshold.Value = Fit(numThreshold, GlobalVar.SogliaSweepMode.UiVal);
+                numTimeout.Value = Fit(numTimeout, GlobalVar.TimeoutSweepMode.UiVal);
                 txtChList.Text = GlobalVar.ListaSweepCH ?? "";
                 chkNeigh.Checked = GlobalVar.NeighboursSearch;
                 chkMultiLac.Checked = GlobalVar.MultiLAC;
+                numSlowScan.Value = Fit(numSlowScan, GlobalVar.SlowScanTime);
 
-                if (GlobalVar.CP_Time.UiVal < comboCPtime.Items.Count) comboCPtime.SelectedIndex = GlobalVar.CP_Time.UiVal;
+                comboCPtime.SelectedIndex = Idx(comboCPtime, GlobalVar.CP_Time.UiVal);
                 comboCPmode.SelectedItem = GlobalVar.CP_ModeType;
                 comboStepDeg.SelectedItem = GlobalVar.CP_StepDeg.UiVal.ToString();
 
@@ -106,12 +147,30 @@ namespace DralaDex
                 {
                     chkSub[i].Checked = GlobalVar.SubReciverUi.isActive[i];
                     txtSub[i].Text = GlobalVar.FormatCenterFreq(GlobalVar.SubReciverUi.tuningFreq[i]);
-                    int bw = GlobalVar.SubReciverUi.BwIdx[i];
-                    comboSubBw[i].SelectedIndex = (bw >= 0 && bw < comboSubBw[i].Items.Count) ? bw : -1;
+                    comboSubBw[i].SelectedIndex = Idx(comboSubBw[i], GlobalVar.SubReciverUi.BwIdx[i]);
+                    comboSubCP[i].SelectedIndex = Idx(comboSubCP[i], GlobalVar.SubReciverUi.CP_TimeSub[i]);
+                    chkTrig[i].Checked = GlobalVar.SubReciverUi.TrigEnable[i];
+                    comboTrigTime[i].SelectedIndex = Idx(comboTrigTime[i], GlobalVar.SubReciverUi.TrigTimeout[i]);
+                    numTrigVal[i].Value = Fit(numTrigVal[i], GlobalVar.SubReciverUi.TrigValue[i]);
                 }
+                numStep.Value = Fit(numStep, GlobalVar.FrequencyStep.UiVal);
+                comboStepUnit.SelectedItem = GlobalVar.FrequencyStepUnit;
+                numAvg.Value = Fit(numAvg, GlobalVar.PlotAvgDepth.UiVal);
+                comboUnits.SelectedIndex = GlobalVar.Units_dBm ? 0 : 1;
+                comboPreamp.SelectedIndex = Idx(comboPreamp, GlobalVar.FrontendIdx);
+                numMaxRx.Value = Fit(numMaxRx, GlobalVar.MAXRX);
+                chkAskMeas.Checked = GlobalVar.cfgNewMeasConfirm;
+                chkScreenshot.Checked = GlobalVar.AutomaticScreenshot;
+                chkRecPlay.Checked = GlobalVar.EnableRecPlayFile;
 
                 if (GlobalVar.DBlist != null && GlobalVar.DBlist.Count > 0)
                 {
+                    // senza antenna scelta vale quella di default (Omni0dB) / with none chosen, the default one (Omni0dB)
+                    if (GlobalVar.IDantennaSelected <= 0)
+                    {
+                        GlobalVar.IDantennaSelected = reffMain.GetDefaultAntenna();
+                        reffMain.LoadAntennaInfo(GlobalVar.IDantennaSelected);
+                    }
                     reffMain.CaricaTutteAntenne(ref comboAntenna);
                     comboAntenna.SelectedValue = GlobalVar.IDantennaSelected;
                 }
@@ -119,11 +178,12 @@ namespace DralaDex
                 ShowAntenna();
                 chkRotor.Checked = GlobalVar.rotor._rotEnabled;
                 txtRotorCOM.Text = GlobalVar.rotor._rotCOM;
+                numRotorIdx.Value = Fit(numRotorIdx, GlobalVar.rotor._rotIndex);
 
                 for (int i = 0; i < 5; i++)
                 {
                     panelColor[i].BackColor = GlobalVar.IHC_ColorMap[i];
-                    if (i < 4) numLev[i].Value = Math.Max(-200, Math.Min(0, GlobalVar.IHC_sogliaMap[i].UiVal));
+                    if (i < 4) numLev[i].Value = Fit(numLev[i], GlobalVar.IHC_sogliaMap[i].UiVal);
                 }
             }
             catch (Exception ex)
@@ -155,6 +215,7 @@ namespace DralaDex
             lblChList.Text = reffMain.Traduci("Channel List ", "lbl_0018");
             chkNeigh.Text = reffMain.Traduci("Neighbours Scan", "lbl_0015");
             chkMultiLac.Text = reffMain.Traduci("Multi LAC", "chkMultiLac");
+            lblSlowScan.Text = reffMain.Traduci("Slow Scan Timeout", "lblSlowScan");
             grpCP.Text = reffMain.Traduci("CP Settings", "GRPCPSETTING");
             lblCPtime.Text = reffMain.Traduci("Time Save", "lbl_0007");
             lblCPmode.Text = reffMain.Traduci("Mode Save", "lbl_0008");
@@ -168,6 +229,15 @@ namespace DralaDex
             chkRotor.Text = reffMain.Traduci("Rotor", "chkRotor");
             grpIHC.Text = reffMain.Traduci("IHC Thresholds", "grpIHC");
             btnBackup.Text = reffMain.Traduci("Backup DB", "btnBackup");
+            grpOpt.Text = reffMain.Traduci("Options", "grpOpt");
+            lblStep.Text = reffMain.Traduci("Frequency Step", "lblStep");
+            lblAvg.Text = reffMain.Traduci("Average", "lblAvg");
+            lblPreamp.Text = reffMain.Traduci("Preamplifier", "lblPreamp");
+            lblMaxRx.Text = reffMain.Traduci("TETRA Receivers", "lblMaxRx");
+            chkAskMeas.Text = reffMain.Traduci("Confirm new measure", "chkAskMeas");
+            chkScreenshot.Text = reffMain.Traduci("Automatic screenshot", "chkScreenshot");
+            chkRecPlay.Text = reffMain.Traduci("Record / Play", "chkRecPlay");
+            foreach (CheckBox c in chkTrig) c.Text = reffMain.Traduci("Trigger", "chkTrig");
             colAntFreq.HeaderText = reffMain.Traduci("Frequency [Hz]", "colAntFreq");
             colAntOffset.HeaderText = reffMain.Traduci("Offset", "key_0002") + " [dB]";
         }
@@ -237,13 +307,6 @@ namespace DralaDex
         #endregion
 
         #region Preset
-        private bool CheckProject()
-        {
-            if (GlobalVar.IDloadProject > 0) return true;
-            MessageBox.Show(reffMain.Traduci("Open a project first", "msg_NoProject"), GlobalVar.appAndCompanyName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-            return false;
-        }
-
         private void comboPreset_SelectionChangeCommitted(object sender, EventArgs e)
         {
             txtPresetName.Text = comboPreset.SelectedItem.ToString();
@@ -255,7 +318,7 @@ namespace DralaDex
         /// </summary>
         private void btnLoadPreset_Click(object sender, EventArgs e)
         {
-            if (!CheckProject() || comboPreset.SelectedIndex < 0) return;
+            if (comboPreset.SelectedIndex < 0) return;
             GlobalVar.__indexPreset = comboPreset.SelectedIndex;
             GlobalVar.GlobalPreset = chkGlobalPreset.Checked;
             reffMain.LoadDBSettingsGlobalPreset(GlobalVar.GlobalPreset);
@@ -268,7 +331,7 @@ namespace DralaDex
 
         private void btnSavePreset_Click(object sender, EventArgs e)
         {
-            if (!CheckProject() || comboPreset.SelectedIndex < 0) return;
+            if (comboPreset.SelectedIndex < 0) return;
             int idx = comboPreset.SelectedIndex;
             GlobalVar.__lblPreset[idx] = txtPresetName.Text;
             GlobalVar.__indexPreset = idx;

@@ -234,8 +234,8 @@ namespace DralaDex
                     string tmp = "INSERT INTO tblEventi(" +
                         "idTipoEvento, counter, idCPBandwidth,idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span,"
                         + "CenterFrequency,angle,posHAntenna,PointLoc_X,PointLoc_Y,PointDim,PointColor,"
-                        + "latitudineDEG, latitudineMIN, latitudine,latitudineDIR, "
                         + "longitudineDEG, longitudineMIN, longitudine, longitudineDIR, "
+                        + "latitudineDEG, latitudineMIN, latitudine,latitudineDIR, "
                         + "GPSquality, GPSstr, Setup, pathScreenshot, SpectrumPointLev) VALUES ("
                         + tipoevento.ToString() + ", "
                         + posizione.ToString() + ", "
