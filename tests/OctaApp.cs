@@ -19,6 +19,8 @@ public sealed class OctaApp : IDisposable
     public fMain Main;
     public readonly string DbFolder = Path.Combine(Path.GetTempPath(), "octa-" + Guid.NewGuid().ToString("N"));
     public readonly List<string> Dialogs = new List<string>();
+    /// <summary>Answers a modal form (e.g. a file dialog) instead of closing it, when it returns true.</summary>
+    public Func<Form, bool> Answer;
     private readonly Thread ui;
 
     public static string OutDir => Path.GetDirectoryName(typeof(OctaApp).Assembly.Location);
@@ -26,6 +28,7 @@ public sealed class OctaApp : IDisposable
     /// <param name="scenario">device scenario file; null = the shipped one, "none" = no device</param>
     public OctaApp(string scenario = null, bool installDb = true, Action<string> prepareDb = null)
     {
+        GlobalVar.UseHW = true;     // as a new process starts; a Demo login sets it false
         if (installDb) InstallDb(DbFolder); else Directory.CreateDirectory(DbFolder);
         prepareDb?.Invoke(DbFolder);
         GlobalVar.SetAppValue("pathOCTADB", DbFolder);
@@ -44,6 +47,7 @@ public sealed class OctaApp : IDisposable
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                         if (f != Main && f.Modal)
                         {
+                            if (Answer != null && Answer(f)) continue;
                             // Mono's message box draws its text, kept in the field msgbox_text
                             object text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f);
                             lock (Dialogs) Dialogs.Add(f.Text + ": " + text);
@@ -90,7 +94,8 @@ public sealed class OctaApp : IDisposable
         var sw = Stopwatch.StartNew();
         while (sw.ElapsedMilliseconds < ms)
         {
-            if (Do(cond)) return true;
+            // the measurement thread replaces the data it feeds while we read: a failed read is "not yet"
+            try { if (Do(cond)) return true; } catch (Exception) { }
             Thread.Sleep(100);
         }
         return false;

@@ -30,6 +30,7 @@ namespace DralaDex
             this.chkViewErr = new System.Windows.Forms.CheckBox();
             this.numErrPct = new System.Windows.Forms.NumericUpDown();
             this.lblHistory = new System.Windows.Forms.Label();
+            this.numVerMax = new System.Windows.Forms.NumericUpDown();
             this.comboRecTime = new System.Windows.Forms.ComboBox();
             this.btnRec = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.picSpectrumT)).BeginInit();
@@ -37,6 +38,7 @@ namespace DralaDex
             ((System.ComponentModel.ISupportInitialize)(this.picHistory)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.picInfo)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.numErrPct)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numVerMax)).BeginInit();
             this.tableA.SuspendLayout();
             this.panelFreq.SuspendLayout();
             this.panelTop.SuspendLayout();
@@ -93,6 +95,7 @@ namespace DralaDex
             this.panelTop.Controls.Add(this.chkViewErr);
             this.panelTop.Controls.Add(this.numErrPct);
             this.panelTop.Controls.Add(this.lblHistory);
+            this.panelTop.Controls.Add(this.numVerMax);
             this.panelTop.Controls.Add(this.comboRecTime);
             this.panelTop.Controls.Add(this.btnRec);
             this.panelTop.Dock = System.Windows.Forms.DockStyle.Top;
@@ -122,6 +125,14 @@ namespace DralaDex
             this.lblHistory.Location = new System.Drawing.Point(480, 8);
             this.lblHistory.Text = "VER history";
             this.lblHistory.Name = "lblHistory";
+            // numVerMax
+            this.numVerMax.Location = new System.Drawing.Point(610, 5);
+            this.numVerMax.Size = new System.Drawing.Size(55, 23);
+            this.numVerMax.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.numVerMax.Maximum = new decimal(new int[] { 100, 0, 0, 0 });
+            this.numVerMax.Value = new decimal(new int[] { 100, 0, 0, 0 });
+            this.numVerMax.Name = "numVerMax";
+            this.numVerMax.ValueChanged += new System.EventHandler(this.numVerMax_ValueChanged);
             // comboRecTime
             this.comboRecTime.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboRecTime.Location = new System.Drawing.Point(680, 5);
@@ -148,6 +159,7 @@ namespace DralaDex
             ((System.ComponentModel.ISupportInitialize)(this.picHistory)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.picInfo)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.numErrPct)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.numVerMax)).EndInit();
             this.panelTop.ResumeLayout(false);
             this.panelTop.PerformLayout();
             this.panelFreq.ResumeLayout(false);
@@ -173,6 +185,7 @@ namespace DralaDex
         private System.Windows.Forms.CheckBox chkViewErr;
         private System.Windows.Forms.NumericUpDown numErrPct;
         private System.Windows.Forms.Label lblHistory;
+        private System.Windows.Forms.NumericUpDown numVerMax;
         private System.Windows.Forms.ComboBox comboRecTime;
         private System.Windows.Forms.Button btnRec;
     }

@@ -60,6 +60,7 @@ namespace DralaDex
             loading = true;
             chkViewErr.Checked = GlobalVar.ViewConstellationError;
             numErrPct.Value = (decimal)Math.Max(5, Math.Min(100, GlobalVar.PercentConstellationError.UiVal));
+            numVerMax.Value = Math.Max(1, Math.Min(100, GlobalVar.PointMaxLevHistory.UiVal));
             loading = false;
             LoadColorCP();
         }
@@ -292,6 +293,14 @@ namespace DralaDex
             if (loading) return;
             GlobalVar.PercentConstellationError.UiVal = (double)numErrPct.Value;
             picConst.Invalidate();
+        }
+
+        /// <summary>
+        /// Fondo scala della storia del VER / full scale (%) of the VER history.
+        /// </summary>
+        private void numVerMax_ValueChanged(object sender, EventArgs e)
+        {
+            if (!loading) reffMain.SetPlotVERHistory((double)numVerMax.Value);
         }
 
         private void btnRec_Click(object sender, EventArgs e)

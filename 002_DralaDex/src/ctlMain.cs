@@ -403,7 +403,8 @@ namespace DralaDex
             int pos = reffMain.CalcNewIdxPosizione();
             GlobalVar.IDlastPosizione = pos;
             long id = reffMain.StartScanEvent(GlobalVar.IDloadSessione, "Scan", pos, -1, 0, 0, 0, 0, Color.Black, shot, GlobalVar.PointLevelSpectrum);
-            if (id <= 0) return;
+            // banda non TETRA: StartScan rifiuta, la misura non resta aperta / non-TETRA bandwidth: StartScan refuses, no open measurement
+            if (id <= 0 || GlobalVar.FilterBwPresetStep[GlobalVar.BwFilterIdx.UiVal] != 25000) return;
             GlobalVar.IDlastEvento = id;
             btnMeas.Enabled = false;
             btnMeas.BackColor = Color.Lime;

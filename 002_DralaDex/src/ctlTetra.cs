@@ -36,6 +36,7 @@ namespace DralaDex
         public ctlTetra()
         {
             InitializeComponent();
+            foreach (double d in GlobalVar.dBPerDiv_list) comboDbDivT.Items.Add(d.ToString() + " dB");
         }
 
         #region Init
@@ -45,6 +46,13 @@ namespace DralaDex
         /// </summary>
         public void InitAllPlotterTetra()
         {
+            // anche dal thread di misura (NextSweepPoints) / also called by the measurement thread
+            if (InvokeRequired)
+            {
+                try { BeginInvoke((MethodInvoker)InitAllPlotterTetra); }
+                catch (Exception) { }
+                return;
+            }
             int n = Math.Max(1, GlobalVar.MAXRX);
             if (rx.Length != n)
             {
@@ -74,6 +82,8 @@ namespace DralaDex
         {
             loading = true;
             enTetraScan.Checked = GlobalVar.EnableManualTetraDecoder;
+            numRefLevT.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.RefLevelTetra.UiVal));
+            comboDbDivT.SelectedIndex = Math.Max(0, Math.Min(comboDbDivT.Items.Count - 1, GlobalVar.PointPerDivIdxTetra.UiVal));
             loading = false;
             InitAllPlotterTetra();
         }
@@ -81,6 +91,8 @@ namespace DralaDex
         public void InitTraduzioni()
         {
             enTetraScan.Text = reffMain.Traduci("TETRA scan", "enTetraScan");
+            lblRefLevT.Text = reffMain.Traduci("Ref. Level", "lblRefLev");
+            lblDbDivT.Text = reffMain.Traduci("dB/div", "lblDbDiv");
         }
         #endregion
 
@@ -206,6 +218,15 @@ namespace DralaDex
             }
         }
         #endregion
+
+        /// <summary>
+        /// Scala degli spettri TETRA (anche su Analyze) / TETRA spectrum scale, here and on Analyze.
+        /// </summary>
+        private void PlotTetra_Changed(object sender, EventArgs e)
+        {
+            if (loading || comboDbDivT.SelectedIndex < 0) return;
+            reffMain.SetPlotTetra((double)numRefLevT.Value, 0, comboDbDivT.SelectedIndex);
+        }
 
         /// <summary>
         /// Scansione TETRA dei ricevitori attorno al canale centrale (RecalcManualTetra); tolta, li ferma.

@@ -640,6 +640,7 @@ namespace DralaDex
         {
             GlobalVar.isSweepMode.UiVal = 0;
             GlobalVar.isSweepEnd = true;
+            SetLblSweepCb(false);
             if (!GlobalVar.PanCPstart)
             {
                 SaveOnTbAlllMisurazioni(GlobalPowerValues, VectorErr); // va memorizzato prima del sub sweep

@@ -32,6 +32,7 @@ namespace DralaDex
             int newscan = 0;            
         
             GlobalVar.FreqTable = GenerateFreqTable();           
+            DecodeListSweep(GlobalVar.ListaSweepCH ?? ""); // lista canali del preset, vuota se nessuno e' letto / the preset's channel list, empty until one is read
             GlobalVar.FreqSweepTable = GenerateFreqSweepTable(GlobalVar.FreqTable, GlobalVar.MAXRX, ref bActiveCommunication);
 
             int ret;
@@ -1188,7 +1189,7 @@ namespace DralaDex
                                         GlobalVar.TetraInfoStr2[i] = tmp.LEV.ToString("0.00") + "\n" + tmp.main._la;
 
                                         // AGGIORNA TIMEOUT
-                                        GlobalVar.DecodedTetraTimeoutMan[i].Reset();
+                                        GlobalVar.DecodedTetraTimeoutMan[i].Restart();
                                     }
 
                                 }

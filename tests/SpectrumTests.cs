@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DataAccessLayer;
+using DralaDex;
+using MainSolution;
+using Xunit;
+
+/// <summary>
+/// The live measurement on the spectrum screen (ctlMain) against the shipped scenario: trace, channel
+/// powers, marker, and the TETRA sweep of a "Measure" event into tblMisurazioni.
+/// </summary>
+public class SpectrumTests
+{
+    /// <summary>Connect (or Demo), project 1 opened as the Project screen does (preset, span, centre), SV app, one tab.</summary>
+    internal static OctaApp StartSV(string tab, bool demo = false)
+    {
+        // as at program start: a test before may leave a Demo (UseHW false) or an unfinished measurement behind
+        GlobalVar.UseHW = true;
+        GlobalVar.isSweepMode.UiVal = GlobalVar.isSweepMode.HwVal = 0;
+        GlobalVar.PanCPstart = GlobalVar.EnableManualTetraDecoder = false;
+        GlobalVar.IDlastEvento = -1;
+        var app = new OctaApp(demo ? "none" : null).Login(demo);
+        app.Do(() =>
+        {
+            GlobalVar.IDloadProject = 1;
+            app.Main.LoadGuidProject();
+            app.Main.LoadDBIndexPresetGlobal();
+            app.Main.LoadDBSettingsGlobalPreset(GlobalVar.GlobalPreset);
+            app.Main.ChangeSpanForm(GlobalVar.GloabalSpan.UiVal.ToString());
+            string cf = GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal);
+            app.Main.ChangeCenterFreqForm(ref cf);
+            app.Main.EnableAllAppButton();
+        });
+        app.Click("btn_SV");
+        app.Do(() => { var tc = app.Field<TabControl>("TabControl2"); tc.SelectedTab = tc.TabPages.Cast<TabPage>().First(t => t.Name == tab); });
+        return app;
+    }
+
+    internal static void Retune(OctaApp app, string mhz) => app.Do(() => app.Main.ChangeCenterFreqForm(ref mhz));
+
+    [Fact]
+    public void Connect_TraceChannelPowerAndMarker_ShowTheScenarioCarrier()
+    {
+        using (var app = StartSV("Main"))
+        {
+            Retune(app, "390.0125");   // cell LA 1101, -52 dBm: the strongest carrier of this span
+            FastPlotter plot = app.Do(() => app.Field<ctlMain>("uc_M").plotter_scan);
+            double span = 0, peakF = 0, peakLev = 0, cpF = 0;
+            Assert.True(app.WaitFor(() =>
+            {
+                double[] y = plot.Ydata;
+                int i = Array.IndexOf(y, y.Max());
+                span = GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal;
+                peakF = GlobalVar.StartFrequency.UiVal + i * span / y.Length;
+                peakLev = y[i];
+                float[] cp = plot.PowerValues;
+                cpF = cp == null || cp.Length != GlobalVar.FreqTable.Length ? 0 : GlobalVar.FreqTable[Array.IndexOf(cp, cp.Max())] * 1e-6;
+                return Math.Abs(peakF - 390.0125) < 0.006 && Math.Abs(cpF - 390.0125) < 1e-6;
+            }), "trace peak " + peakF + " MHz, highest channel power " + cpF + " MHz");
+            Assert.InRange(peakLev, -53.5, -50.5);
+
+            // a click on the carrier places the chosen marker there; the timer reads its level
+            app.Do(() => typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(plot,
+                new object[] { new MouseEventArgs(MouseButtons.Left, 1, app.Field<ctlMain>("uc_M").CalcCoordXFromFreq(390.0125), plot.Height / 2, 0) }));
+            Marker mk = GlobalVar.markers[GlobalVar.SelectedMarker];
+            Assert.True(mk.Enabled);
+            Assert.InRange(mk.AbscissaValue, 390.0125 - span / plot.Width, 390.0125 + span / plot.Width);
+            Assert.True(app.WaitFor(() => (mk.DisplayString ?? "").Contains("(ch:3600)") && Math.Abs(mk.OrdinateValue.Real + 52) < 1.5), mk.DisplayString);
+        }
+    }
+
+    [Fact]
+    public void Sweep_RefusesNonTetraBandwidth_MeasureStoresOneRowPerDecodedCell()
+    {
+        using (var app = StartSV("Main"))
+        {
+            // the channel list holds every cell of the scenario (3785 is too weak to decode), all inside the span
+            Retune(app, "392.3125");
+            app.Do(() =>
+            {
+                GlobalVar.ListaSweepCH = "3600 3700 3750 3785";
+                app.Main.DecodeListSweep(GlobalVar.ListaSweepCH);
+                GlobalVar.session_name = "Sweep";
+                long s = -1, m = -1;
+                app.Main.EditMapImage(EditType.New, ref s, ref m);
+                GlobalVar.IDloadSessione = s;
+            });
+            Func<string> sweepButton = () => app.Do(() => app.Find("btn_startScan").Text);
+            app.Do(() => GlobalVar.BwFilterIdx.UiVal = 5);   // 20 kHz step
+            app.Click("btn_startScan");
+            Assert.Contains(app.Dialogs, d => d.Contains("Please, Select Tetra Bw"));
+            Assert.Equal(0, GlobalVar.isSweepMode.UiVal);
+            app.Do(() => GlobalVar.BwFilterIdx.UiVal = 6);   // 25 kHz: the button toggles the sweep
+            app.Click("btn_startScan");
+            Assert.Equal("SWEEP ON", sweepButton());
+            app.Click("btn_startScan");
+            Assert.Equal("SWEEP OFF", sweepButton());
+            Assert.True(app.WaitFor(() => GlobalVar.isSweepMode.HwVal == 0));
+
+            // the "Measure" event sweeps the list and stores the decoded cells
+            app.Click("btnMeas");
+            long ev = GlobalVar.IDlastEvento;
+            Assert.True(ev > 0);
+            Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento == -1 && sweepButton() == "SWEEP OFF", 60000), "the scan did not end");
+
+            using (var dal = new DALUtility())
+            {
+                var rows = dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path,
+                    "SELECT frequency, mcc, mnc, lac FROM tblMisurazioni WHERE lac > 0 AND idEvento = " + ev + " ORDER BY frequency").Rows
+                    .Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray));
+                Assert.Equal(new[] { "390012500 222 10 1101", "392512500 222 10 1102", "393762500 222 10 1102" }, rows);
+            }
+            Assert.True(app.WaitFor(() => app.Find("lblLac").Text == "LAC: 2"));
+        }
+    }
+}
