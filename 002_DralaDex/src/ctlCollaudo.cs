@@ -88,8 +88,10 @@ namespace DralaDex
                 if (!OpenServiceForm)
                 {
                     if (ServiceForm == null || ServiceForm.IsDisposed) ServiceForm = new fService(reffMain.ServiceFormIntrf, reffMain);
-                    OpenServiceForm = true;
                     ServiceForm.Show();
+                    // dopo Show: il thread di misura scrive nella finestra solo quando ha la sua handle
+                    // after Show: the measurement thread writes to the form only once it has its handle
+                    OpenServiceForm = true;
                     BtnServiceChanged(true);
                 }
                 else

@@ -153,6 +153,10 @@ namespace DralaDex
             File.Delete( GlobalVar.default_ProjectsPath + "\\Temp\\" + "2temp.png");
 
             reffMain.GeneratePolarGraphics(GlobalVar.default_ProjectsPath + "\\Temp\\" + "2temp.png", ImageFormat.Png, 450);
+            // LISTpan viene dalla sessione come nella griglia / LISTpan is computed from the session as the grid does
+            string[] info = new string[0];
+            int lacdecoded = 0;
+            if (GlobalVar.SelectedReceiver == 0) reffMain.GeneratePANexpertReport(ref info, ref lacdecoded); else reffMain.GeneratePANSubReceiver(GlobalVar.SelectedReceiver, ref info);
             // A step of 15 selects the 15° layouts. Every other step value uses the 30° layouts.
             if (GlobalVar.CP_StepDeg.UiVal == 15)
             {
@@ -196,11 +200,13 @@ namespace DralaDex
                 byte[] file = (byte[])(obj.GetScalarFromDbSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, "SELECT DISTINCT mappa FROM tblMappe, tblMappeXSessioni WHERE tblMappe.IDMappe=tblMappeXSessioni.idMappe  AND tblMappeXSessioni.idSessione = " + GlobalVar.IDloadSessione.ToString()));
                 Bitmap bitmap = ByteToImage(file);
 
-                string filterString = GlobalVar.IHCfilterQuery;
-                // IHCfilterQuery is swapped for IHCquery so that Qry_AppIHC runs the query held in
-                // IHCquery. The saved value is put back once the overlay is drawn, so later code
-                // sees the user's filter again.
-                GlobalVar.IHCfilterQuery = GlobalVar.IHCquery;
+                string filterString = GlobalVar.IHCfilterQuery, filterLAC = GlobalVar.IHCfilterQuery_LAC;
+                // IHCfilterQuery and IHCfilterQuery_LAC are swapped for the session's unfiltered
+                // queries (what IHCquery holds once the map has loaded the session, also when the
+                // report is asked first) so that Qry_AppIHC reads every point. The saved values
+                // are put back once the overlay is drawn, so later code sees the user's filter again.
+                GlobalVar.IHCfilterQuery = reffMain.QryIHCMaxCP(_idSess);
+                GlobalVar.IHCfilterQuery_LAC = reffMain.QryIHCMaxCP_LAC(_idSess);
 
                 dt = reffMain.Qry_AppIHC();
                
@@ -215,6 +221,7 @@ namespace DralaDex
                 }
                 Bitmap NewBitmap = GlobalVar.OverlayImage(GlobalVar.PointTypeMap, bitmap, dt, "CP");
                 GlobalVar.IHCfilterQuery = filterString;
+                GlobalVar.IHCfilterQuery_LAC = filterLAC;
 
                 ResizeTempImage(NewBitmap, pathTemp, nameImage);
             }
@@ -235,7 +242,7 @@ namespace DralaDex
                 }
 
                
-                Image imgx = Image.FromFile(pathTemp + _Img);
+                Image imgx = Image.FromStream(new MemoryStream(File.ReadAllBytes(pathTemp + _Img)));
                 Bitmap bmpx = (Bitmap)imgx;
 
                 // The resized copy is saved under the map name from Init, not under _Img. In PM
@@ -300,11 +307,13 @@ namespace DralaDex
             SetImageIHC(_idSess);
 
             SQLiteConnection cnn = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path);
+            reffMain.QrySearchCPonSub(_idSess, GlobalVar.SelectedReceiver);
             SQLiteDataAdapter da = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, cnn);
 
             rpIHCSubN repIHCSub = new rpIHCSubN();
             dsOCTA xSchedaTest = new dsOCTA();
-            // Sub-receiver rows are read with the current IHCfilterQuery.
+            // Sub-receiver rows are read with the IHCfilterQuery QrySearchCPonSub has just set
+            // for the session and the selected receiver.
             // QryModifyDataTableWithVER then changes the same table in place before it is bound.
             da.Fill(xSchedaTest.viewIHCSub);
             dt = xSchedaTest.viewIHCSub;
@@ -448,7 +457,7 @@ namespace DralaDex
                 Bitmap r = ResizeImage(_b, newWidth, newHeight);
                 // The image is always written as JPEG, whatever extension the name carries, so
                 // "2temp.png" ends up holding JPEG data.
-                r.Save(_pathTemp + _nameImage, ImageFormat.Jpeg);
+                using (FileStream fs = File.Create(_pathTemp + _nameImage)) r.Save(fs, ImageFormat.Jpeg);
             }
             catch (Exception Ex)
             {
@@ -480,8 +489,9 @@ namespace DralaDex
             var destRect = new Rectangle(0, 0, width, height);
             var destImage = new Bitmap(width, height);
 
-            // The source DPI is copied so the resized image prints at the same physical scale.
-            destImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            // The source DPI is copied so the resized image prints at the same physical scale
+            // (a bitmap made in memory has none under Mono: 0 DPI is refused, so it is not copied).
+            if (image.HorizontalResolution > 0) destImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 
             using (var graphics = Graphics.FromImage(destImage))
             {

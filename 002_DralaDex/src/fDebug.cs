@@ -32,7 +32,7 @@ namespace DralaDex
         {
             if (lines == null) return;
             string[] copy = lines.ToArray();
-            if (listDebug.InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
                 try
                 {

@@ -422,7 +422,7 @@ namespace DralaDex
                             // action. A preset load keeps its state and gets no refresh here.
                             if (GlobalVar.FrontendWork.state[i].HwVal == (int)calibStatus.hwIDLE)
                             {
-                                uc_D.ServiceForm.UpdateCalibration();
+                                if (uc_D != null) uc_D.ServiceForm.UpdateCalibration();
                                 Calibrate(ref calibFreqOffset, ref calibLevelOffset);
                             }
                             if (wrt)
@@ -656,7 +656,7 @@ namespace DralaDex
                     // to idle.
                     if (statePPMCommand.UiVal == (int)pllStatus.IDLE)
                     {
-                        uc_D.ServiceForm.UpdatePLLstate(PPMsweepCount, PPMsweepLockedCount);
+                        if (uc_D != null) uc_D.ServiceForm.UpdatePLLstate(PPMsweepCount, PPMsweepLockedCount);
                     }
                 }
             }

@@ -675,12 +675,11 @@ namespace DralaDex
             if (uc_P == null) return 1;
             try
             {
+                uc_P.LoadPolarSession(GlobalVar.IDloadSessione); // diagramma della sessione aperta, anche prima della scheda Diagram / the open session's diagram, also before its tab was shown
                 int oldPlotterBorderTop = uc_P.polarPlot.BorderTop;
                 int old_width = uc_P.polarPlot.Width;
                 int old_height = uc_P.polarPlot.Height;
                 PloterColorInfo oldColor = BackupColorInfo(uc_P.polarPlot);
-                bool oldDisplayDateTime = uc_M.plotter_scan.DisplayDateTime;
-                int oldLabelBorder = uc_M.plotter_scan.LabelBorder;
 
                 EvrivexPolarPlot tmpPlotter = new EvrivexPolarPlot();
                 if (dimx > 0)
@@ -710,7 +709,7 @@ namespace DralaDex
                     bitmap = new Bitmap(tmpPlotter.Width, tmpPlotter.Height);
                 }
                 tmpPlotter.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
-                bitmap.Save(ImgPath, fm);
+                using (System.IO.FileStream fs = System.IO.File.Create(ImgPath)) bitmap.Save(fs, fm); // per flusso: il percorso con '\' vale anche sotto Mono / through a stream, so the '\' path also holds under Mono
 
                 uc_P.polarPlot.BorderTop = oldPlotterBorderTop;
                 uc_P.polarPlot.Width = old_width;

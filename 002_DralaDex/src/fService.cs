@@ -132,13 +132,15 @@ namespace DralaDex
         #endregion
 
         #region Chiamate dal thread / Calls from fMain and the thread
+        // Senza handle (finestra non ancora mostrata) BeginInvoke rifiuta e la chiamata si perde, invece di toccare
+        // i controlli da un altro thread / without a handle (form not shown yet) BeginInvoke refuses and the call is dropped
         /// <summary>
         /// Aggiunge una riga alla lista di stato (dal thread passa per Invoke).
         /// Adds a line to the status list; from another thread it goes through Invoke.
         /// </summary>
         public void SetServiceStatusListCb(string s, LogIndex idx)
         {
-            if (listStatus.InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
                 try { this.BeginInvoke((MethodInvoker)delegate () { SetServiceStatusListCb(s, idx); }); }
                 catch (Exception) { }
@@ -155,7 +157,7 @@ namespace DralaDex
         /// </summary>
         public void SetTxtServiceAnswerCb(string s, LogIndex idx)
         {
-            if (txtAnswer.InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
                 try { this.BeginInvoke((MethodInvoker)delegate () { SetTxtServiceAnswerCb(s, idx); }); }
                 catch (Exception) { }
@@ -171,7 +173,7 @@ namespace DralaDex
         /// </summary>
         public void UpdateCalibration()
         {
-            if (InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
                 try { this.BeginInvoke((MethodInvoker)UpdateCalibration); }
                 catch (Exception) { }
@@ -194,7 +196,7 @@ namespace DralaDex
         /// </summary>
         public void UpdateMain()
         {
-            if (InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
                 try { this.BeginInvoke((MethodInvoker)UpdateMain); }
                 catch (Exception) { }
@@ -223,7 +225,7 @@ namespace DralaDex
         /// </summary>
         public void UpdatePLLstate(long count, long lockedCount)
         {
-            if (InvokeRequired)
+            if (InvokeRequired || !IsHandleCreated)
             {
                 try { this.BeginInvoke((MethodInvoker)delegate () { UpdatePLLstate(count, lockedCount); }); }
                 catch (Exception) { }
