@@ -11,11 +11,15 @@ public class SetupTests
     private static T Ctl<T>(OctaApp app, string name) where T : Control => (T)app.Find(name);
 
     /// <summary>Opens the Setup tab (its InitSetup runs) as the user does.</summary>
-    private static void OpenSetup(OctaApp app) => app.Do(() =>
+    private static void OpenSetup(OctaApp app)
     {
-        TabControl tabs = app.Field<TabControl>("TabControl2");
-        tabs.SelectedTab = tabs.TabPages["Setup"];
-    });
+        app.Do(() =>
+        {
+            TabControl tabs = app.Field<TabControl>("TabControl2");
+            tabs.SelectedTab = tabs.TabPages["Setup"];
+        });
+        Assert.True(app.WaitFor(() => Ctl<ComboBox>(app, "comboPreset").Items.Count > 1));
+    }
 
     private static void SetFreq(OctaApp app, string mhz)
     {
