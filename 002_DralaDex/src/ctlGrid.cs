@@ -97,16 +97,24 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Tabella dei canali SV, riempita dal thread (AddgridDelegate / UpdategridDelegate).
-        /// SV channel table; the measurement thread fills it.
+        /// Tabella dei canali SV: vuota, il thread la riempie (RefrechCPtable -> AddgridDelegate).
+        /// SV channel table; while it is empty RefrechCPtable makes the measurement thread fill it.
         /// </summary>
         public void InitGridSpectralView()
+        {
+            DataTable t = gridData.DataSource as DataTable;
+            if (t != null && t.Columns.Contains("Frequency") && t.Rows.Count > 0) return;
+            gridData.DataSource = NewSpectralTable();
+            GlobalVar.RefrechCPtable = true;
+        }
+
+        private static DataTable NewSpectralTable()
         {
             DataTable t = new DataTable();
             t.Columns.Add("CH", typeof(int));
             t.Columns.Add("Frequency");
             t.Columns.Add("CP");
-            gridData.DataSource = t;
+            return t;
         }
         #endregion
 
@@ -212,14 +220,14 @@ namespace DralaDex
                 catch (Exception) { }
                 return;
             }
-            InitGridSpectralView();
-            DataTable t = (DataTable)gridData.DataSource;
+            DataTable t = NewSpectralTable();
             double step = GlobalVar.FilterBwPresetStep[GlobalVar.BwFilterIdx.UiVal] * 1e-6;
             for (int k = 0; k < cp.Length; k++)
             {
                 double f = centerFreq + (k - cp.Length / 2) * step;
                 t.Rows.Add(GlobalVar.CalculateChannel(f), f.ToString("0.0000"), cp[k].ToString("0.0"));
             }
+            gridData.DataSource = t;
         }
 
         /// <summary>
@@ -328,7 +336,7 @@ namespace DralaDex
         private void comboAntenna_SelectionChangeCommitted(object sender, EventArgs e)
         {
             GlobalVar.IDantennaSelected = Convert.ToInt64(comboAntenna.SelectedValue);
-            reffMain.LoadAntennaInfo(GlobalVar.IDantennaSelected);
+            reffMain.LoadAntenna_Info();
         }
 
         private void numDeg_ValueChanged(object sender, EventArgs e)

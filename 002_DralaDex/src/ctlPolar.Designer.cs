@@ -79,6 +79,7 @@ namespace DralaDex
             this.chkOnlyMCCH.Location = new System.Drawing.Point(210, 9);
             this.chkOnlyMCCH.Text = "Only MCCH";
             this.chkOnlyMCCH.Name = "chkOnlyMCCH";
+            this.chkOnlyMCCH.CheckedChanged += new System.EventHandler(this.btnRefresh_Click);
             // btnRefresh
             this.btnRefresh.Location = new System.Drawing.Point(320, 5);
             this.btnRefresh.Size = new System.Drawing.Size(90, 26);

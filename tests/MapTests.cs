@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DralaDex;
+using MainSolution;
+using Xunit;
+
+/// <summary>The Map screen (ctlMappa, IHC): a measurement clicked on the floor plan, its row and colour.</summary>
+public class MapTests
+{
+    internal static void ClickMap(OctaApp app, params int[] xy)
+    {
+        Screens.Ready(app);
+        app.Do(() => Click(app, xy));
+    }
+
+    private static void Click(OctaApp app, int[] xy)
+    {
+        Control map = app.Find("uc_I"), pic = map.Controls.Find("picMap", true)[0];
+        MethodInfo click = typeof(ctlMappa).GetMethod("picMap_MouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
+        for (int i = 0; i < xy.Length; i += 2) click.Invoke(map, new object[] { pic, new MouseEventArgs(MouseButtons.Left, 1, xy[i], xy[i + 1], 0) });
+    }
+
+    /// <summary>A click while the scan is open waits; a second point after it; both listed and drawn in the colour of their level.</summary>
+    [Fact]
+    public void ClickOnPlan_StoresEventAndMeasurements_ListsThePointsColouredByLevel_ClickDuringScanWaits()
+    {
+        using (var app = Screens.Open("IHC", "Mappa", plan: true))
+        {
+            ClickMap(app, 120, 80, 300, 200);   // la seconda mentre la prima scansione e' aperta / the second while the first scan is open
+            long id = GlobalVar.IDlastEvento;
+            Assert.True(id > 0);
+            Assert.Contains(app.Dialogs, d => d.Contains("Last Scan not finished"));
+            Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0, 120000), "scan did not end");
+            Assert.Equal("1|120|80|1", Screens.Sql("SELECT COUNT(*) || '|' || PointLoc_X || '|' || PointLoc_Y || '|' || idTipoEvento FROM tblEventi").Rows[0][0]);
+            Assert.True(Convert.ToInt32(Screens.Sql("SELECT COUNT(*) FROM tblMisurazioni WHERE idEvento = @p0 AND lac > 0", id).Rows[0][0]) > 0);
+
+            ClickMap(app, 300, 200);
+            Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0 && ((DataGridView)app.Find("gridPoints")).Rows.Count == 2, 120000), "second point");
+            app.Do(() =>
+            {
+                foreach (DataGridViewRow row in ((DataGridView)app.Find("gridPoints")).Rows)
+                {
+                    int x = Convert.ToInt32(row.Cells["PointLoc_X"].Value), y = Convert.ToInt32(row.Cells["PointLoc_Y"].Value);
+                    Color c = GlobalVar.FindColorPoint(Convert.ToDouble(row.Cells["CP"].Value));
+                    Assert.NotEqual(Color.Black.ToArgb(), c.ToArgb());
+                    Assert.Equal(c.ToArgb(), ((Bitmap)((PictureBox)app.Find("picMap")).Image).GetPixel(x, y).ToArgb());
+                }
+            });
+            Assert.Equal("120,80;300,200", Screens.Sql("SELECT group_concat(PointLoc_X || ',' || PointLoc_Y, ';') FROM tblEventi ORDER BY idEvento").Rows[0][0]);
+        }
+    }
+}
+
+/// <summary>
+/// Apre un'app con progetto e sessione nuovi dalla schermata Progetto, e una scheda.
+/// Shared by the Map, Grid and Polar tests: a new project and session made on the Project screen, then a tab.
+/// </summary>
+internal static class Screens
+{
+    public static OctaApp Open(string appCode, string tab, bool plan = false)
+    {
+        GlobalVar.PanExpertActive = GlobalVar.ModeGridIdx = false;    // vista Easy, come enEasyExp all'avvio / Easy view, as enEasyExp at start
+        // GlobalVar sopravvive a fMain: la misura riparte come in un processo nuovo / GlobalVar outlives fMain: no sweep or CP left open
+        GlobalVar.isSweepMode.UiVal = GlobalVar.isSweepMode.HwVal = 0;
+        GlobalVar.isSweepEnd = GlobalVar.PanCPstart = false;
+        GlobalVar.IDlastEvento = -1;
+        var app = new OctaApp().Login();
+        try { Prepare(app, appCode, tab, plan); }
+        catch (Exception) { app.Dispose(); throw; }
+        return app;
+    }
+
+    private static void Prepare(OctaApp app, string appCode, string tab, bool plan)
+    {
+        app.Do(() => app.Find("txtPrjName").Text = "Site");
+        app.Click("btnNewPrj");
+        app.Click("btn_" + appCode);
+        string img = Path.Combine(app.DbFolder, "plan.png");
+        using (var bmp = new Bitmap(400, 300)) bmp.Save(img);
+        app.Do(() => { app.Find("txtSessName").Text = "S1"; app.Find("txtImage").Text = plan ? img : ""; });
+        app.Click("btnNewSess");
+        // impostazioni della schermata Setup: scansione dei canali sopra -100 dBm / Setup: sweep of the channels over -100 dBm, 2 s to decode
+        GlobalVar.ModeSweepSearch = Sweep_Mode.Thr;
+        GlobalVar.SogliaSweepMode.UiVal = -100;
+        GlobalVar.TimeoutSweepMode.UiVal = 2000;
+        GlobalVar.cfgNewMeasConfirm = false;
+        Tab(app, tab);
+    }
+
+    /// <summary>
+    /// La scansione sceglie i canali tra le potenze gia' lette: si misura quando ci sono.
+    /// The sweep picks its channels from the channel powers already read: measure once they are in.
+    /// </summary>
+    public static void Ready(OctaApp app) =>
+        Assert.True(app.WaitFor(() => (app.Main.GetIHCValue() ?? new float[0]).Count(v => v > -100) >= 3), "no channel powers");
+
+    public static void Tab(OctaApp app, string tag) => app.Do(() =>
+    {
+        TabControl tc = app.Field<TabControl>("TabControl2");
+        tc.SelectedIndex = tc.TabPages.Cast<TabPage>().ToList().FindIndex(t => (string)t.Tag == tag);
+    });
+
+    public static DataTable Sql(string sql, params object[] args)
+    {
+        var dt = new DataTable();
+        using (var conn = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path))
+        using (var cmd = new SQLiteCommand(sql, conn))
+        {
+            for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+            using (var da = new SQLiteDataAdapter(cmd)) da.Fill(dt);
+        }
+        return dt;
+    }
+
+    /// <summary>Clicks an export button and answers its save dialog with the file.</summary>
+    public static void Export(OctaApp app, string button, string file)
+    {
+        app.Answer = f =>
+        {
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+            Control name = all(f).FirstOrDefault(c => c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown);
+            Button save = all(f).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Save");
+            if (name == null || save == null) return false;
+            app.Answer = null;
+            name.Text = file;
+            save.PerformClick();
+            return true;
+        };
+        app.Click(button);
+        app.WaitFor(() => app.Answer == null, 5000);
+    }
+}
