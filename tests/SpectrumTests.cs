@@ -111,6 +111,9 @@ public class SpectrumTests
                     "SELECT frequency, mcc, mnc, lac FROM tblMisurazioni WHERE lac > 0 AND idEvento = " + ev + " ORDER BY frequency").Rows
                     .Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray));
                 Assert.Equal(new[] { "390012500 222 10 1101", "392512500 222 10 1102", "393762500 222 10 1102" }, rows);
+                // and the channel power of every listed channel, the first one included
+                Assert.Equal("390012500,392512500,393762500,394637500", dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path,
+                    "SELECT group_concat(frequency) FROM (SELECT frequency FROM tblMisurazioni WHERE lac = 0 AND idEvento = " + ev + " ORDER BY frequency)").Rows[0][0]);
             }
             Assert.True(app.WaitFor(() => app.Find("lblLac").Text == "LAC: 2"));
         }

@@ -378,8 +378,8 @@ namespace DralaDex
                         {
                             int idx = Array.IndexOf(MainSolution.GlobalVar.FreqList, MainSolution.GlobalVar.FreqTable[i]);
                             // In segmented-table mode a frequency is saved only when it appears in
-                            // FreqList at an index above 0. Standard mode saves every entry.
-                            if (MainSolution.GlobalVar.ModeSweepSearch == MainSolution.Sweep_Mode.Segmented_table && idx > 0)
+                            // FreqList. Standard mode saves every entry.
+                            if (MainSolution.GlobalVar.ModeSweepSearch == MainSolution.Sweep_Mode.Segmented_table && idx >= 0)
                             {
                                 ibQRY = SaveOnTblMisurazioniQry(MainSolution.GlobalVar.FreqTable[i], cp[i], ber[i]);
                                 command.CommandText = ibQRY;
