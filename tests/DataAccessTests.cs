@@ -37,6 +37,9 @@ public class DataAccessTests : IClassFixture<OctaDbFolder>
     private readonly OctaDbFolder db;
     public DataAccessTests(OctaDbFolder db) { this.db = db; }
 
+    /// <summary>An INSERT into the project DB with the values args as @p0, @p1, …; gives the new row's id.</summary>
+    private long Insert(string sql, params object[] args) => Convert.ToInt64(Screens.SqlIn(db.Project, sql + "; SELECT last_insert_rowid()", args).Rows[0][0]);
+
     [Fact]
     public void InstallCreatesBothDatabasesOnceAndKeepsAProjectInPlace()
     {
@@ -58,9 +61,9 @@ public class DataAccessTests : IClassFixture<OctaDbFolder>
             long second = dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblProgetti(dscProgetto,note, azienda,utente,luogo) VALUES ('P2','','','','');");
             Assert.True(first > 0);
             Assert.Equal(first + 1, second);
-            Assert.Equal("P2", dal.GetScalarFromDbSQLite(db.Project, "SELECT DISTINCT dscProgetto FROM tblProgetti WHERE idProgetti = " + second));
+            Assert.Equal("P2", Screens.SqlIn(db.Project, "SELECT dscProgetto FROM tblProgetti WHERE idProgetti = @p0", second).Rows[0][0]);
             // an UPDATE succeeds with a non-negative result (UpdateDbVer), a bad statement gives -1
-            Assert.True(dal.SaveDataToDbSQLite(db.Project, "UPDATE tblProgetti SET note='x' WHERE idProgetti=" + first) >= 0);
+            Assert.True(dal.SaveDataToDbSQLite(db.Project, "UPDATE tblProgetti SET note='x' WHERE dscProgetto='P1'") >= 0);
             Assert.Equal(-1, dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblNothing(a) VALUES (1)"));
             Assert.Equal(-1, dal.SaveImageDataSQLite(db.Project, "INSERT INTO tblNothing(a) VALUES (@img)", new byte[1]));
         }
@@ -79,7 +82,7 @@ public class DataAccessTests : IClassFixture<OctaDbFolder>
         {
             long idMappe = dal.SaveImageDataSQLite(db.Project, "INSERT INTO tblMappe(mappa,dscMappa,pathImg) VALUES (@img,'plan.png', 'Temp');", image);
             long idSessione = dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblSessioni(dscSessione,level,idProgetti,idSysApplicazione) VALUES ('S','0',1,2);");
-            dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblMappeXSessioni(idSessione,idMappe) VALUES (" + idSessione + ", " + idMappe + ");");
+            Screens.SqlIn(db.Project, "INSERT INTO tblMappeXSessioni(idSessione,idMappe) VALUES (@p0, @p1)", idSessione, idMappe);
             Assert.Equal(image, (byte[])dal.GetScalarFromDbSQLite(db.Project, "SELECT DISTINCT mappa FROM tblMappe, tblMappeXSessioni WHERE tblMappe.IDMappe=tblMappeXSessioni.idMappe  AND tblMappeXSessioni.idSessione = " + idSessione));
             Assert.Null(dal.GetScalarFromDbSQLite(db.Project, "SELECT DISTINCT mappa FROM tblMappe, tblMappeXSessioni WHERE tblMappe.IDMappe=tblMappeXSessioni.idMappe  AND tblMappeXSessioni.idSessione = -5"));
         }
@@ -136,15 +139,15 @@ public class DataAccessTests : IClassFixture<OctaDbFolder>
         {
             long s = dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblSessioni(dscSessione,level,idProgetti,idSysApplicazione) VALUES ('V','0',1,2);");
             string ev = "INSERT INTO tblEventi(idTipoEvento, counter, idCPBandwidth, idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span, CenterFrequency, angle, posHAntenna, PointLoc_X, PointLoc_Y, PointDim, PointColor, Setup) VALUES ";
-            long e1 = dal.SaveDataToDbSQLite(db.Project, ev + "(1, 0, 3, " + s + ", 1, '', -1, 1000000, 392512500, -1, 0, 10, 20, 8, 'Red', 'A:30;');");
-            long e2 = dal.SaveDataToDbSQLite(db.Project, ev + "(1, 0, 3, " + s + ", 1, '', -1, 1000000, 392512500, -1, 0, 30, 40, 8, 'Red', 'A:30;');");
-            long sub = dal.SaveDataToDbSQLite(db.Project, ev + "(4, 1, 3, " + s + ", 1, '', -1, 1000000, 392512500, 90, 0, 10, 20, 0, 'Red', 'A:30;');");
+            long e1 = Insert(ev + "(1, 0, 3, @p0, 1, '', -1, 1000000, 392512500, -1, 0, 10, 20, 8, 'Red', 'A:30;')", s);
+            long e2 = Insert(ev + "(1, 0, 3, @p0, 1, '', -1, 1000000, 392512500, -1, 0, 30, 40, 8, 'Red', 'A:30;')", s);
+            long sub = Insert(ev + "(4, 1, 3, @p0, 1, '', -1, 1000000, 392512500, 90, 0, 10, 20, 0, 'Red', 'A:30;')", s);
             // e1: a decoded cell (full insert) and a stronger undecoded carrier (short insert); e2: short inserts only
-            dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,dlFreq,ulFreq,mnc,mainch,mcc,lac,FN,MN,BER) VALUES (" + e1 + ", -1, 392512500, -70.5, 392512500, 382512500, 1, 3700, 222, 1001, 5, 7, 2.5)");
-            dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,dlFreq,ulFreq,mnc,mainch,mcc,lac,FN,MN,BER) VALUES (" + e1 + ", -1, 392512500, -75.0, 392512500, 382512500, 1, 3700, 222, 1001, 5, 7, 1.5)");
-            dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES (" + e1 + ", -1, 392537500, -60.00,0.00);");
-            dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES (" + e2 + ", -1, 392537500, -80.00,0.00);");
-            dal.SaveDataToDbSQLite(db.Project, "INSERT INTO tblMisurazioniSub(idEventoSub,idEvento,idPosizione,indexSub,cpmax,cpmin,cpavg,cpavg2,cpavg8,cpavg16,cpavg32,cpavgcounter,meastime) VALUES (" + sub + ", " + e1 + ", -1, 1, -50.00,-60.00,-55.00,-55.00,-55.00,-55.00,-55.00,12,2);");
+            Screens.SqlIn(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,dlFreq,ulFreq,mnc,mainch,mcc,lac,FN,MN,BER) VALUES (@p0, -1, 392512500, -70.5, 392512500, 382512500, 1, 3700, 222, 1001, 5, 7, 2.5)", e1);
+            Screens.SqlIn(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,dlFreq,ulFreq,mnc,mainch,mcc,lac,FN,MN,BER) VALUES (@p0, -1, 392512500, -75.0, 392512500, 382512500, 1, 3700, 222, 1001, 5, 7, 1.5)", e1);
+            Screens.SqlIn(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES (@p0, -1, 392537500, -60.00,0.00)", e1);
+            Screens.SqlIn(db.Project, "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES (@p0, -1, 392537500, -80.00,0.00)", e2);
+            Screens.SqlIn(db.Project, "INSERT INTO tblMisurazioniSub(idEventoSub,idEvento,idPosizione,indexSub,cpmax,cpmin,cpavg,cpavg2,cpavg8,cpavg16,cpavg32,cpavgcounter,meastime) VALUES (@p0, @p1, -1, 1, -50.00,-60.00,-55.00,-55.00,-55.00,-55.00,-55.00,12,2)", sub, e1);
 
             // counters 0 are renumbered from viewCOUNTEVENTI (UpdateCounterEventi), which runs UPDATEs through GetTbl_From_StringSQLite
             DataTable count = dal.GetTbl_From_StringSQLite(db.Project, "select * from viewCOUNTEVENTI where idSessione = " + s + " ORDER BY idEvento");

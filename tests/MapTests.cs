@@ -107,10 +107,13 @@ internal static class Screens
         tc.SelectedIndex = tc.TabPages.Cast<TabPage>().ToList().FindIndex(t => (string)t.Tag == tag);
     });
 
-    public static DataTable Sql(string sql, params object[] args)
+    public static DataTable Sql(string sql, params object[] args) => SqlIn(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, sql, args);
+
+    /// <summary>Runs sql on the database file db with the values args as @p0, @p1, ….</summary>
+    public static DataTable SqlIn(string db, string sql, params object[] args)
     {
         var dt = new DataTable();
-        using (var conn = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path))
+        using (var conn = new SQLiteConnection("Data Source =" + db))
         using (var cmd = new SQLiteCommand(sql, conn))
         {
             for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);

@@ -54,7 +54,7 @@ public class ProjectTests
         {
             long prj = NewProject(app, "Site A");
             Assert.True(prj > 0);
-            Assert.Equal("Site A|Roma", Sql(Db, "SELECT dscProgetto || '|' || luogo FROM tblProgetti WHERE idProgetti=" + prj).Rows[0][0]);
+            Assert.Equal("Site A|Roma", Screens.Sql("SELECT dscProgetto || '|' || luogo FROM tblProgetti WHERE idProgetti = @p0", prj).Rows[0][0]);
             Assert.Equal(new string[0], DisabledApps(app));
             Assert.StartsWith("Project: Site A", Label(app));
 
@@ -68,8 +68,8 @@ public class ProjectTests
             long sess = GlobalVar.IDloadSessione;
             Assert.True(sess > 0);
             Assert.Equal(prj, GlobalVar.IDloadProject);
-            DataRow r = Sql(Db, "SELECT s.dscSessione, a.Codice, m.mappa, m.dscMappa FROM tblSessioni s JOIN tblSysApplicazioni a ON a.idSysApplicazione = s.idSysApplicazione"
-                + " JOIN tblMappeXSessioni x ON x.idSessione = s.idSessione JOIN tblMappe m ON m.IDMappe = x.idMappe WHERE s.idSessione=" + sess).Rows[0];
+            DataRow r = Screens.Sql("SELECT s.dscSessione, a.Codice, m.mappa, m.dscMappa FROM tblSessioni s JOIN tblSysApplicazioni a ON a.idSysApplicazione = s.idSysApplicazione"
+                + " JOIN tblMappeXSessioni x ON x.idSessione = s.idSessione JOIN tblMappe m ON m.IDMappe = x.idMappe WHERE s.idSessione = @p0", sess).Rows[0];
             Assert.Equal(new object[] { "Floor 1", "IHC", "plan.png" }, new[] { r[0], r[1], r[3] });
             Assert.Equal(File.ReadAllBytes(img), (byte[])r[2]);
             Assert.StartsWith("Project: Site A \\ Session:Floor 1", Label(app));
@@ -78,7 +78,7 @@ public class ProjectTests
             app.Click("btnDelSess");
             Assert.Equal(0, Sessions(app));
             Assert.Equal(-1, GlobalVar.IDloadSessione);
-            Assert.Equal(1L, Sql(Db, "SELECT eliminated FROM tblSessioni WHERE idSessione=" + sess).Rows[0][0]);
+            Assert.Equal(1L, Screens.Sql("SELECT eliminated FROM tblSessioni WHERE idSessione = @p0", sess).Rows[0][0]);
         }
     }
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using DataAccessLayer;
 using DralaDex;
 using MainSolution;
 using Xunit;
@@ -105,16 +104,12 @@ public class SpectrumTests
             Assert.True(ev > 0);
             Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento == -1 && sweepButton() == "SWEEP OFF", 60000), "the scan did not end");
 
-            using (var dal = new DALUtility())
-            {
-                var rows = dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path,
-                    "SELECT frequency, mcc, mnc, lac FROM tblMisurazioni WHERE lac > 0 AND idEvento = " + ev + " ORDER BY frequency").Rows
-                    .Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray));
-                Assert.Equal(new[] { "390012500 222 10 1101", "392512500 222 10 1102", "393762500 222 10 1102" }, rows);
-                // and the channel power of every listed channel, the first one included
-                Assert.Equal("390012500,392512500,393762500,394637500", dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path,
-                    "SELECT group_concat(frequency) FROM (SELECT frequency FROM tblMisurazioni WHERE lac = 0 AND idEvento = " + ev + " ORDER BY frequency)").Rows[0][0]);
-            }
+            var rows = Screens.Sql("SELECT frequency, mcc, mnc, lac FROM tblMisurazioni WHERE lac > 0 AND idEvento = @p0 ORDER BY frequency", ev).Rows
+                .Cast<System.Data.DataRow>().Select(r => string.Join(" ", r.ItemArray));
+            Assert.Equal(new[] { "390012500 222 10 1101", "392512500 222 10 1102", "393762500 222 10 1102" }, rows);
+            // and the channel power of every listed channel, the first one included
+            Assert.Equal("390012500,392512500,393762500,394637500",
+                Screens.Sql("SELECT group_concat(frequency) FROM (SELECT frequency FROM tblMisurazioni WHERE lac = 0 AND idEvento = @p0 ORDER BY frequency)", ev).Rows[0][0]);
             Assert.True(app.WaitFor(() => app.Find("lblLac").Text == "LAC: 2"));
         }
     }

@@ -1,11 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-
-// le regole di scala dei grafici sono provate da tests/PlotTests.cs / plot scale rules are tested there
-[assembly: InternalsVisibleTo("Tests")]
 
 namespace MainSolution {
 
