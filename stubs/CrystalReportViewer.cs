@@ -12,7 +12,7 @@ namespace CrystalDecisions.Windows.Forms
         None
     }
 
-    /// <summary>Visualizzatore del report / report viewer.</summary>
+    /// <summary>Report viewer.</summary>
     public class CrystalReportViewer : Control
     {
         private readonly FlowLayoutPanel page = new FlowLayoutPanel();
@@ -27,7 +27,7 @@ namespace CrystalDecisions.Windows.Forms
             Controls.Add(page);
         }
 
-        #region Proprietà del designer / designer properties (no tool panel, group tree or logo in the stand-in)
+        #region Designer properties (no tool panel, group tree or logo in the stand-in)
         public int ActiveViewIndex { get; set; }
         public bool ShowGroupTreeButton { get; set; }
         public bool ShowLogo { get; set; }
@@ -41,7 +41,7 @@ namespace CrystalDecisions.Windows.Forms
         }
         #endregion
 
-        /// <summary>Il report da mostrare / the report shown; null empties the viewer.</summary>
+        /// <summary>The report shown; null empties the viewer.</summary>
         public object ReportSource
         {
             get { return reportSource; }

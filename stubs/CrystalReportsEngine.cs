@@ -7,7 +7,7 @@ using System.ComponentModel;
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-    /// <summary>Documento di report / report document: its tables are named by the report definition.</summary>
+    /// <summary>Report document: its tables are named by the report definition.</summary>
     public class ReportDocument : Component
     {
         protected ReportDocument(params string[] tableNames)
@@ -56,7 +56,7 @@ namespace CrystalDecisions.CrystalReports.Engine
         }
     }
 
-    /// <summary>Tabella del report / report table: Name and the data source set on it.</summary>
+    /// <summary>Report table: Name and the data source set on it.</summary>
     public class Table
     {
         internal Table(string name)

@@ -5,11 +5,11 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Modello del convertitore (OL1) / down-converter (LO1) model. Every frequency it gives is in Hz.
+    /// Down-converter (LO1) model. Every frequency it gives is in Hz.
     /// </summary>
     public class PLLdownConverterClass
     {
-        #region Valori di costruzione / construction values (Hz)
+        #region Construction values (Hz)
         private readonly double referenceHz;     // PLL1 reference (nominal PLLconstants.FREQ_REF__50MHz)
         private readonly double tunedHz;         // frequency the board is tuned to (FM command)
         private readonly double if1Hz;           // IF1 of the tuning row
@@ -49,7 +49,7 @@ namespace MainSolution
         }
 
         /// <summary>
-        /// Errore dell'OL1 per un riferimento fuori dal nominale / LO1 error of a reference away
+        /// LO1 error of a reference away
         /// from the nominal 50 MHz: 50.000050 MHz at LO1 400 MHz gives 400 Hz.
         /// </summary>
         public double ErrorFreq

@@ -14,7 +14,7 @@ namespace PNA4500DllInterface
 {
     public static class PNA4500DllInterfaceClass
     {
-        #region Costanti / constants
+        #region Constants
         private const int NominalClockHz = 122880000;       // ADC clock (fMain-tool: ClockFrequency = offset + 122880000)
         private const int RecordSeconds = 10;               // length of one recording (as GlobalVar.RecDurationTime_ms)
         private const double OverloadDbm = -15;             // a carrier this strong in the span overloads the front end
@@ -24,7 +24,7 @@ namespace PNA4500DllInterface
         private const int StatSymbols = 255, StatBlock = 17; // one burst of symbols, 15 blocks for the CRC count
         #endregion
 
-        #region Stato del ricevitore / receiver state
+        #region Receiver state
         private static readonly object sync = new object();
         private static ReceiverScenario scenario;
         private static readonly Stopwatch clock = Stopwatch.StartNew();     // TETRA slot timing
@@ -44,7 +44,7 @@ namespace PNA4500DllInterface
         private static readonly Dictionary<int, byte[]> eeprom = new Dictionary<int, byte[]>();
         #endregion
 
-        #region Gestione / management
+        #region Management
         /// <summary>Scenario in use (read on first use), shared with the PLL board stand-in.</summary>
         internal static ReceiverScenario CurrentScenario
         {
@@ -58,7 +58,7 @@ namespace PNA4500DllInterface
             }
         }
 
-        /// <summary>Avvio della gestione HW: 0 = OK, altrimenti codice DeviceInfoHwClass.</summary>
+        /// <summary>Start of the HW handling: 0 = OK, else a DeviceInfoHwClass code.</summary>
         public static int StartHwManagemt()
         {
             lock (sync)
@@ -69,7 +69,7 @@ namespace PNA4500DllInterface
             }
         }
 
-        /// <summary>Ferma acquisizione, registrazione e GPS / stops acquisition, recording and GPS.</summary>
+        /// <summary>Stops acquisition, recording and GPS.</summary>
         public static void StopHwManagemt()
         {
             lock (sync)
@@ -104,7 +104,7 @@ namespace PNA4500DllInterface
                     case 0x12:
                     case 0x23:
                     case 0x24:
-                        // abilitazioni di servizio, un byte / service enables, one byte
+                        // service enables, one byte
                         if (data.Length != 1) return -1;
                         len = 1;
                         return 0;
@@ -147,7 +147,7 @@ namespace PNA4500DllInterface
                     case 0x1e:
                         if (data.Length < 8) return -1;
                         bbandLevel = BitConverter.ToSingle(data, 4);
-                        // solo 0x1c scrive la EEPROM / only 0x1c writes it to the EEPROM
+                        // only 0x1c writes it to the EEPROM
                         if (cmd == 0x1c) Array.Copy(data, 4, Chip(EepromChip), EepromBBandLevelAddr, 4);
                         len = 8;
                         return 0;
@@ -167,7 +167,7 @@ namespace PNA4500DllInterface
                     case 0x26: return SpectrumParams(data, ref len);
                     case 0x27: return Constellation(ref data, ref len);
                     case 0x28:
-                        // il tono misurato corregge il clock di campionamento / the measured tone corrects the ADC clock
+                        // the measured tone corrects the ADC clock
                         if (data.Length < 12) return -1;
                         uint ftune = BitConverter.ToUInt32(data, 4);
                         if (ftune == 0 || Math.Round(ncoIfHz) <= 0) return -1;
@@ -193,10 +193,10 @@ namespace PNA4500DllInterface
         }
         #endregion
 
-        #region Identità / identity (0x10)
+        #region Identity (0x10)
         /// <summary>
-        /// Apertura del dispositivo: rilegge lo scenario e azzera lo stato (la EEPROM resta se lo
-        /// scenario è lo stesso, altrimenti riparte dal contenuto di fabbrica dello scenario).
+        /// Opening the device reads the scenario again and resets the state (the EEPROM stays if the
+        /// scenario is the same, else it restarts from the scenario's factory content).
         /// Device opened: the 106-byte identity block of DeviceInfoHwClass.
         /// </summary>
         private static int DeviceInfo(ref byte[] data, ref int len)
@@ -248,7 +248,7 @@ namespace PNA4500DllInterface
         }
         #endregion
 
-        #region Tabella ricevitori e parametri / receivers table and parameters (0x04, 0x26, 0x07, 0x08)
+        #region Receivers table and parameters (0x04, 0x26, 0x07, 0x08)
         /// <summary>Config, traces, 0, type, filter, length, nFreq; flags; freqs; nCfg; HW config words (kept for the recorded file).</summary>
         private static int SweepTable(byte[] data, ref int len)
         {
@@ -279,7 +279,7 @@ namespace PNA4500DllInterface
             if (cpStep > 0)
             {
                 nPow = (int)Math.Floor((double)(specStop - specStart) / cpStep + 0.5);
-                // raster TETRA: numero dispari, un canale sul centro (come GlobalVar.CheckStartStop_daCenter)
+                // TETRA raster: odd number, one channel on the centre (as GlobalVar.CheckStartStop_daCenter)
                 if (cpStep == 25000 && nPow % 2 == 0) nPow--;
                 if (nPow < 0) nPow = 0;
             }
@@ -321,7 +321,7 @@ namespace PNA4500DllInterface
             double v;
             if (code == 6)
             {
-                // la registrazione finisce da sola / a recording ends by itself
+                // a recording ends by itself
                 if (acqMode == 2 && recTimer.Elapsed.TotalSeconds >= RecordSeconds)
                 {
                     FinishRecording();
@@ -360,7 +360,7 @@ namespace PNA4500DllInterface
         }
         #endregion
 
-        #region Spettro e potenze di canale / spectrum and channel powers (0x13, 0x0f)
+        #region Spectrum and channel powers (0x13, 0x0f)
         /// <summary>Reply: i32 M, M levels, i32 P, P channel powers (ptsSize bytes each).</summary>
         private static int MainSpectrum(ref byte[] data, ref int len)
         {
@@ -428,10 +428,10 @@ namespace PNA4500DllInterface
         }
         #endregion
 
-        #region Ricevitori TETRA / TETRA receivers (0x27, 0x18, 0x11)
+        #region TETRA receivers (0x27, 0x18, 0x11)
         /// <summary>
-        /// Simboli π/4-DQPSK come li vede il ricevitore dopo l'AGC: ampiezza e rumore seguono il
-        /// livello della portante sulla frequenza. Received symbols: sent[k] is the phase index sent.
+        /// π/4-DQPSK symbols as the receiver sees them after the AGC: amplitude and noise follow the
+        /// level of the carrier at the frequency. sent[k] is the phase index sent.
         /// </summary>
         private static double[] Symbols(uint f, int n, int[] sent, out double sigma)
         {
@@ -482,7 +482,7 @@ namespace PNA4500DllInterface
             double sigma;
             double[] iq = Symbols(f, StatSymbols, sent, out sigma);
 
-            // errore vettoriale rispetto al punto ideale più vicino / vector error to the nearest ideal point
+            // vector error to the nearest ideal point
             double pow = 0, err = 0;
             for (int k = 0; k < StatSymbols; k++) pow += iq[2 * k] * iq[2 * k] + iq[2 * k + 1] * iq[2 * k + 1];
             double rms = Math.Sqrt(pow / StatSymbols);
@@ -513,7 +513,7 @@ namespace PNA4500DllInterface
         }
 
         /// <summary>
-        /// Cella della portante su f, se il C/N basta; altrimenti nessuna decodifica (-1).
+        /// Cell of the carrier on f, if the C/N is enough; else no decode (-1).
         /// Reply: ch, 15 u32 of the main cell, nadj × (carrier, dl, ul, mcc, mnc, la).
         /// </summary>
         private static int TetraDecode(ref byte[] data, ref int len)
@@ -531,7 +531,7 @@ namespace PNA4500DllInterface
             if (data.Length < size) data = new byte[size];
             Array.Clear(data, 0, data.Length);
 
-            // temporizzazione TETRA: slot 85/6 ms, 4 slot per trama, 18 trame, 60 multitrame
+            // TETRA timing: slot 85/6 ms, 4 slots per frame, 18 frames, 60 multiframes
             long slots = clock.ElapsedMilliseconds * 6 / 85;
             long frames = slots / 4;
             uint[] main = { cell.DlUsage, cell.Cc, (uint)(slots % 4), (uint)(frames % 18 + 1), (uint)(frames / 18 % 60 + 1),
@@ -653,7 +653,7 @@ namespace PNA4500DllInterface
             return 0;
         }
 
-        /// <summary>Contenuto di un chip EEPROM, vergine = 0xFF / EEPROM chip content, blank = 0xFF.</summary>
+        /// <summary>EEPROM chip content, blank = 0xFF.</summary>
         private static byte[] Chip(byte cs)
         {
             byte[] chip;
@@ -667,7 +667,7 @@ namespace PNA4500DllInterface
         }
         #endregion
 
-        #region Utilità / helpers
+        #region Helpers
         private static void Put(byte[] r, int off, int v)
         {
             Array.Copy(BitConverter.GetBytes(v), 0, r, off, 4);

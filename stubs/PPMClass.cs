@@ -16,7 +16,7 @@ using PNA4500DllInterface;
 namespace MainSolution
 {
     /// <summary>
-    /// Driver della scheda PLL / PLL board driver. Locked, Power, HwInit, CalibLine: -1 unknown, 0 no, 1 yes.
+    /// PLL board driver. Locked, Power, HwInit, CalibLine: -1 unknown, 0 no, 1 yes.
     /// </summary>
     public class PPMClass
     {
@@ -30,7 +30,7 @@ namespace MainSolution
             Status = "";
         }
 
-        #region Stato / state
+        #region State
         public bool Initialized { get; private set; }
         public bool Enabled { get; set; }
         public string Status { get; set; }
@@ -42,7 +42,7 @@ namespace MainSolution
         #endregion
 
         /// <summary>
-        /// Invia un comando alla scheda e ne decodifica la risposta / sends one command and decodes
+        /// Sends one command and decodes
         /// the answer. Returns 0 when done, -1 when the third character of the reply is '?' or '!'.
         /// </summary>
         public int Sys_DecodeCommand(string cmd, ref string reply)

@@ -11,19 +11,18 @@ using System.Xml;
 namespace PNA4500DllInterface
 {
     /// <summary>
-    /// Scenario del ricevitore simulato: identità, celle TETRA, portanti, GPS, scheda PLL.
     /// Simulated receiver's scenario: identity, TETRA cells, carriers, GPS, PLL board.
     /// </summary>
     internal class ReceiverScenario
     {
-        #region Impostazioni / settings
+        #region Settings
         public const string SettingName = "OctaScenario";   // appSetting (path, or "none")
         public const string EnvName = "OCTA_SCENARIO";      // environment variable, wins over the appSetting
         public const string DefaultFile = "OctaScenario.xml";
         public const string NoDevice = "none";
         #endregion
 
-        #region Canalizzazione TETRA / TETRA channel raster (as GlobalVar.ConvertCHtoFreq)
+        #region TETRA channel raster (as GlobalVar.ConvertCHtoFreq)
         public const double ChannelHz = 25000;
         public const double RasterBaseHz = 300012500;
         public const double DecodeMinSnrDb = 10;            // C/N needed to decode a cell
@@ -45,7 +44,7 @@ namespace PNA4500DllInterface
 
         private static readonly Random rnd = new Random();
 
-        #region Caricamento / loading
+        #region Loading
         /// <summary>
         /// Reads the scenario named by OCTA_SCENARIO, else by the appSetting OctaScenario, else
         /// OctaScenario.xml beside this assembly. Relative paths start from the program folder.
@@ -99,7 +98,7 @@ namespace PNA4500DllInterface
             XmlElement pll = root["pll"];
             if (pll != null) sc.PllFirmware = pll.GetAttribute("firmware");
 
-            // contenuto di fabbrica della EEPROM / factory EEPROM content (hex bytes)
+            // factory EEPROM content (hex bytes)
             foreach (XmlElement e in root.GetElementsByTagName("eeprom"))
             {
                 string[] hex = e.InnerText.Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -108,7 +107,7 @@ namespace PNA4500DllInterface
                 sc.Eeprom.Add(Tuple.Create((byte)Hex(e, "chip"), (int)Hex(e, "addr"), bytes));
             }
 
-            // celle e portanti / cells and carriers
+            // cells and carriers
             List<Cell> cells = new List<Cell>();
             foreach (XmlNode n in root.ChildNodes)
             {
@@ -137,7 +136,7 @@ namespace PNA4500DllInterface
                 }
             }
 
-            // vicine: dati dalla cella citata o dall'elemento / neighbours: from the named cell or the element
+            // neighbours: from the named cell or the element
             foreach (Cell c in cells)
             {
                 foreach (XmlElement k in c.Element.GetElementsByTagName("neighbour"))
@@ -177,7 +176,7 @@ namespace PNA4500DllInterface
         }
         #endregion
 
-        #region Modello del segnale / signal model
+        #region Signal model
         public static int ChannelOf(double fHz)
         {
             int ch = (int)Math.Round((fHz - RasterBaseHz) / ChannelHz);
@@ -188,8 +187,8 @@ namespace PNA4500DllInterface
         public static double ToDb(double lin) { return 10 * Math.Log10(lin); }
 
         /// <summary>
-        /// Forma spettrale di una portante TETRA (coseno rialzato, 18 ksym/s, roll-off 0.35):
-        /// 1 fino a ±5.85 kHz, 0 oltre ±12.15 kHz. / TETRA carrier's spectral shape.
+        /// Spectral shape of a TETRA carrier (raised cosine, 18 ksym/s, roll-off 0.35):
+        /// 1 up to ±5.85 kHz, 0 beyond ±12.15 kHz.
         /// </summary>
         public static double Shape(double dfHz)
         {
@@ -220,7 +219,7 @@ namespace PNA4500DllInterface
             double lin = 0;
             foreach (Carrier c in Carriers)
             {
-                // integra la forma a passi di 100 Hz / shape integrated in 100 Hz steps
+                // shape integrated in 100 Hz steps
                 double inside = 0, total = 0;
                 for (double df = -12150; df <= 12150; df += 100)
                 {
@@ -261,7 +260,7 @@ namespace PNA4500DllInterface
         #endregion
     }
 
-    /// <summary>Una portante / one carrier (Hz, dBm), with the cell it belongs to (null: not TETRA).</summary>
+    /// <summary>One carrier (Hz, dBm), with the cell it belongs to (null: not TETRA).</summary>
     internal class Carrier
     {
         public double FreqHz;
@@ -276,7 +275,7 @@ namespace PNA4500DllInterface
         }
     }
 
-    /// <summary>Cella TETRA come la riporta la decodifica / TETRA cell as the decode reports it.</summary>
+    /// <summary>TETRA cell as the decode reports it.</summary>
     internal class Cell
     {
         public uint Mcc, Mnc, La, Cc, MainCarrier, DlHz, UlHz, DlUsage, TxPwrMax, RxLevMin;

@@ -38,7 +38,7 @@ public class GridTests
             Assert.Equal(Shown(app), Sheet(empty));
             Assert.Single(Sheet(empty));
 
-            // rotore abilitato e aperto come al caricamento del preset / rotor enabled and opened as the preset load does
+            // rotor enabled and opened as the preset load does
             GlobalVar.rotor._rotEnabled = true;
             GlobalVar.rotor._rotCOM = "COM1";
             short pos;

@@ -33,7 +33,7 @@ public class MapTests
     {
         using (var app = Screens.Open("IHC", "Mappa", plan: true))
         {
-            ClickMap(app, 120, 80, 300, 200);   // la seconda mentre la prima scansione e' aperta / the second while the first scan is open
+            ClickMap(app, 120, 80, 300, 200);   // the second while the first scan is open
             long id = GlobalVar.IDlastEvento;
             Assert.True(id > 0);
             Assert.Contains(app.Dialogs, d => d.Contains("Last Scan not finished"));
@@ -59,15 +59,14 @@ public class MapTests
 }
 
 /// <summary>
-/// Apre un'app con progetto e sessione nuovi dalla schermata Progetto, e una scheda.
 /// Shared by the Map, Grid and Polar tests: a new project and session made on the Project screen, then a tab.
 /// </summary>
 internal static class Screens
 {
     public static OctaApp Open(string appCode, string tab, bool plan = false)
     {
-        GlobalVar.PanExpertActive = GlobalVar.ModeGridIdx = false;    // vista Easy, come enEasyExp all'avvio / Easy view, as enEasyExp at start
-        // GlobalVar sopravvive a fMain: la misura riparte come in un processo nuovo / GlobalVar outlives fMain: no sweep or CP left open
+        GlobalVar.PanExpertActive = GlobalVar.ModeGridIdx = false;    // Easy view, as enEasyExp at start
+        // GlobalVar outlives fMain: no sweep or CP left open
         GlobalVar.isSweepMode.UiVal = GlobalVar.isSweepMode.HwVal = 0;
         GlobalVar.isSweepEnd = GlobalVar.PanCPstart = false;
         GlobalVar.IDlastEvento = -1;
@@ -86,7 +85,7 @@ internal static class Screens
         using (var bmp = new Bitmap(400, 300)) bmp.Save(img);
         app.Do(() => { app.Find("txtSessName").Text = "S1"; app.Find("txtImage").Text = plan ? img : ""; });
         app.Click("btnNewSess");
-        // impostazioni della schermata Setup: scansione dei canali sopra -100 dBm / Setup: sweep of the channels over -100 dBm, 2 s to decode
+        // Setup: sweep of the channels over -100 dBm, 2 s to decode
         GlobalVar.ModeSweepSearch = Sweep_Mode.Thr;
         GlobalVar.SogliaSweepMode.UiVal = -100;
         GlobalVar.TimeoutSweepMode.UiVal = 2000;
@@ -95,7 +94,6 @@ internal static class Screens
     }
 
     /// <summary>
-    /// La scansione sceglie i canali tra le potenze gia' lette: si misura quando ci sono.
     /// The sweep picks its channels from the channel powers already read: measure once they are in.
     /// </summary>
     public static void Ready(OctaApp app) =>

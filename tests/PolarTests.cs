@@ -29,7 +29,7 @@ public class PolarTests
             GlobalVar.DiagramViewLine.UiVal = 12;
             Screens.Tab(app, "Diagram");
             double[,] v = Lines(app);
-            Assert.Equal(new[] { 3, 24 }, new[] { v.GetLength(0), v.GetLength(1) });     // 3602 TCH, 3700 e 3750 MCCH; 360/15 angoli / angles
+            Assert.Equal(new[] { 3, 24 }, new[] { v.GetLength(0), v.GetLength(1) });     // 3602 TCH, 3700 and 3750 MCCH; 360/15 angles
             int[] levels = { -55, -68, -81 };
             for (int r = 0; r < 3; r++)
             {

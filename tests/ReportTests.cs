@@ -186,7 +186,7 @@ public class ReportTests
     [Fact]
     public void NoSessionOpen_ShowsItsMessage_AnotherApp_ComingSoon()
     {
-        // il Report e' offerto anche a SV / the Report tab is offered to SV as well
+        // the Report tab is offered to SV as well
         using (var app = Session("SV", f => { using (var dal = new DataAccessLayer.DALUtility()) dal.SaveDataToDbSQLite(f + "/octadb.db", "INSERT INTO tblSysAppXControlli VALUES (5, 9, 7, 1)"); }))
         {
             Generate(app);

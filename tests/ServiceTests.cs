@@ -35,7 +35,7 @@ public class ServiceTests
     [Fact]
     public void Calibration_LevelOffsetWrittenToEeprom_ReadsBackAfterAnotherSet()
     {
-        // scenario proprio: la EEPROM dello stand-in riparte vergine / own scenario: the stand-in's EEPROM starts blank
+        // own scenario: the stand-in's EEPROM starts blank
         string scenario = Path.Combine(Path.GetTempPath(), "octa-service-" + Guid.NewGuid().ToString("N") + ".xml");
         File.Copy(Path.Combine(OctaApp.OutDir, "OctaScenario.xml"), scenario);
         using (var app = new OctaApp(scenario))
@@ -47,7 +47,7 @@ public class ServiceTests
                 CheckBox row = app.Do(() => table.Controls.OfType<CheckBox>().Single(c => c.Text == "Preamplifier On level offset"));
                 Func<int, Control> cell = col => app.Do(() => table.GetControlFromPosition(col, table.GetRow(row)));
                 app.Do(() => Ctl<CheckBox>(f, "chkService").Checked = true);
-                // il thread di misura entra in calibrazione (dopo aver letto la EEPROM all'avvio) / the engine enters calibration after its start
+                // the engine enters calibration after its start
                 Assert.True(app.WaitFor(() => StatusHas(app, f, "calibration mode")));
                 app.Do(() => { Ctl<TabControl>(f, "tabService").SelectedIndex = 1; row.Checked = true; });
 

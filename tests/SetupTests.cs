@@ -43,7 +43,7 @@ public class SetupTests
             Assert.Equal(392.5125, GlobalVar.CenterFreqManual.UiVal, 6);
             Assert.Equal(3700, GlobalVar.TetraChannel.UiVal);
             Assert.Equal("392.512500", app.Do(() => Ctl<TextBox>(app, "txtFreq").Text));
-            // tabella di sweep sul raster dei canali / sweep table on the channel raster, centred on the channel
+            // sweep table on the channel raster, centred on the channel
             Assert.Equal(39, GlobalVar.SweepPointN.UiVal);
             Assert.Equal(392.5125 - 19 * 0.025 - 0.0125, GlobalVar.StartFrequencySweep.UiVal, 6);
             Assert.Equal(392.5125 + 19 * 0.025 + 0.0125, GlobalVar.StopFrequencySweep.UiVal, 6);

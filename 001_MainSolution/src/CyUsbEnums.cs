@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Tipo di comando Cypress (CypressUsbCommand.Type): WRITE is the EEPROM command.
+    /// Cypress command type (CypressUsbCommand.Type): WRITE is the EEPROM command.
     /// </summary>
     public enum CyCommandType
     {
@@ -9,7 +9,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// bmRequestType della richiesta USB.
+    /// bmRequestType of the USB request.
     /// </summary>
     public enum StandardRequest
     {
@@ -17,7 +17,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// bRequest della richiesta vendor.
+    /// bRequest of the vendor request.
     /// </summary>
     public enum CyVendorRequestCode
     {
@@ -25,7 +25,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Stato della coda dei comandi Cypress: READY asks the engine to send the queue
+    /// State of the Cypress command queue: READY asks the engine to send the queue
     /// (pllStatus.SWEEP_INIT).
     /// </summary>
     public enum BoardCmdStatus
@@ -34,7 +34,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Codice di ritorno dei comandi del service.
+    /// Return code of the service commands.
     /// </summary>
     public enum Error
     {

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Uso del downlink della cella principale (tetra_main._dl_usage decoded by the device).
+    /// Downlink usage of the main cell (tetra_main._dl_usage decoded by the device).
     /// </summary>
     public enum DownLinkUsage
     {
@@ -13,7 +13,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Bit di TetraInfo.FLAGS per ogni DownLinkUsage. Bits 0-1 hold the secondary channel check,
+    /// TetraInfo.FLAGS bit of each DownLinkUsage. Bits 0-1 hold the secondary channel check,
     /// so the masks start at bit 2; 0x40 (announced cell) marks a station that is not a new network.
     /// </summary>
     public enum DownLinkUsageMask

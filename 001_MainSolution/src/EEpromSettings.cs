@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Posizione in EEPROM di una voce del front-end: chip select/control (0x51), bytes per
+    /// EEPROM place of a front-end entry: chip select/control (0x51), bytes per
     /// address, address, number of bytes.
     /// </summary>
     public class EEpromSettings

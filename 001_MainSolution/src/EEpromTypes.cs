@@ -1,12 +1,12 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Tipi della lettura della tabella di tuning dalla EEPROM.
+    /// Types of the tuning table read from the EEPROM.
     /// </summary>
     public class EEpromTypes
     {
         /// <summary>
-        /// Errori di TuningFreqXmlfile.ReadAndConvertEEpromBytesToTable; they differ from
+        /// Errors of TuningFreqXmlfile.ReadAndConvertEEpromBytesToTable; they differ from
         /// GlobalVar.EepromError, as both are tested in one switch (fMain.2).
         /// </summary>
         public enum EepromError

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Tipo di modifica di un progetto / kind of project edit.
+    /// Kind of project edit.
     /// </summary>
     public enum EditType
     {

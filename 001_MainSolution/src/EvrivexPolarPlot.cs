@@ -6,15 +6,14 @@ using System.Windows.Forms;
 namespace MainSolution {
 
     /// <summary>
-    /// Diagramma polare: una linea per riga di VectorDBmulti, colonne = angoli da 0° (in alto) in senso orario.
     /// Polar diagram: one line per row of VectorDBmulti; its columns are angles spread over 360°, 0° at the
     /// top, clockwise. Start_dB is at the centre and Stop_dB on the outer circle. In a relative graph
     /// each line is shown against its own maximum (0 dB).
     /// </summary>
     public class EvrivexPolarPlot : UserControl
     {
-        #region Variabili / Variables
-        private const int LabelSpace = 25;      // spazio per le etichette degli angoli / room for angle labels
+        #region Variables
+        private const int LabelSpace = 25;      // room for angle labels
         private const int NRings = 4;
         private const int StepDegGrid = 30;
 
@@ -37,7 +36,7 @@ namespace MainSolution {
             BackColor = Color.White;
         }
 
-        #region Scala / Scale
+        #region Scale
         private float Radius
         {
             get { return Math.Max(1, Math.Min(Width, Height - BorderTop) / 2f - LabelSpace); }
@@ -49,7 +48,6 @@ namespace MainSolution {
         }
 
         /// <summary>
-        /// Livello -> raggio: Start_dB al centro, Stop_dB sul cerchio esterno, valori fuori scala limitati.
         /// Level -> radius; levels outside Start_dB..Stop_dB are kept at the centre or on the outer circle.
         /// </summary>
         internal float RadiusFromLevel(double level, float radius)
@@ -66,7 +64,7 @@ namespace MainSolution {
         }
         #endregion
 
-        #region Disegno / Drawing
+        #region Drawing
         protected override void OnPaint(PaintEventArgs e)
         {
             try

@@ -4,7 +4,7 @@ using System.Diagnostics;
 namespace MainSolution
 {
     /// <summary>
-    /// Statistica progressiva: every value assigned to Value is added to the running count, minimum,
+    /// Running statistic: every value assigned to Value is added to the running count, minimum,
     /// maximum, mean (AVG) and dispersion (variance, Disp); _timer measures the time since RestartCalc.
     /// </summary>
     public class EvrivexStatistic
@@ -38,7 +38,7 @@ namespace MainSolution
                 sumSquares += value * value;
                 double mean = sum / Counter;
                 AVG = (float)mean;
-                // varianza della popolazione; can come out a hair below 0 from rounding
+                // population variance; can come out a hair below 0 from rounding
                 Disp = Math.Max(0, sumSquares / Counter - mean * mean);
             }
         }
@@ -49,7 +49,7 @@ namespace MainSolution
         }
 
         /// <summary>
-        /// Azzera la statistica e riparte il tempo / clears the statistic and restarts the timer.
+        /// Clears the statistic and restarts the timer.
         /// </summary>
         public void RestartCalc()
         {

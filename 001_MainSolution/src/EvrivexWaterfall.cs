@@ -7,17 +7,16 @@ using System.Windows.Forms;
 namespace MainSolution {
 
     /// <summary>
-    /// Waterfall dello spettro: ogni AddData aggiunge una riga in alto e fa scorrere le altre in basso.
     /// Spectrum waterfall: each AddData puts a new line at the top and scrolls the older ones down.
     /// The colour goes from blue (GlobalVar.MinValControlWaterfall) to red (MaxValControlWaterfall).
     /// AddData runs on the measurement thread, painting on the UI thread: the pixel buffer is locked.
     /// </summary>
     public class EvrivexWaterfall : UserControl
     {
-        #region Variabili / Variables
+        #region Variables
         private static readonly Color[] Palette = BuildPalette();
         private readonly object sync = new object();
-        private int[] pixels = new int[0];      // ARGB, riga 0 = ultima spazzata / row 0 = latest sweep
+        private int[] pixels = new int[0];      // ARGB, row 0 = latest sweep
         private int bufWidth, bufHeight;
         #endregion
 
@@ -28,9 +27,8 @@ namespace MainSolution {
             ResetBuffer();
         }
 
-        #region Dati / Data
+        #region Data
         /// <summary>
-        /// Aggiunge una riga con i primi len punti di data, distribuiti sulla larghezza del controllo.
         /// Adds one line from the first len points of data, spread over the control's width.
         /// </summary>
         public void AddData(double[] data, int len)
@@ -45,7 +43,6 @@ namespace MainSolution {
         }
 
         /// <summary>
-        /// Livello -> colore tra MinValControlWaterfall e MaxValControlWaterfall (fuori scala: estremi).
         /// Level -> colour between MinValControlWaterfall and MaxValControlWaterfall; outside it, the end colours.
         /// </summary>
         internal static Color ColorFromLevel(double level)
@@ -73,7 +70,7 @@ namespace MainSolution {
         }
         #endregion
 
-        #region Disegno / Drawing
+        #region Drawing
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
@@ -81,7 +78,7 @@ namespace MainSolution {
             Invalidate();
         }
 
-        // la storia riparte con la nuova dimensione / history restarts at the new size
+        // history restarts at the new size
         private void ResetBuffer()
         {
             lock (sync)

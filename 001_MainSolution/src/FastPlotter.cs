@@ -6,7 +6,6 @@ using System.Windows.Forms;
 namespace MainSolution {
 
     /// <summary>
-    /// Grafico dello spettro: griglia, traccia, max/min hold, barre di channel power, marker.
     /// Spectrum plot: grid, trace, max/min hold, channel-power bars, markers.
     /// Point i of n sits at x = BorderLeft + i * (Width - BorderLeft - BorderRight) / n, the inverse of
     /// fMain.TrovaIdxPlot. RefLevel is at BorderTop and each of the NDivY divisions below it is dB/div
@@ -14,9 +13,9 @@ namespace MainSolution {
     /// </summary>
     public class FastPlotter : UserControl
     {
-        #region Variabili / Variables
-        private Bitmap gridBitmap;          // sfondo, griglia e scala, rifatti da RedrawGrid / background, grid, scale
-        private int dataIndex = 0;          // punto che AddData scrive / point written by the next AddData
+        #region Variables
+        private Bitmap gridBitmap;          // background, grid, scale
+        private int dataIndex = 0;          // point written by the next AddData
         private readonly Font monoFont = new Font(FontFamily.GenericMonospace, 8f);
 
         public Marker[] markers;
@@ -26,7 +25,7 @@ namespace MainSolution {
         public float[] PowerValues { get; set; }
         public float[] PowerValuesMaxHold { get; set; }
         public float[] PowerValuesMinHold { get; set; }
-        // bordi dei canali in pixel, PowerValues[k] tra CoordXPowerVal[k] e [k+1] / channel edges in pixels
+        // channel edges in pixels
         public double[] CoordXPowerVal { get; set; }
         public int CoordTendinaA { get; set; }
         public int CoordTendinaB { get; set; }
@@ -45,7 +44,7 @@ namespace MainSolution {
         public Color NoteColor { get; set; } = Color.White;
         public Color DataDrawColor { get; set; } = Color.Yellow;
 
-        // le hold seguono l'impostazione globale / holds follow the global setting (fMain.SetMaxMinHold)
+        // holds follow the global setting (fMain.SetMaxMinHold)
         public bool EnMaxHold { get { return GlobalVar.EnMaxHold; } }
         public bool EnMinHold { get { return GlobalVar.EnMinHold; } }
         #endregion
@@ -57,9 +56,8 @@ namespace MainSolution {
             Ydata = NewTrace(GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal]);
         }
 
-        #region Dati / Data
+        #region Data
         /// <summary>
-        /// Scrive il prossimo punto della traccia; una spazzata ha PointDiv[SpectrumPoint] punti.
         /// Writes the next trace point and wraps after PointDiv[SpectrumPoint] points (one sweep window).
         /// A new point count starts a new trace from index 0.
         /// </summary>
@@ -80,12 +78,12 @@ namespace MainSolution {
         private static double[] NewTrace(int npoint)
         {
             double[] data = new double[npoint];
-            for (int i = 0; i < npoint; i++) data[i] = GlobalVar.RefLevelDbMin;   // nessuna lettura / no reading
+            for (int i = 0; i < npoint; i++) data[i] = GlobalVar.RefLevelDbMin;   // no reading
             return data;
         }
         #endregion
 
-        #region Scala / Scale
+        #region Scale
         private double DbDiv { get { return GlobalVar.dBPerDiv_list[GlobalVar.dBPerDivIdx.UiVal]; } }
 
         internal float CoordXFromIdx(double idx, int npoint)
@@ -94,7 +92,7 @@ namespace MainSolution {
         }
 
         /// <summary>
-        /// Livello -> y, limitato all'area del grafico. Level -> y, kept inside the plot area.
+        /// Level -> y, kept inside the plot area.
         /// </summary>
         internal float CoordYFromLevel(double level)
         {
@@ -111,9 +109,8 @@ namespace MainSolution {
         }
         #endregion
 
-        #region Disegno / Drawing
+        #region Drawing
         /// <summary>
-        /// Ridisegna sfondo, griglia e scala con i bordi, i colori e la scala correnti.
         /// Redraws background, grid and level scale with the current borders, colours and scale.
         /// </summary>
         public void RedrawGrid()
@@ -147,7 +144,7 @@ namespace MainSolution {
                     if (i > 0 && i < ndivy) g.DrawLine(gridPen, area.Left, y, area.Right, y);
                     g.DrawString(level.ToString("0.#"), Font, noteBrush, area.Left - LabelBorder, y, right);
                 }
-                // riga del livello di riferimento e cornice / reference-level line and frame
+                // reference-level line and frame
                 g.DrawRectangle(refPen, area);
                 g.DrawString(GlobalVar.Units_dBm ? "dBm" : "dBuV", Font, noteBrush, LabelBorder, LabelBorder);
             }
@@ -201,7 +198,6 @@ namespace MainSolution {
         }
 
         /// <summary>
-        /// Barre di channel power: tutte (multi) o solo il canale centrale (single), con le hold.
         /// Channel-power bars: all of them (multi CP) or the centre channel only (single CP), with holds.
         /// </summary>
         private void DrawChannelPower(Graphics g)
@@ -211,7 +207,7 @@ namespace MainSolution {
             if (pv == null || cx == null) return;
             float[] pmax = PowerValuesMaxHold, pmin = PowerValuesMinHold;
             int n = Math.Min(pv.Length, cx.Length - 1);
-            int center = cx.Length / 2 - 1;     // canale tra i due bordi centrali / channel between the centre edges
+            int center = cx.Length / 2 - 1;     // channel between the centre edges
             int bottom = Height - BorderBottom;
             Color cpColor = GlobalVar.CPcolorList[GlobalVar.CPColor.UiVal];
             using (Brush bar = new SolidBrush(Color.FromArgb(110, cpColor)))
@@ -244,7 +240,6 @@ namespace MainSolution {
         }
 
         /// <summary>
-        /// Marker abilitati sulla traccia e le loro letture (DisplayString) in alto a sinistra.
         /// Enabled markers on the trace and their readouts (DisplayString) at the top left of the plot.
         /// </summary>
         private void DrawMarkers(Graphics g)

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Oscillatore di riferimento selezionato (GlobalVar.Encode/DecodeXoscilltor): XOSC1 = 0, XOSC2 = 1,
+    /// Selected reference oscillator (GlobalVar.Encode/DecodeXoscilltor): XOSC1 = 0, XOSC2 = 1,
     /// PLL = 2. The other names are the same three choices as other parts of the program call them
     /// (front-end slots 3/4, 5/6 and 15/16 of the default table in fMain.cs).
     /// </summary>
@@ -19,7 +19,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Codice del preamplificatore, the code GlobalVar.DecodePreamplifer takes and EncodePreamplifer
+    /// Preamplifier code, the code GlobalVar.DecodePreamplifer takes and EncodePreamplifer
     /// gives back: 0 preamplifier in line, 1 out, 2 the 12 dB high band amplifier.
     /// </summary>
     public enum PreAmplifierIndex
@@ -30,7 +30,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Antenna GPS (GlobalVar.Encode/DecodeGpsAntenna); 0 = off.
+    /// GPS antenna (GlobalVar.Encode/DecodeGpsAntenna); 0 = off.
     /// </summary>
     public enum GPSAntIndex
     {
@@ -39,7 +39,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Posizione delle voci nella tabella front-end (defaultFrontEndTable, fMain.cs):
+    /// Position of the entries in the front-end table (defaultFrontEndTable, fMain.cs):
     /// 0 base band frequency offset, 1 base band frequency tuning, 2 base band level, 3/4 XOSC1
     /// frequency/level, 5/6 XOSC2, 7/8 preamplifier off/on, 9 prefilter, 15/16 PLL+XOSC1, 18/19
     /// attenuator off/on. Several names, from different parts of the program, point to one slot.
@@ -84,7 +84,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Stato di una voce della tabella front-end in calibrazione (FrontEndgroup.state):
+    /// State of a front-end table entry under calibration (FrontEndgroup.state):
     /// -1 off, 0 preset loaded, 1 value set, 2 write EEPROM, 3 read EEPROM; after the action the
     /// engine puts the entry in hwIDLE.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Voce della tabella front-end: its I2C command (null if none), its EEPROM place (null if
+    /// Front-end table entry: its I2C command (null if none), its EEPROM place (null if
     /// none), its flag bit, description, unit and starting value.
     /// The unit says how the value is stored: Hz/kHz/MHz as Int32 Hz, dB as float, others are switches.
     /// </summary>
@@ -9,7 +9,7 @@ namespace MainSolution
     {
         public I2CCommand command;
         public EEpromSettings eesettings;
-        private int flag;           // bit della voce / bit of the entry
+        private int flag;           // bit of the entry
 
         public string Descr { get; private set; }
         public string Unit { get; private set; }
@@ -22,7 +22,7 @@ namespace MainSolution
             this.flag = flag;
             Descr = descr;
             Unit = unit;
-            // Valore iniziale: il primo della lista, altrimenti 0 / first given value, else 0
+            // first given value, else 0
             Value = (values != null && values.Length > 0) ? values[0] : 0;
         }
 
@@ -37,7 +37,7 @@ namespace MainSolution
         }
 
         /// <summary>
-        /// Formato numerico del valore: whole numbers for Hz, two decimals for the other units.
+        /// Number format of the value: whole numbers for Hz, two decimals for the other units.
         /// </summary>
         public string Format
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace MainSolution
 {
     /// <summary>
-    /// Gruppo front-end di lavoro (GlobalVar.FrontendWork): the table entries, their switches
+    /// Working front-end group (GlobalVar.FrontendWork): the table entries, their switches
     /// (enFrontEnd, indexed by MAIN.FRONT_END_ENUM = entry index) and, per entry, the calibration
     /// enable and the calibration state (calibStatus, -1 = off). Every UiVal/HwVal pair is sent to
     /// the hardware by the engine when they differ.
@@ -25,7 +25,7 @@ namespace MainSolution
         }
 
         /// <summary>
-        /// Aggiunge una voce con calibrazione disabilitata / adds an entry, calibration off.
+        /// Adds an entry, calibration off.
         /// </summary>
         public void Add(FrontEndObj obj)
         {

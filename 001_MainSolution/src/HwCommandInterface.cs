@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Interfaccia verso i comandi hardware di fMain (Cypress control transfers and EEPROM), handed in
+    /// Interface to fMain's hardware commands (Cypress control transfers and EEPROM), handed in
     /// by fMain.InitHwCommandInterface so that MainSolution can reach the device (e.g.
     /// GlobalVar.Write/ReadPLLRefFromEEprom).
     /// </summary>
@@ -15,15 +15,15 @@ namespace MainSolution
         public delegate byte[] EEpromReadCommandDelegate(int nb_debug, byte eecs, byte bxeea, ushort eea, ushort eelen);
         #endregion
 
-        /// <summary>abilita l'esecuzione dei comandi in coda / enables the queued Cypress commands</summary>
+        /// <summary>Enables the queued Cypress commands</summary>
         public EnCyCommandDelegate _cyEnCmd;
         /// <summary>control transfer OUT</summary>
         public CyControlSendCommandDelegate _cySendCmd;
         /// <summary>control transfer IN, null on failure</summary>
         public CyControlRecvCommandDelegate _cyRecvCmd;
-        /// <summary>scrittura EEPROM (queued)</summary>
+        /// <summary>EEPROM write (queued)</summary>
         public EEpromWriteCommandDelegate _eeWriteCmd;
-        /// <summary>lettura EEPROM, null on failure</summary>
+        /// <summary>EEPROM read, null on failure</summary>
         public EEpromReadCommandDelegate _eeReadCmd;
 
         public HwCommandInterface(EnCyCommandDelegate EnCyCommand, CyControlSendCommandDelegate CyControlSendCommand,

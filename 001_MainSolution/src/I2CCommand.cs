@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Comando I2C del front-end: the control byte and the two data bytes written with WriteI2C.
+    /// Front-end I2C command: the control byte and the two data bytes written with WriteI2C.
     /// A command built from the default table carries the bits its entry switches (mask); Update
     /// sets or clears those bits in the data of the command that shares the same control byte, so
     /// entries on one control are merged into one bus write. Active-low bits are set when the entry
@@ -9,9 +9,9 @@ namespace MainSolution
     /// </summary>
     public class I2CCommand
     {
-        private int address;        // indirizzo del dispositivo sul bus / device address
-        private byte[] mask;        // bit pilotati dalla voce / bits driven by the entry
-        private bool activeLow;     // bit attivi bassi / bits are active low
+        private int address;        // device address
+        private byte[] mask;        // bits driven by the entry
+        private bool activeLow;     // bits are active low
 
         public byte Control { get; private set; }
         public byte[] Data { get; private set; }
@@ -31,7 +31,7 @@ namespace MainSolution
         }
 
         /// <summary>
-        /// Copia / copy, with its own data bytes.
+        /// Copy, with its own data bytes.
         /// </summary>
         public I2CCommand(I2CCommand cmd)
         {

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Verso di incremento di un parametro / direction of a parameter step (DoubleParameter.Incr).
+    /// Direction of a parameter step (DoubleParameter.Incr).
     /// </summary>
     public enum IncrDirection
     {

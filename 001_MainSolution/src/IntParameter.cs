@@ -1,6 +1,5 @@
 namespace MainSolution {
     /// <summary>
-    /// Parametro intero con valore UI (richiesto) e valore HW (inviato all'hardware).
     /// Integer setting: UiVal is what the UI asks for, HwVal what was last sent to the hardware.
     /// Like DoubleParameter, the setters keep both values within MinVal..MaxVal; the constructors store the starting values as given, without clamping.
     /// </summary>
@@ -72,7 +71,7 @@ namespace MainSolution {
             this.MaxStep = MaxStep;
             this.MinStep = MinStep;
 
-            // I valori iniziali non sono limitati / the starting values are not clamped
+            // the starting values are not clamped
             uiVal = UiVal;
             hwVal = HwVal;
             this.IncrStep = IncrStep;

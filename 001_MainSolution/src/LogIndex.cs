@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Indice del messaggio di log: the result code of a command (0 = none/ok, negative = error)
+    /// Log message index: the result code of a command (0 = none/ok, negative = error)
     /// or USERS for text written by the user interface.
     /// </summary>
     public enum LogIndex

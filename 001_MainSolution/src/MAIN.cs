@@ -1,12 +1,12 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Costanti del front-end principale.
+    /// Constants of the main front end.
     /// </summary>
     public class MAIN
     {
         /// <summary>
-        /// Interruttori del front-end, index of FrontEndgroup.enFrontEnd; each one is the slot of the
+        /// Front-end switches, index of FrontEndgroup.enFrontEnd; each one is the slot of the
         /// default front-end table (fMain.cs) whose I2C bits it switches: 3/4 XOSC1, 5/6 XOSC2,
         /// 15/16 PLL+XOSC1, 7/8 preamplifier off/on, 18/19 attenuator off/on, 10-12 GPS antenna.
         /// </summary>

@@ -3,12 +3,12 @@ using System.Windows.Forms;
 namespace MainSolution
 {
     /// <summary>
-    /// Posizionamento dei controlli utente nel pannello principale.
+    /// Placement of the user controls in the main panel.
     /// </summary>
     public static class MAINPositioning
     {
         /// <summary>
-        /// Centra il controllo nell'area del suo contenitore / centres the control in its parent.
+        /// Centres the control in its parent.
         /// </summary>
         public static void Center(Control c)
         {

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Forma del punto disegnato sulla mappa (GlobalVar.OverlayImage); stored as int in the DB.
+    /// Shape of the point drawn on the map (GlobalVar.OverlayImage); stored as int in the DB.
     /// </summary>
     public enum PointType
     {
@@ -10,7 +10,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Testo scritto accanto al punto: its ID or its level.
+    /// Text written beside the point: its ID or its level.
     /// </summary>
     public enum PointInfo
     {

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Marker della traccia: state, frequency (AbscissaValue in AbscissaUnit), index of the plot
+    /// Trace marker: state, frequency (AbscissaValue in AbscissaUnit), index of the plot
     /// point (FreqOCTAIdx) and the level read there (OrdinateValue: Real the trace, Imag the max
     /// hold). Saved and loaded as text by GlobalVar.Generate/LoadMkStatusString.
     /// </summary>
@@ -13,7 +13,7 @@ namespace MainSolution
         }
 
         /// <summary>
-        /// Livello letto al marker.
+        /// Level read at the marker.
         /// </summary>
         public class OrdinateData
         {
@@ -32,7 +32,7 @@ namespace MainSolution
         public string DisplayString = "";
 
         /// <summary>
-        /// Indice del punto; callers check it against the plot length, so it is not limited here.
+        /// Point index; callers check it against the plot length, so it is not limited here.
         /// </summary>
         public IntParameter FreqOCTAIdx = new IntParameter(0, 0, 1, int.MaxValue, int.MinValue);
     }

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Modalita' di trasferimento dati della DLL, the value of GlobalVar.dllAcquisitionMode:
+    /// Data transfer mode of the DLL, the value of GlobalVar.dllAcquisitionMode:
     /// 0 legacy (live), 1 play file, 2 record.
     /// </summary>
     public enum _OCTA_DATAXFER_MODE

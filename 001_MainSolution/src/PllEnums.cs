@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Modo operativo del PLL 1 (GlobalVar.pll1OpMode), range Disable..FreqHoppingMode2; it holds
+    /// Operating mode of PLL 1 (GlobalVar.pll1OpMode), range Disable..FreqHoppingMode2; it holds
     /// the pllOpMode values sent to the PLL board.
     /// </summary>
     public enum pll1OpModeEnum
@@ -11,7 +11,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Modo del PLL inviato alla scheda: integer-N "OP20;", fractional-N "OP10;"
+    /// PLL mode sent to the board: integer-N "OP20;", fractional-N "OP10;"
     /// (values as PLLconstants.OP_MODE__MANUAL_INT / _FRAC).
     /// </summary>
     public enum pllOpMode
@@ -21,7 +21,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Modo dell'oscillatore locale del down-converter (PLLModeString, PLLdownConverterClass.Mode).
+    /// Mode of the down-converter's local oscillator (PLLModeString, PLLdownConverterClass.Mode).
     /// </summary>
     public enum pllMode
     {
@@ -31,7 +31,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Stato dei comandi in coda per la scheda PLL e per la Cypress (statePPMCommand,
+    /// State of the queued commands for the PLL board and for the Cypress (statePPMCommand,
     /// stateCyCommand in fMain): SWEEP_INIT sends the whole queue, SWEEP_NEXT / SWEEP_MAIN send one
     /// command per pass (stopping at the end / wrapping around), STOP ends the sweep.
     /// </summary>
@@ -45,7 +45,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Lo stesso stato visto dai comandi del service (fMain.16): START_CALIB is the state before
+    /// The same state as the service commands see it (fMain.16): START_CALIB is the state before
     /// the first batch (-1), READY the idle engine, IDLE a single batch to send at once,
     /// START_SWEEP_STOP / START_SWEEP_RUN a sweep that stops at the end / runs round.
     /// </summary>

@@ -3,7 +3,6 @@ using System.Drawing;
 namespace MainSolution {
 
     /// <summary>
-    /// Copia dei colori di un plotter, salvata prima dei colori di stampa e poi ripristinata.
     /// Colours of a plotter, backed up before the print colours are set and restored afterwards.
     /// </summary>
     public class PloterColorInfo

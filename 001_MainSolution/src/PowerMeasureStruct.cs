@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Elemento dello storico delle misure sui grafici (GlobalVar.MeasureList); nothing reads it yet.
+    /// Item of the history of the plot measurements (GlobalVar.MeasureList); nothing reads it yet.
     /// </summary>
     public class PowerMeasureStruct
     {

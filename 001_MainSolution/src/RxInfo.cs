@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Ricevitori TETRA: per receiver, whether it is active (1) and its tuning frequency in Hz.
+    /// TETRA receivers: per receiver, whether it is active (1) and its tuning frequency in Hz.
     /// </summary>
     public class RxInfo
     {

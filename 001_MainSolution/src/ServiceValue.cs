@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Valore di riferimento del service (e.g. the IF2 calibration frequency): name, unit, value.
+    /// Service reference value (e.g. the IF2 calibration frequency): name, unit, value.
     /// </summary>
     public class ServiceValue
     {

@@ -6,7 +6,7 @@ using System.Xml;
 namespace MainSolution
 {
     /// <summary>
-    /// Impostazioni salvate in OCTA-settings.xml (stand-alone use): the measurement settings that
+    /// Settings saved in OCTA-settings.xml (stand-alone use): the measurement settings that
     /// SwSettingsCheck / InitGraphicFromSettingFile check and show after loading (section Software)
     /// and the calibration references of the device (section Hardware). Numbers are written in the
     /// invariant culture.
@@ -19,7 +19,7 @@ namespace MainSolution
 
         #region LOAD
         /// <summary>
-        /// Legge il file dalla cartella path (remembered for SaveSettingsToFile); hw also loads the
+        /// Reads the file from the folder path (remembered for SaveSettingsToFile); hw also loads the
         /// Hardware section. A missing or unreadable file leaves the current values (those read
         /// before an unreadable value stay loaded).
         /// </summary>
@@ -76,7 +76,7 @@ namespace MainSolution
 
         #region SAVE
         /// <summary>
-        /// Scrive il file nella cartella dell'ultimo caricamento: hw writes the Hardware section, sw
+        /// Writes the file to the folder of the last load: hw writes the Hardware section, sw
         /// the Software section.
         /// </summary>
         public void SaveSettingsToFile(bool hw, bool sw)

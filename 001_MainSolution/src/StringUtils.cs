@@ -4,12 +4,12 @@ using System.Text;
 namespace MainSolution
 {
     /// <summary>
-    /// Utilita' per le stringhe.
+    /// String utilities.
     /// </summary>
     public static class StringUtils
     {
         /// <summary>
-        /// Unisce gli elementi: each item wrapped in qualifier, items joined by delimiter (followed
+        /// Joins the items: each item wrapped in qualifier, items joined by delimiter (followed
         /// by a space with insertSpaces), and a final delimiter with appendEndDelimiter.
         /// ("a","b"), ",", false, "", false gives "a,b".
         /// </summary>

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Sotto-ricevitori: per sub receiver, active flag, tuning frequency (MHz), filter index,
+    /// Sub receivers: per sub receiver, active flag, tuning frequency (MHz), filter index,
     /// CP time, level trigger (enable, timeout, value).
     /// </summary>
     public class SubReceiverInfo

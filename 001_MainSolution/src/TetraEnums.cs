@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Modalita' del pannello, in the order of GlobalVar.MODE_panList.
+    /// Panel mode, in the order of GlobalVar.MODE_panList.
     /// </summary>
     public enum MODEPAN
     {
@@ -12,7 +12,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Media della potenza di canale (CP), in the order of GlobalVar.CP_ModeTypeList
+    /// Channel power (CP) averaging, in the order of GlobalVar.CP_ModeTypeList
     /// {MAX, AVG2, AVG8, AVG16}: MaxHold keeps the highest value, Fast/Stnd/Slow average with
     /// weight 1/2, 1/8, 1/16. Stored as int.
     /// </summary>
@@ -26,7 +26,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Vista della potenza di canale, in the order of GlobalVar.CP_ModeViewList {Off, Single, Multi};
+    /// Channel power view, in the order of GlobalVar.CP_ModeViewList {Off, Single, Multi};
     /// any other value is the multi-channel view.
     /// </summary>
     public enum CP_View
@@ -37,7 +37,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Modalita' di ricerca dello sweep TETRA (stored as int): the channel list (CPsearch), the
+    /// Search mode of the TETRA sweep (stored as int): the channel list (CPsearch), the
     /// threshold search over the whole band (Thr) or the channels set by hand (Manual).
     /// The other names are the ones other parts of the program use for the same modes.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Stazione TETRA trovata dalla scansione: scan frequency (Hz), level, station/network id,
+    /// TETRA station found by the scan: scan frequency (Hz), level, station/network id,
     /// flags (bits 0-1 secondary channel, then DownLinkUsageMask), rotor degrees, main cell and
     /// neighbour cells as decoded by the device.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Stato della traccia. live is the name used at start-up for the spectrum (SPA) state.
+    /// Trace state. live is the name used at start-up for the spectrum (SPA) state.
     /// </summary>
     public enum TraceState
     {
@@ -11,7 +11,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Misura della traccia; its value picks the trace bit sent to the DLL (fMain.8).
+    /// Trace measure; its value picks the trace bit sent to the DLL (fMain.8).
     /// peak and Mean are the start-up / default names of the peak and average measures.
     /// </summary>
     public enum TraceMeas
@@ -26,7 +26,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Unita' di misura della potenza / power units of the trace.
+    /// Power units of the trace.
     /// </summary>
     public enum TracePwrUnits
     {

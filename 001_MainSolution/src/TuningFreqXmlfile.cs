@@ -7,7 +7,7 @@ using System.Xml;
 namespace MainSolution
 {
     /// <summary>
-    /// Tabella di tuning: read from the device EEPROM (through GlobalVar.HwCommandIntrf) or, as a
+    /// Tuning table: read from the device EEPROM (through GlobalVar.HwCommandIntrf) or, as a
     /// fallback, from TuningTable.xml in GlobalVar.default_ProjectsPath.
     /// EEPROM layout (chip 0x51, 1 address byte, from EEPROM_TABLE_ADDR): u16 row count, then per row
     /// FreqStart, FreqStop, CFReference, IF1, IF2 (double, MHz), IsOL1fixed, OL1mode, SignOL1
@@ -24,7 +24,7 @@ namespace MainSolution
 
         #region EEPROM
         /// <summary>
-        /// Legge la tabella dalla EEPROM. Returns the number of rows (GlobalVar.RetState.OK or more),
+        /// Reads the table from the EEPROM. Returns the number of rows (GlobalVar.RetState.OK or more),
         /// or EEpromTypes.EepromError.NULL (no interface / exception), GlobalVar.EepromError.READ_ERROR
         /// (read failed), GlobalVar.EepromError.NULL_TABLE (blank table),
         /// EEpromTypes.EepromError.NOT_ALIGNED_DATA (size or contents do not fit the layout).
@@ -41,7 +41,7 @@ namespace MainSolution
                     return (int)GlobalVar.EepromError.READ_ERROR;
 
                 int rows = BitConverter.ToUInt16(head, 0);
-                // memoria vergine o cancellata / blank or erased memory
+                // blank or erased memory
                 if (rows == 0 || rows == 0xFFFF)
                     return (int)GlobalVar.EepromError.NULL_TABLE;
                 if (rows > MAX_ROWS)
@@ -68,7 +68,7 @@ namespace MainSolution
                     r.SignOL1 = (sbyte)data[pos + 42];
                     r.SwapIQ = data[pos + 43];
                     r.Unit = "MHz";
-                    // una banda non valida indica dati corrotti / an invalid band means corrupted data
+                    // an invalid band means corrupted data
                     if (double.IsNaN(r.FreqStart) || double.IsNaN(r.FreqStop) || r.FreqStart > r.FreqStop)
                         return (int)EEpromTypes.EepromError.NOT_ALIGNED_DATA;
                     read.Add(r);
@@ -86,7 +86,7 @@ namespace MainSolution
 
         #region XML FILE
         /// <summary>
-        /// Carica TuningTable.xml in GlobalVar.tuningTable: clearTable empties the table first;
+        /// Loads TuningTable.xml into GlobalVar.tuningTable: clearTable empties the table first;
         /// loadDefault also loads the &lt;Default&gt; row into GlobalVar.tuningRowDefault.
         /// A missing or unreadable file leaves everything as it is.
         /// </summary>

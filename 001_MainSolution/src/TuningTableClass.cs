@@ -3,14 +3,14 @@ using System.Collections.Generic;
 namespace MainSolution
 {
     /// <summary>
-    /// Tabella di tuning (GlobalVar.tuningTable), filled from the EEPROM or from TuningTable.xml.
+    /// Tuning table (GlobalVar.tuningTable), filled from the EEPROM or from TuningTable.xml.
     /// </summary>
     public class TuningTableClass
     {
         public List<TuningTableRecord> Table = new List<TuningTableRecord>();
 
         /// <summary>
-        /// Indice della prima riga la cui banda contiene freq (given in unit), -1 if none.
+        /// Index of the first row whose band holds freq (given in unit), -1 if none.
         /// </summary>
         public int FindRow(double freq, string unit)
         {

@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Riga della tabella di tuning: the band FreqStart..FreqStop it covers and, for that band, the
+    /// Row of the tuning table: the band FreqStart..FreqStop it covers and, for that band, the
     /// down-converter settings (reference and IF frequencies, OL1 fixed or tuned, OL1 mode and
     /// sideband sign, IQ swap). Frequencies are in Unit.
     /// </summary>

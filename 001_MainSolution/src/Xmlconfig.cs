@@ -5,7 +5,7 @@ using System.Xml;
 namespace MainSolution
 {
     /// <summary>
-    /// File di configurazione XML a chiavi (e.g. Srv01.xml): Settings["key"].Value reads or writes
+    /// Keyed XML configuration file (e.g. Srv01.xml): Settings["key"].Value reads or writes
     /// the text of the element "key" under the root &lt;Settings&gt;; Save writes the file.
     /// Reading a key that is not in the file throws "Node not found"; writing creates it.
     /// </summary>
@@ -14,7 +14,7 @@ namespace MainSolution
         private XmlDocument doc = new XmlDocument();
 
         /// <summary>
-        /// Un nodo del file; this[name] is its child element name.
+        /// A node of the file; this[name] is its child element name.
         /// </summary>
         public class ConfigSetting
         {
@@ -64,7 +64,7 @@ namespace MainSolution
         public ConfigSetting Settings { get; private set; }
 
         /// <summary>
-        /// Carica il file; with create a missing or unreadable file starts as an empty configuration
+        /// Loads the file; with create a missing or unreadable file starts as an empty configuration
         /// (to be written by Save), otherwise it throws.
         /// </summary>
         public Xmlconfig(string file, bool create)

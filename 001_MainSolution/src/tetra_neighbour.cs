@@ -1,7 +1,7 @@
 namespace MainSolution
 {
     /// <summary>
-    /// Celle adiacenti decodificate; the arrays are allocated here with room for MAX_NEIGHBOURS
+    /// Decoded neighbour cells; the arrays are allocated here with room for MAX_NEIGHBOURS
     /// cells (the reader fills at most their length; N1..N32 are saved to the DB).
     /// </summary>
     public class tetra_neighbour

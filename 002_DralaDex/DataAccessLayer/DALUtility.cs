@@ -7,15 +7,14 @@ using System.Data.SQLite;
 namespace DataAccessLayer
 {
     /// <summary>
-    /// Accesso ai database SQLite di OCTA (progetto e dbSettings.db).
     /// Access to OCTA's SQLite databases: every method gets the database file path; the connection
     /// to each file is opened on first use and closed by Dispose, so one using block shares it.
     /// </summary>
     public class DALUtility : IDisposable
     {
-        #region TIPI
+        #region TYPES
         /// <summary>
-        /// tipo del valore restituito da GetScalarFromDbSQLite / type of the scalar returned
+        /// Type of the scalar returned by GetScalarFromDbSQLite.
         /// </summary>
         public enum eTipoParam
         {
@@ -26,12 +25,12 @@ namespace DataAccessLayer
         }
         #endregion
 
-        #region CONNESSIONI
-        // connessioni aperte da questo oggetto, per percorso del file / open connections by file path
+        #region CONNECTIONS
+        // open connections by file path
         private readonly Dictionary<string, SQLiteConnection> _connections = new Dictionary<string, SQLiteConnection>();
 
         /// <summary>
-        /// Apre (una volta) la connessione al file / opens the connection to the file once.
+        /// Opens the connection to the file once.
         /// FailIfMissing: a missing file is an error, not a new empty database.
         /// </summary>
         private SQLiteConnection GetConnection(string path)
@@ -56,9 +55,9 @@ namespace DataAccessLayer
         }
         #endregion
 
-        #region LETTURA
+        #region READ
         /// <summary>
-        /// Primo valore della prima riga / first column of the first row; null when no row or NULL.
+        /// First column of the first row; null when no row or NULL.
         /// </summary>
         public object GetScalarFromDbSQLite(string path, string sql)
         {
@@ -70,7 +69,7 @@ namespace DataAccessLayer
         }
 
         /// <summary>
-        /// Come sopra, convertito nel tipo richiesto (Integer: long, String_: string). With a
+        /// As above, converted to the type asked for (Integer: long, String_: string). With a
         /// connection the query runs on it (inside the transaction, if given) and the connection
         /// stays open; without one it runs on this object's connection to path.
         /// </summary>
@@ -89,7 +88,6 @@ namespace DataAccessLayer
         }
 
         /// <summary>
-        /// Esegue la query e restituisce la tabella dei risultati (vuota per UPDATE/DELETE).
         /// Runs sql and returns its rows; a statement without rows (UPDATE) is executed as well.
         /// </summary>
         public DataTable GetTbl_From_StringSQLite(string path, string sql)
@@ -103,8 +101,7 @@ namespace DataAccessLayer
         }
 
         /// <summary>
-        /// Carica la tabella nel DataSet comune GlobalVar.DSocta con il nome dato (sostituisce
-        /// quella con lo stesso nome). Loads the rows into GlobalVar.DSocta as table 'name'.
+        /// Loads the rows into GlobalVar.DSocta as table 'name', replacing a table of that name.
         /// </summary>
         public void SetDataTable(string name, string path, string sql)
         {
@@ -116,8 +113,8 @@ namespace DataAccessLayer
         }
 
         /// <summary>
-        /// Valori per una ComboBox: colonne ID e value (GlobalVar.SetMembersCombo) dalla prima e
-        /// dalla seconda colonna della query; con addBlank una prima riga (ID -1, blankText).
+        /// Values for a ComboBox: columns ID and value (GlobalVar.SetMembersCombo) from the first and
+        /// second column of the query; with addBlank a first row (ID -1, blankText).
         /// </summary>
         public DataTable GetValuesForComboSQLite(string path, string sql, bool addBlank, string blankText)
         {
@@ -135,9 +132,9 @@ namespace DataAccessLayer
         }
         #endregion
 
-        #region SCRITTURA
+        #region WRITE
         /// <summary>
-        /// Esegue INSERT/UPDATE/DELETE. Returns the rowid of the last INSERT on this connection
+        /// Runs INSERT/UPDATE/DELETE. Returns the rowid of the last INSERT on this connection
         /// (the new id; 0 when nothing was inserted yet), -1 when the statement fails.
         /// </summary>
         public long SaveDataToDbSQLite(string path, string sql)
@@ -158,7 +155,7 @@ namespace DataAccessLayer
         }
 
         /// <summary>
-        /// Come SaveDataToDbSQLite, con l'immagine legata al parametro @img (NULL se manca).
+        /// As SaveDataToDbSQLite, with the image bound to the parameter @img (NULL when missing).
         /// </summary>
         public long SaveImageDataSQLite(string path, string sql, byte[] image)
         {

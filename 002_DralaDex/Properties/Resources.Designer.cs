@@ -1,7 +1,7 @@
 namespace DralaDex.Properties
 {
     /// <summary>
-    /// Classe di risorse fortemente tipizzata per la ricerca di stringhe localizzate e così via
+    /// A strongly-typed resource class, for looking up localized strings, etc.
     /// (Properties/Resources.resx).
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]

@@ -1,4 +1,4 @@
--- dbSettings.db: impostazioni globali e lista antenne comune / global presets and the shared antenna
+-- dbSettings.db: global presets and the shared antenna
 -- list (master copy; the project databases hold copies matched by guidAntenna).
 
 CREATE TABLE tblSysConfigurazioni (

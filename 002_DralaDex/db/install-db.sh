@@ -1,5 +1,5 @@
 #!/bin/sh
-# Crea i database di OCTA nella cartella data se mancano / creates OCTA's databases in the given DB
+# Creates OCTA's databases in the given DB
 # folder when they are absent: octadb.db (registered by the program as octadb_Test_01012019.db)
 # unless a project database (octadb*.db) is there, and dbSettings.db. Needs the sqlite3 CLI.
 # Usage: install-db.sh <dbfolder>

@@ -1,7 +1,7 @@
--- Database di progetto OCTA (octadb_<codice>_<ggmmaaaa>.db) / OCTA project database, version 1.21.
+-- OCTA project database, version 1.21.
 -- Created by install-db.sh as octadb.db; the program registers it as octadb_Test_01012019.db.
 
--- impostazioni chiave/valore / key-value settings (IDOggetti is always 1, fMain.12)
+-- key-value settings (IDOggetti is always 1, fMain.12)
 CREATE TABLE tblSysConfigurazioni (
     TipoOggetto TEXT,
     IDOggetti   INTEGER,
@@ -11,7 +11,7 @@ CREATE TABLE tblSysConfigurazioni (
 );
 INSERT INTO tblSysConfigurazioni (TipoOggetto, IDOggetti, Proprieta, Valore) VALUES ('Sys', 1, 'VersioneDB', '1.21');
 
--- applicazioni (pulsanti) / apps, one button each: column 1 code, column 2 caption
+-- apps, one button each: column 1 code, column 2 caption
 CREATE TABLE tblSysApplicazioni (
     idSysApplicazione INTEGER PRIMARY KEY,
     Codice            TEXT NOT NULL UNIQUE,
@@ -24,7 +24,7 @@ INSERT INTO tblSysApplicazioni VALUES (3, 'FM', 'Floor Map', 3);
 INSERT INTO tblSysApplicazioni VALUES (4, 'PM', 'Panorama Measure', 4);
 INSERT INTO tblSysApplicazioni VALUES (5, 'SV', 'Spectrum View', 5);
 
--- controlli (tab) / tab controls: alias as LoadUC knows it, default caption
+-- tab controls: alias as LoadUC knows it, default caption
 CREATE TABLE tblSysControlli (
     idSysControllo INTEGER PRIMARY KEY,
     Controllo      TEXT NOT NULL UNIQUE,
@@ -41,7 +41,7 @@ INSERT INTO tblSysControlli VALUES (8, 'Setup', 'Setup');
 INSERT INTO tblSysControlli VALUES (9, 'Report', 'Report');
 INSERT INTO tblSysControlli VALUES (10, 'Collaudo', 'Test');
 
--- tab di ogni applicazione / tabs of each app; RecStatus bits as GlobalVar.fRecStatus tests them
+-- tabs of each app; RecStatus bits as GlobalVar.fRecStatus tests them
 CREATE TABLE tblSysAppXControlli (
     idSysApplicazione INTEGER NOT NULL,
     idSysControllo    INTEGER NOT NULL,
@@ -61,7 +61,7 @@ FROM tblSysAppXControlli x
 JOIN tblSysApplicazioni a ON a.idSysApplicazione = x.idSysApplicazione
 JOIN tblSysControlli c ON c.idSysControllo = x.idSysControllo;
 
--- traduzioni / translations (idTrad_Lingue = appSetting Language, default 3)
+-- translations (idTrad_Lingue = appSetting Language, default 3)
 CREATE TABLE tblTrad_Lingue (
     idTrad_Lingue INTEGER PRIMARY KEY,
     dscLingua     TEXT
@@ -82,7 +82,7 @@ CREATE TABLE tblTrad_StringheTradotte (
     dsc                     TEXT
 );
 
--- progetti e sessioni / projects and sessions
+-- projects and sessions
 CREATE TABLE tblProgetti (
     idProgetti  INTEGER PRIMARY KEY,
     dscProgetto TEXT,
@@ -101,7 +101,7 @@ CREATE TABLE tblSessioni (
     eliminated        INTEGER NOT NULL DEFAULT 0
 );
 
--- mappe (IHC, FM) / floor plans
+-- floor plans (IHC, FM)
 CREATE TABLE tblMappe (
     IDMappe  INTEGER PRIMARY KEY,
     mappa    BLOB,
@@ -114,7 +114,7 @@ CREATE TABLE tblMappeXSessioni (
     idMappe    INTEGER
 );
 
--- eventi (punti di misura) / measurement events: 1 Scan, 2 CP, 3 Scan+CP, 4-6 Sub1-3
+-- measurement events: 1 Scan, 2 CP, 3 Scan+CP, 4-6 Sub1-3
 CREATE TABLE tblEventi (
     idEvento           INTEGER PRIMARY KEY,
     idTipoEvento       INTEGER,
@@ -150,7 +150,7 @@ CREATE TABLE tblEventi (
     refPuntiAntennaNew INTEGER
 );
 
--- misure per frequenza / one row per frequency per event (the short INSERT gives only
+-- one row per frequency per event (the short INSERT gives only
 -- idEvento, idPosizione, frequency, cp, BER)
 CREATE TABLE tblMisurazioni (
     idEvento    INTEGER,
@@ -173,7 +173,7 @@ CREATE TABLE tblMisurazioni (
 );
 CREATE INDEX idxMisurazioniEvento ON tblMisurazioni (idEvento);
 
--- statistiche CP dei sotto-ricevitori / sub-receiver CP statistics (idEventoSub = event of type 4-6)
+-- sub-receiver CP statistics (idEventoSub = event of type 4-6)
 CREATE TABLE tblMisurazioniSub (
     idEventoSub  INTEGER,
     idEvento     INTEGER,
@@ -190,7 +190,7 @@ CREATE TABLE tblMisurazioniSub (
     meastime     INTEGER
 );
 
--- antenne / antennas (copy of dbSettings.db's list, matched by guidAntenna; LastTime decides the sync)
+-- antennas (copy of dbSettings.db's list, matched by guidAntenna; LastTime decides the sync)
 CREATE TABLE tblAntenne (
     idAntenna   INTEGER PRIMARY KEY,
     guidAntenna TEXT,
@@ -214,12 +214,12 @@ CREATE TABLE tblPuntiAntenne (
     enable          BOOLEAN
 );
 
--- viste / views
--- eventi validi per la numerazione (counter) / live events, for numbering
+-- views
+-- live events, for numbering
 CREATE VIEW viewCOUNTEVENTI AS
 SELECT idSessione, idEvento, idTipoEvento, counter FROM tblEventi WHERE eliminated = 0;
 
--- per evento la misura con la CP massima / per event the measurement with the highest CP
+-- per event the measurement with the highest CP
 -- (SQLite takes the bare columns from the row of MAX)
 CREATE VIEW viewIHC AS
 SELECT e.idSessione, e.idEvento AS IdEvento, e.counter AS ID, e.PointLoc_X, e.PointLoc_Y, e.eliminated,
@@ -228,7 +228,7 @@ SELECT e.idSessione, e.idEvento AS IdEvento, e.counter AS ID, e.PointLoc_X, e.Po
 FROM tblEventi e JOIN tblMisurazioni m ON m.idEvento = e.idEvento
 GROUP BY e.idEvento;
 
--- come viewIHC tra le sole celle decodificate / as viewIHC among decoded cells only (lac > 0)
+-- as viewIHC among decoded cells only (lac > 0)
 CREATE VIEW viewIHC_LAC AS
 SELECT e.idSessione, e.idEvento AS IdEvento, e.counter AS ID, e.PointLoc_X, e.PointLoc_Y, e.eliminated,
        MAX(m.cp) AS CP, m.lac AS LAC, m.frequency AS Frequency, m.mainch AS MainCH, m.dlFreq AS DLfrequency,
@@ -237,14 +237,14 @@ FROM tblEventi e JOIN tblMisurazioni m ON m.idEvento = e.idEvento
 WHERE m.lac > 0
 GROUP BY e.idEvento;
 
--- per evento e frequenza il VER (errore vettoriale, colonna BER) minimo misurato
+-- per event and frequency the lowest VER measured (vector error, column BER)
 CREATE VIEW viewIHC_MINVER AS
 SELECT e.idSessione, e.idEvento AS IdEvento, e.counter AS ID, m.frequency AS Frequency, MIN(m.BER) AS VER
 FROM tblEventi e JOIN tblMisurazioni m ON m.idEvento = e.idEvento
 WHERE m.BER > 0 AND e.eliminated = 0
 GROUP BY e.idEvento, m.frequency;
 
--- per evento e LAC la CP massima / per event and decoded LAC the highest CP (expert report)
+-- per event and decoded LAC the highest CP (expert report)
 CREATE VIEW viewIHCExp AS
 SELECT e.idSessione, e.idEvento AS IdEvento, e.counter AS ID, e.PointLoc_X, e.PointLoc_Y, e.eliminated,
        m.lac AS LAC, MAX(m.cp) AS CP
@@ -252,7 +252,7 @@ FROM tblEventi e JOIN tblMisurazioni m ON m.idEvento = e.idEvento
 WHERE m.lac > 0
 GROUP BY e.idEvento, m.lac;
 
--- misure dei sotto-ricevitori sull'evento Sub / sub-receiver measurements with their Sub event;
+-- sub-receiver measurements with their Sub event;
 -- a sub-receiver measures power only: no decoded cell (LAC 0), its frequency is not stored
 CREATE VIEW viewIHCsub AS
 SELECT e.idSessione, s.idEventoSub, s.idEvento, s.indexSub, e.eliminated, e.counter AS ID, e.angle, e.idAntenna,

@@ -1,7 +1,6 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Metodi di estensione per gli array.
     /// Extension methods on arrays: fill a vector, read and write one row of a matrix.
     /// </summary>
     public static class ArrayExtensions
@@ -13,7 +12,7 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Copia della riga: the returned array is independent of the matrix.
+        /// Copy of the row: the returned array is independent of the matrix.
         /// </summary>
         public static T[] GetRow<T>(this T[,] matrix, int row)
         {

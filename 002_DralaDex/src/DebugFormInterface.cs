@@ -3,7 +3,7 @@ namespace DralaDex
     public delegate int CloseDebugDelegate();
 
     /// <summary>
-    /// Callback di fMain per la finestra di debug (fDebug).
+    /// fMain's callback for the debug window (fDebug).
     /// The debug form calls CloseDebug when it closes, so fMain clears its debug state.
     /// </summary>
     public class DebugFormInterface

@@ -1,7 +1,6 @@
 namespace DralaDex
 {
     #region Delegates
-    // Firme per riportare le chiamate del thread di misura sul thread della UI (Invoke).
     // Signatures used to marshal calls from the measurement thread onto the UI thread.
     public delegate void SetTxtDbg(string text);
     public delegate void SetTxtAndColorDbg(string text, int retval);

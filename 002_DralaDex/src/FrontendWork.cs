@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Stati di lavoro di una voce del front end (GlobalVar.FrontendWork.state[i].UiVal).
+    /// Working states of a front-end entry (GlobalVar.FrontendWork.state[i].UiVal).
     /// FE_READY (0): the entry is under calibration and waits for values; FE_BUSY (-1): the loop
     /// of fMain.10 sends the entry's normal front-end command (same values as fMain.15 writes).
     /// </summary>

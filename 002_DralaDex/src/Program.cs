@@ -6,7 +6,6 @@ namespace DralaDex
     static class Program
     {
         /// <summary>
-        /// Punto di ingresso principale dell'applicazione.
         /// Main entry point: runs the main window fMain.
         /// </summary>
         [STAThread]

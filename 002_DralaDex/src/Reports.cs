@@ -2,7 +2,7 @@ using CrystalDecisions.CrystalReports.Engine;
 
 namespace DralaDex
 {
-    // Definizioni dei report (ctlReport). Each report names its data tables in the order
+    // Report definitions (ctlReport). Each report names its data tables in the order
     // ctlReport fills Database.Tables[i]: the view or the business-object list bound to it.
 
     /// <summary>IHC easy view: points of viewIHC on the map, thresholds, test header.</summary>

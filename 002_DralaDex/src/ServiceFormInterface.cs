@@ -21,7 +21,7 @@ namespace DralaDex
     #endregion
 
     /// <summary>
-    /// Interfaccia tra fMain e il form di service (taratura front end, EEPROM, PLL).
+    /// Interface between fMain and the service form (front-end calibration, EEPROM, PLL).
     /// The service form reaches fMain only through these callbacks, one per fMain method, with
     /// the same names; the constructor takes them in this order.
     /// </summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace DralaDex
 {
     /// <summary>
-    /// Registra metodi per nome e li esegue su richiesta.
     /// Methods registered by name (e.g. "IHC_Mappa") and run by Intercept(name); a name with no
     /// registered method is not dispatched.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Parametro ushort con valore UI e valore HW, come DoubleParameter/IntParameter.
+    /// Ushort setting with a UI value and a HW value, like DoubleParameter/IntParameter.
     /// UiVal is what the UI set, HwVal what was last sent to the hardware; both are kept within
     /// MinVal..MaxVal by their setters (the constructor stores the start values as given).
     /// </summary>

@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Antenna del report panorama / antenna of the panorama report: description and omni flag
+    /// Antenna of the panorama report: description and omni flag
     /// (1 omni, 0 directional, as tblAntenne.omni).
     /// </summary>
     public class clsANTreport

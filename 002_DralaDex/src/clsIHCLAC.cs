@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Riga report IHC expert: un punto con la CP per LAC / expert report row: one point, its CP per
+    /// Expert report row: one point, its CP per
     /// LAC ("lac;lac;…" in top, "cp;cp;…" in values) and the colour of each value ("R,G,B;…").
     /// </summary>
     public class clsIHCLAC

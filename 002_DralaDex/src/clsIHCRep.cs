@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Riga report IHC: soglie di livello e colori / IHC report row: level thresholds and colours
+    /// IHC report row: level thresholds and colours
     /// ("Lev1=-59;0,255,0|Lev2=…", SetValue_IHC_sogliaMapReport).
     /// </summary>
     public class clsIHCRep

@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Testata dei report / report header: project, session, map image (pathImg + dscMappa), filter
+    /// Report header: project, session, map image (pathImg + dscMappa), filter
     /// and units (ctlReport.Init).
     /// </summary>
     public class clsIHCTstLAC

@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Riga report panorama (PM): un canale / panorama report row, one channel: the angles ("0;15;…")
+    /// Panorama report row, one channel: the angles ("0;15;…")
     /// in top, per angle "cp,evm;" (or "max,avg,min;" for sub-receivers) in values, the omni values,
     /// the cell, and the strongest direction (degMax: -1 omni, -2 none).
     /// </summary>

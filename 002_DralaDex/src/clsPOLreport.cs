@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Legenda del diagramma polare / polar diagram legend: number of lines, their colours
+    /// Polar diagram legend: number of lines, their colours
     /// ("R,G,B;…") and LAC labels ("lac;…").
     /// </summary>
     public class clsPOLreport

@@ -6,8 +6,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Analisi di un canale TETRA (ricevitore 0): spettro con il canale evidenziato, spettro del
-    /// canale, costellazione con errore, storia del VER; le frecce cambiano canale (fMain.ProcessCmdKey).
     /// One TETRA channel in depth (receiver 0): spectrum with the channel shaded, channel spectrum,
     /// constellation with its error view, VER history; the arrow keys step the channel.
     /// </summary>
@@ -18,10 +16,9 @@ namespace DralaDex
         public int OriginalSpan { get; private set; }
         public double OriginalFreq { get; private set; }
 
-        #region Variabili / Variables
+        #region Variables
         private const int HistoryLen = 10;
         /// <summary>
-        /// Storia del VER: valore, minimo, massimo e livello per ogni lettura delle statistiche.
         /// VER history: value, min, max and level of each statistics read, oldest first.
         /// </summary>
         private readonly double[][] history = new double[HistoryLen][];
@@ -50,7 +47,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Valori correnti e riferimento di span e centro all'ingresso nella scheda.
         /// Current values; span and centre are taken as the reference restored when the tab is left.
         /// </summary>
         public void LoadObjSettings()
@@ -71,7 +67,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Scala del grafico dello spettro; reset toglie i dati del canale, che non valgono piu'.
         /// Redraws the spectrum scale; reset drops the channel data, no longer valid after a retune.
         /// </summary>
         public void InitPlot(bool resize, bool reset)
@@ -96,7 +91,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Dopo un cambio di canale o di scala: dati del canale e storia ripartono.
         /// After a channel or scale change the channel data and the history start again.
         /// </summary>
         public void InitAllPlotterAnalyze()
@@ -125,7 +119,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Marker 1 sul canale del centro e decodifica manuale di quel canale sul ricevitore 0.
         /// Puts marker 1 on the channel of the centre frequency and starts the manual decode of that
         /// channel on receiver 0.
         /// </summary>
@@ -159,7 +152,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Dati dal thread / Data from the measurement thread
+        #region Data from the measurement thread
         public void SetDataSpectrum(int i, int ch, double freqMHz, float[] points, int n, double af)
         {
             if (i != 0 || points == null) return;
@@ -178,7 +171,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Una lettura delle statistiche: VER, minimo, massimo e livello del canale.
         /// One statistics read: VER, its min and max and the channel level; the oldest drops out after 10.
         /// </summary>
         public void AddVerHistory(int rxIdx, double ver, double min, double max, float level)
@@ -196,7 +188,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Ridisegna i grafici del canale e i testi; indexHistory e' la posizione del thread nel suo giro di 10.
         /// Redraws the channel plots and texts; indexHistory is the thread's position in its ring of 10.
         /// </summary>
         public void RefreshAnalyzeGraph(int indexHistory)
@@ -222,7 +213,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Disegno / Drawing
+        #region Drawing
         private void picSpectrumT_Paint(object sender, PaintEventArgs e)
         {
             ctlTetra.DrawTetraSpectrum(e.Graphics, Inner(picSpectrumT), spec, specAF);
@@ -239,7 +230,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Barre del VER (0..PointMaxLevHistory %) con minimo e massimo, la piu' recente a destra.
         /// VER bars (0..PointMaxLevHistory %) with min and max, newest on the right.
         /// </summary>
         private void picHistory_Paint(object sender, PaintEventArgs e)
@@ -280,7 +270,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Eventi / Events
+        #region Events
         private void chkViewErr_CheckedChanged(object sender, EventArgs e)
         {
             if (loading) return;
@@ -296,7 +286,7 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Fondo scala della storia del VER / full scale (%) of the VER history.
+        /// Full scale (%) of the VER history.
         /// </summary>
         private void numVerMax_ValueChanged(object sender, EventArgs e)
         {

@@ -9,13 +9,13 @@ namespace DralaDex
             if (disposing)
             {
                 if (components != null) components.Dispose();
-                // la finestra di servizio vive con il controllo / the service form lives with this control
+                // the service form lives with this control
                 if (ServiceForm != null) ServiceForm.Dispose();
             }
             base.Dispose(disposing);
         }
 
-        #region Codice generato da Progettazione componenti
+        #region Component Designer generated code
 
         private void InitializeComponent()
         {

@@ -6,7 +6,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Scheda Collaudo (solo in service mode): apre e chiude la finestra di servizio (fService).
     /// Service tab: opens and closes the service form built on fMain.ServiceFormIntrf.
     /// </summary>
     public partial class ctlCollaudo : UserControl
@@ -14,15 +13,12 @@ namespace DralaDex
         public fMain reffMain { get; set; }
 
         /// <summary>
-        /// Finestra di servizio; creata da InitCollaudo e tenuta finche' esiste il controllo, perche'
-        /// il thread di misura la chiama (UpdateCalibration, UpdatePLLstate) anche a finestra nascosta.
         /// The service form; created by InitCollaudo and kept while this control lives, because the
         /// measurement thread calls it (UpdateCalibration, UpdatePLLstate) even while it is hidden.
         /// </summary>
         public fService ServiceForm { get; private set; }
 
         /// <summary>
-        /// Vero mentre la finestra di servizio e' aperta; fMain.CloseService lo rimette a false.
         /// True while the service form is shown; fMain.CloseService sets it back to false.
         /// </summary>
         public bool OpenServiceForm { get; set; }
@@ -55,9 +51,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Finestra di servizio / Service form
+        #region Service form
         /// <summary>
-        /// Aggiorna il pulsante allo stato della finestra; puo' arrivare da un altro thread.
         /// Shows the form state on the button; may be called from another thread.
         /// </summary>
         public void BtnServiceChanged(bool open)
@@ -89,7 +84,6 @@ namespace DralaDex
                 {
                     if (ServiceForm == null || ServiceForm.IsDisposed) ServiceForm = new fService(reffMain.ServiceFormIntrf, reffMain);
                     ServiceForm.Show();
-                    // dopo Show: il thread di misura scrive nella finestra solo quando ha la sua handle
                     // after Show: the measurement thread writes to the form only once it has its handle
                     OpenServiceForm = true;
                     BtnServiceChanged(true);

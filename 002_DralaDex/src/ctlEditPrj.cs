@@ -7,8 +7,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Progetti e sessioni: database di progetto, progetti (tblProgetti), sessioni dell'applicazione
-    /// corrente (tblSessioni) con la planimetria per IHC e FM, apertura di progetto e sessione.
     /// Project screen: project database, projects, sessions of the current app (with the floor plan
     /// in IHC and FM) and opening them, through fMain's own methods.
     /// </summary>
@@ -23,7 +21,6 @@ namespace DralaDex
 
         #region Init
         /// <summary>
-        /// Traduce i testi e riempie le liste: LoadEditPrj la chiama subito dopo aver impostato reffMain.
         /// Translates the texts and fills the lists; LoadEditPrj calls it right after setting reffMain.
         /// </summary>
         public void InitTraduzioni()
@@ -48,7 +45,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Elenco dei database di progetto; senza database lo dice invece di fallire.
         /// Lists the project databases; with none it says so instead of failing.
         /// </summary>
         private void LoadDBList()
@@ -71,7 +67,6 @@ namespace DralaDex
 
         #region Database
         /// <summary>
-        /// Query sul database corrente con i valori come parametri @p0, @p1 ...
         /// Query on the current project database, values passed as parameters @p0, @p1, ...
         /// </summary>
         private static DataTable Query(string sql, params object[] args)
@@ -87,7 +82,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Intestazioni tradotte e id nascosti, quando la griglia ha creato le colonne.
         /// Translated headers and hidden ids, once the grid has created its columns.
         /// </summary>
         private void grid_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
@@ -116,7 +110,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Il database scelto diventa quello corrente; StartControls2 rifa pulsanti e schede.
         /// The chosen database becomes the current one; StartControls2 rebuilds buttons and tabs.
         /// </summary>
         private void comboDB_SelectionChangeCommitted(object sender, EventArgs e)
@@ -126,17 +119,17 @@ namespace DralaDex
             reffMain.SaveDBsessionvar();
             reffMain.SaveDBIndexPresetGlobal();
             GlobalVar._idxDBlist = comboDB.SelectedIndex;
-            GlobalVar.refApp = GlobalVar.appPrj;   // StartControls2 carica l'app PRJ / StartControls2 loads the PRJ app
+            GlobalVar.refApp = GlobalVar.appPrj;   // StartControls2 loads the PRJ app
             GlobalVar.IDloadProject = -1;
             GlobalVar.IDloadSessione = -1;
             GlobalVar.prj_name = GlobalVar.session_name = GlobalVar.session_level = "";
             reffMain.ClearInterfaceProject();
-            // questo controllo viene eliminato da StartControls2: si rifa' dopo l'evento / this control is disposed by StartControls2, so it runs after the event
+            // this control is disposed by StartControls2, so it runs after the event
             reffMain.BeginInvoke((MethodInvoker)reffMain.StartControls2);
         }
         #endregion
 
-        #region Progetti / Projects
+        #region Projects
         private void LoadProjects()
         {
             try
@@ -172,7 +165,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Nuovo progetto dai campi; diventa il progetto aperto.
         /// New project from the fields; it becomes the open project.
         /// </summary>
         private void btnNewPrj_Click(object sender, EventArgs e)
@@ -189,7 +181,7 @@ namespace DralaDex
         {
             long id = SelectedId(gridPrj, "idProgetti");
             if (id <= 0) return;
-            // Edit_Project legge i globali: tornano quelli del progetto aperto se e' un altro / Edit_Project reads the globals, restored when another project is open
+            // Edit_Project reads the globals, restored when another project is open
             string n = GlobalVar.prj_name, p = GlobalVar.prj_place, c = GlobalVar.prj_company, o = GlobalVar.prj_operator, t = GlobalVar.prj_note;
             SetPrjGlobals();
             reffMain.Edit_Project(EditType.Edit, ref id);
@@ -200,7 +192,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Copia del progetto scelto: prima la riga nuova, poi Copy la riempie con i campi.
         /// Copy of the chosen project: a new row is created first, then Copy fills it from the fields.
         /// </summary>
         private void btnCopyPrj_Click(object sender, EventArgs e)
@@ -224,7 +215,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Apre un progetto: globali, guid, antenne, preset, pulsanti delle app, etichetta.
         /// Opens a project: globals, project guid, antenna alignment, presets, app buttons, label.
         /// </summary>
         private void OpenProject(long id, string name, string place, string company, string oper, string note)
@@ -246,7 +236,7 @@ namespace DralaDex
                 reffMain.AllineamentoAntenne();
                 reffMain.LoadDBIndexPresetGlobal();
                 reffMain.LoadDBSettingsGlobalPreset(GlobalVar.GlobalPreset);
-                // il preset letto va applicato: span, poi centro / the loaded preset is applied: span, then centre
+                // the loaded preset is applied: span, then centre
                 reffMain.ChangeSpanForm(GlobalVar.GloabalSpan.UiVal.ToString());
                 string cf = GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal);
                 reffMain.ChangeCenterFreqForm(ref cf);
@@ -266,11 +256,10 @@ namespace DralaDex
         }
         #endregion
 
-        #region Sessioni / Sessions
+        #region Sessions
         private bool HasMap { get { return GlobalVar.refApp == "IHC" || GlobalVar.refApp == "FM"; } }
 
         /// <summary>
-        /// Sessioni non eliminate del progetto aperto per l'applicazione corrente.
         /// Non-deleted sessions of the open project for the current app.
         /// </summary>
         private void LoadSessions()
@@ -300,7 +289,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Nuova sessione (con la planimetria in IHC/FM, salvata in tblMappe); diventa quella aperta.
         /// New session (with its floor plan stored in tblMappe in IHC/FM); it becomes the open one.
         /// </summary>
         private void btnNewSess_Click(object sender, EventArgs e)
@@ -353,7 +341,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Apre una sessione: globali, variabili di sessione, mappa della precedente pulita, etichetta.
         /// Opens a session: globals, its session settings, the previous map cleared, the label.
         /// </summary>
         private void OpenSession(long id, string name, string level)

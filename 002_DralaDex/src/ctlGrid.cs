@@ -9,8 +9,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Tabella della sessione, diversa per applicazione: IHC/FM ricerca e filtro dei punti misurati,
-    /// SV canali dal vivo, PM prova panoramica (antenna, angolo, rotore, misura CP); esportazioni.
     /// Grid screen, by app: IHC/FM search and filter of the measured points, SV live channel table,
     /// PM panorama test (antenna, angle, rotor, CP measurement); exports of the table shown.
     /// </summary>
@@ -33,7 +31,6 @@ namespace DralaDex
 
         #region Init
         /// <summary>
-        /// Mostra i comandi dell'applicazione corrente.
         /// Shows the commands of the current app and fills them.
         /// </summary>
         public void InitGridCtl()
@@ -73,7 +70,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Valori di LAC della sessione per il filtro e ricerca.
         /// LAC values of the session for the filter, then the search.
         /// </summary>
         public void InitSearchIHC()
@@ -97,7 +93,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Tabella dei canali SV: vuota, il thread la riempie (RefrechCPtable -> AddgridDelegate).
         /// SV channel table; while it is empty RefrechCPtable makes the measurement thread fill it.
         /// </summary>
         public void InitGridSpectralView()
@@ -120,7 +115,6 @@ namespace DralaDex
 
         #region IHC / FM
         /// <summary>
-        /// Aggiunge il filtro alla query di vista prima dell'ORDER BY.
         /// Adds the filter to a view query, before its ORDER BY.
         /// </summary>
         private static string AddFilter(string qry, string filter)
@@ -130,8 +124,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Risultati della sessione: ricevitore principale (vista facile o esperta, best server) o
-        /// sotto-ricevitore, con il filtro di LAC.
         /// The session's results: main receiver (easy or expert best-server view) or a sub receiver,
         /// with the LAC filter; the queries stay in GlobalVar for the report.
         /// </summary>
@@ -206,9 +198,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region SV: canali dal vivo / live channels
+        #region SV: live channels
         /// <summary>
-        /// Una riga per canale di channel power, centrata sul centro (thread -> Invoke).
         /// One row per channel-power value, centred on the centre frequency (from the thread).
         /// </summary>
         public void AddgridDelegate(float[] cp, double centerFreq)
@@ -231,7 +222,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Aggiorna la channel power: SV per riga, PM esperto nella colonna _CP per canale.
         /// Updates the channel powers: SV row by row, the PM expert table in its _CP column by channel.
         /// </summary>
         public void UpdategridDelegate(float[] cp, double centerFreq)
@@ -286,7 +276,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region PM: prova panoramica / panorama test
+        #region PM: panorama test
         public void LoadDBSessione(long idSessione)
         {
             if (idSessione <= 0) { gridData.DataSource = null; return; }
@@ -294,8 +284,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Tabella panoramica (ricevitore principale o sotto-ricevitore) che riempie anche LISTpan;
-        /// arriva anche dal thread a fine misura.
         /// Panorama table (main or sub receiver), which also fills LISTpan for the report; it also
         /// comes from the measurement thread at the end of a measurement.
         /// </summary>
@@ -345,7 +333,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Il rotore va all'angolo scelto: il thread esegue il comando (_nextcmdgo = 2).
         /// The rotor goes to the chosen angle; the thread runs the command.
         /// </summary>
         private void btnRotGo_Click(object sender, EventArgs e)
@@ -356,7 +343,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Angolo del rotore; arrivato all'angolo il comando di movimento si toglie.
         /// Rotor angle; once the rotor reaches the angle the go command is cleared.
         /// </summary>
         public void UpdateButtonDegRot()
@@ -378,7 +364,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Misura CP (o Scan+CP) all'angolo, -1 = omni; il thread la chiude e chiama LoadPanTest.
         /// CP (or Scan+CP) measurement at the angle, -1 = omni; the thread closes it and calls LoadPanTest.
         /// </summary>
         private void StartCP(int angle)
@@ -406,7 +391,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Tempo della misura CP in corso, mostrato qui e restituito per la barra di stato.
         /// Elapsed time of the running CP measurement, shown here and returned for the status bar.
         /// </summary>
         public string UpbatelblTimerCP(TimeSpan elapsed, bool running)
@@ -436,7 +420,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Esportazioni / Exports
+        #region Exports
         private void btnExcel_Click(object sender, EventArgs e)
         {
             reffMain.SaveExcelGrid(reffMain.GetDataTableFromDGV(gridData));
@@ -454,7 +438,6 @@ namespace DralaDex
         #endregion
 
         /// <summary>
-        /// Salva le impostazioni di sessione della griglia (Grid ModeView).
         /// Saves the grid's session settings.
         /// </summary>
         public void SaveReferenceCtlGrid()

@@ -13,7 +13,7 @@ namespace DralaDex
             base.Dispose(disposing);
         }
 
-        #region Codice generato da Progettazione componenti
+        #region Component Designer generated code
 
         private void InitializeComponent()
         {

@@ -8,8 +8,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Spettro dal vivo: traccia, hold, channel power, waterfall, marker, registrazione, GPS,
-    /// misura SV e conteggi di fine scansione. Il thread di misura (fMain.7) riempie plotter_scan.
     /// Live spectrum screen: trace, holds, channel-power bars, waterfall, markers, record, GPS,
     /// the SV measurement and its end-of-scan counts. The measurement thread fills plotter_scan.
     /// </summary>
@@ -18,7 +16,6 @@ namespace DralaDex
         public fMain reffMain { get; set; }
 
         /// <summary>
-        /// Span e centro all'ingresso nella scheda; ReloadOldSet li rimette quando la si lascia.
         /// Span and centre when the tab was entered; ReloadOldSet restores them when it is left.
         /// </summary>
         public int OriginalSpan { get; private set; }
@@ -39,7 +36,6 @@ namespace DralaDex
 
         #region Init
         /// <summary>
-        /// Prima impostazione del grafico (da StartSpectrumControl, dopo InitPlot).
         /// First set-up of the screen, called by StartSpectrumControl after InitPlot.
         /// </summary>
         public void InitSpectrumCtl()
@@ -53,7 +49,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Mostra le impostazioni correnti e prende span e centro come riferimento della scheda.
         /// Shows the current plot settings and takes span and centre as this tab's reference.
         /// </summary>
         public void LoadObjSettings()
@@ -109,7 +104,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Colore delle barre di channel power e loro modalita' (GestCPplot).
         /// Channel-power bar colour and mode on the plot.
         /// </summary>
         public void LoadColorCP()
@@ -120,9 +114,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Grafico / Plot
+        #region Plot
         /// <summary>
-        /// Rifa' la scala del grafico; con resize anche la divisione spettro/waterfall.
         /// Redraws the plot scale; with resize it also redoes the spectrum/waterfall split.
         /// </summary>
         public void InitPlot(bool resize)
@@ -153,7 +146,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Frequenza -> x in pixel sul grafico (inverso di CalcFreqFromPlot); -1 fuori dal grafico.
         /// Frequency in MHz -> x pixel on the plot (inverse of fMain.CalcFreqFromPlot); -1 outside it.
         /// </summary>
         public int CalcCoordXFromFreq(double freq)
@@ -171,7 +163,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Frequenze di inizio, centro e fine sotto il grafico.
         /// Start, centre and stop frequencies under the plot.
         /// </summary>
         public void SetLabelFreqPlot(double centerFreq)
@@ -181,7 +172,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Span e frequenza per divisione; dal thread passa per Invoke.
         /// Span and span per division; from the thread it goes through Invoke.
         /// </summary>
         public void SetLblDivCb(int span, int ndiv)
@@ -196,7 +186,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Un click sul grafico porta il marker scelto (o Mk1) su quel punto.
         /// A click on the plot moves the chosen marker (or Mk1) there.
         /// </summary>
         private void plotter_scan_MouseClick(object sender, MouseEventArgs e)
@@ -218,7 +207,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Impostazioni / Plot settings
+        #region Plot settings
         private void numRefLev_ValueChanged(object sender, EventArgs e) { if (!loading) reffMain.SetRefLev((int)numRefLev.Value); }
         private void comboDbDiv_SelectionChangeCommitted(object sender, EventArgs e) { reffMain.SetDbDivPlotter(GlobalVar.dBPerDiv_list[comboDbDiv.SelectedIndex]); }
         private void numDivX_ValueChanged(object sender, EventArgs e) { if (!loading) reffMain.SetNDiv((int)numDivX.Value); }
@@ -275,9 +264,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Registrazione, GPS, immagine / Record, GPS, picture
+        #region Record, GPS, picture
         /// <summary>
-        /// Stato del pulsante di registrazione secondo il modo della DLL; dal thread via Invoke.
         /// Record button state from the DLL acquisition mode; from the thread through Invoke.
         /// </summary>
         public void SetButtonStartRecCb(_OCTA_DATAXFER_MODE mode)
@@ -312,8 +300,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// REC avvia la registrazione (parametro 6 = 2, il thread ne segue la durata); in
-        /// riproduzione torna al vivo con StopRecording.
         /// REC starts recording (hardware parameter 6 = 2; the thread times it); while playing a file
         /// it returns to live with StopRecording.
         /// </summary>
@@ -380,9 +366,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Misura SV / SV measurement
+        #region SV measurement
         /// <summary>
-        /// Avvia una misura "Scan" nella sessione aperta; la fine scansione chiama NumberOf* e EndCPMeasButton.
         /// Starts a "Scan" event in the open session; the end of the scan calls the counts and EndCPMeasButton.
         /// </summary>
         private void btnMeas_Click(object sender, EventArgs e)
@@ -403,7 +388,7 @@ namespace DralaDex
             int pos = reffMain.CalcNewIdxPosizione();
             GlobalVar.IDlastPosizione = pos;
             long id = reffMain.StartScanEvent(GlobalVar.IDloadSessione, "Scan", pos, -1, 0, 0, 0, 0, Color.Black, shot, GlobalVar.PointLevelSpectrum);
-            // banda non TETRA: StartScan rifiuta, la misura non resta aperta / non-TETRA bandwidth: StartScan refuses, no open measurement
+            // non-TETRA bandwidth: StartScan refuses, no open measurement
             if (id <= 0 || GlobalVar.FilterBwPresetStep[GlobalVar.BwFilterIdx.UiVal] != 25000) return;
             GlobalVar.IDlastEvento = id;
             btnMeas.Enabled = false;
@@ -411,7 +396,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Fine misura: il pulsante torna disponibile (anche dal thread).
         /// End of the measurement: the button is available again (also from the thread).
         /// </summary>
         public void EndCPMeasButton()
@@ -438,7 +422,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// LAC decodificati nella sessione (GetValorizedLAC).
         /// Distinct LACs decoded in the session.
         /// </summary>
         public void NumberOfLac()
@@ -447,14 +430,13 @@ namespace DralaDex
             SetCount(lblLac, "LAC: " + (t == null ? 0 : t.Rows.Count).ToString());
         }
 
-        // i conteggi sono quelli lasciati da QrySearchLAConDB / the counts are the ones QrySearchLAConDB leaves
+        // the counts are the ones QrySearchLAConDB leaves
         public void NumberOfTch() { SetCount(lblTch, "TCH: " + GlobalVar.tchCount.ToString()); }
         public void NumberOfMcch() { SetCount(lblMcch, "MCCH: " + GlobalVar.mcchCount.ToString()); }
         public void TchPlusMcch() { SetCount(lblTchMcch, "TCH+MCCH: " + (GlobalVar.tchCount + GlobalVar.mcchCount).ToString()); }
         #endregion
 
         /// <summary>
-        /// All'uscita dall'app salva nel preset le impostazioni del grafico che questa scheda cambia.
         /// On leaving the app the plot settings this screen changes are saved in the current preset.
         /// </summary>
         public void SaveReferenceCtlSpectrum()

@@ -10,8 +10,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Planimetria della sessione (IHC, FM) con i punti misurati colorati per livello; un click
-    /// sulla mappa avvia una misura in quel punto.
     /// Floor plan of the session (IHC, FM) with the measured points coloured by level; a click on
     /// the plan starts a measurement there, UpdateTabellaMap draws it when the scan ends.
     /// </summary>
@@ -19,11 +17,11 @@ namespace DralaDex
     {
         public fMain reffMain { get; set; }
 
-        #region Variabili / Variables
+        #region Variables
         private static readonly float[] Zooms = { 1f, 1.5f, 2f, 4f, 0.5f, 0.75f };
         private int zoomIdx = 0;
-        private Bitmap baseImage;       // planimetria della sessione / session floor plan
-        private Bitmap drawnImage;      // planimetria con i punti / floor plan with the points
+        private Bitmap baseImage;       // session floor plan
+        private Bitmap drawnImage;      // floor plan with the points
         private long loadedSession = -1;
         private bool loading = false;
         #endregion
@@ -60,9 +58,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Caricamento / Loading
+        #region Loading
         /// <summary>
-        /// Planimetria e punti della sessione; una sessione nuova riparte senza filtro.
         /// Shows the session's floor plan and measured points; a new session starts without a filter.
         /// </summary>
         public void LoadDBSessione(long idSessione)
@@ -89,7 +86,7 @@ namespace DralaDex
                 string qry = reffMain.QryIHCMaxCP(idSessione);
                 if (GlobalVar.IHCquery != qry)
                 {
-                    // sessione cambiata: le query del filtro ripartono da tutta la sessione / new session: the filter queries restart unfiltered
+                    // new session: the filter queries restart unfiltered
                     GlobalVar.IHCquery = qry;
                     GlobalVar.IHCfilterQuery = qry;
                     GlobalVar.IHCfilterQuery_LAC = reffMain.QryIHCMaxCP_LAC(idSessione);
@@ -104,8 +101,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Rilegge i punti (senza filtro, come il report) e ridisegna mappa e tabella; alla fine di
-        /// una scansione arriva dal thread di misura.
         /// Reads the points again (unfiltered, as the report does) and redraws plan and table; at the
         /// end of a scan it comes from the measurement thread.
         /// </summary>
@@ -139,7 +134,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Disegna i punti (OverlayImage: colore dalle soglie IHC, forma e testo di sessione).
         /// Draws the points with OverlayImage: colour from the IHC thresholds, shape and label from the session settings.
         /// </summary>
         private void DrawMap(DataTable dt)
@@ -171,9 +165,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Misura / Measurement
+        #region Measurement
         /// <summary>
-        /// Click sinistro: misura nel punto (coordinate della planimetria). Click destro: zoom.
         /// Left click starts a measurement at that point of the plan; right click changes the zoom.
         /// </summary>
         private void picMap_MouseClick(object sender, MouseEventArgs e)
@@ -225,7 +218,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Impostazioni di sessione / Session settings
+        #region Session settings
         private void PointSettings_Changed(object sender, EventArgs e)
         {
             if (loading) return;
@@ -236,7 +229,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Salva le impostazioni della mappa nella sessione (MAP PointSize/Type/Info).
         /// Saves the map settings of the session.
         /// </summary>
         public void SaveReferenceCtlMappa()

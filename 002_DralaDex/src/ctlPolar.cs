@@ -6,17 +6,15 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Diagramma polare della sessione PM: una linea per i canali piu' forti, CP per angolo
-    /// (GenerateDiagramTable), relativo o assoluto.
     /// Polar diagram of a PM session: one line per strongest channel with its CP per angle.
     /// </summary>
     public partial class ctlPolar : UserControl
     {
         public fMain reffMain { get; set; }
 
-        #region Variabili / Variables
-        private const double RelativeRange_dB = 40;     // scala del grafico relativo / scale of the relative graph
-        private double absStart = -120, absStop = -20;  // scala assoluta dai dati / absolute scale from the data
+        #region Variables
+        private const double RelativeRange_dB = 40;     // scale of the relative graph
+        private double absStart = -120, absStop = -20;  // absolute scale from the data
         private bool loading = false;
         #endregion
 
@@ -34,7 +32,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Tabella dei canali con CP per angolo e linee dei canali piu' forti (al massimo DiagramViewLine).
         /// Builds the channel table with a CP per angle and draws the strongest channels, at most
         /// DiagramViewLine of them; GenerateDiagramTable also fills LISTpol for the report.
         /// </summary>
@@ -79,7 +76,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Imposta un grafico polare come quello della scheda (relativo/assoluto e scala).
         /// Sets a polar plot up like this screen's: relative or absolute, and its dB scale.
         /// </summary>
         public void InitPlotDeg(ref EvrivexPolarPlot plot)

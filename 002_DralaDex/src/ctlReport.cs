@@ -153,7 +153,7 @@ namespace DralaDex
             File.Delete( GlobalVar.default_ProjectsPath + "\\Temp\\" + "2temp.png");
 
             reffMain.GeneratePolarGraphics(GlobalVar.default_ProjectsPath + "\\Temp\\" + "2temp.png", ImageFormat.Png, 450);
-            // LISTpan viene dalla sessione come nella griglia / LISTpan is computed from the session as the grid does
+            // LISTpan is computed from the session as the grid does
             string[] info = new string[0];
             int lacdecoded = 0;
             if (GlobalVar.SelectedReceiver == 0) reffMain.GeneratePANexpertReport(ref info, ref lacdecoded); else reffMain.GeneratePANSubReceiver(GlobalVar.SelectedReceiver, ref info);

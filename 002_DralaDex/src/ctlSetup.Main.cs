@@ -7,8 +7,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Impostazioni: frequenza centrale, canale, span, banda CP, preset, TETRA, CP, sotto-ricevitori,
-    /// antenna e rotore, soglie IHC, backup dei database. Le modifiche passano per i metodi di fMain.
     /// Setup screen: centre frequency, channel, span, CP bandwidth, presets, TETRA sweep, CP, sub
     /// receivers, antenna and rotor, IHC thresholds, database backup, through fMain's own methods.
     /// </summary>
@@ -16,14 +14,14 @@ namespace DralaDex
     {
         public fMain reffMain { get; set; }
 
-        #region Variabili / Variables
-        private bool loading = false;       // vero mentre InitSetup riempie i controlli / true while InitSetup fills the controls
+        #region Variables
+        private bool loading = false;       // true while InitSetup fills the controls
         private readonly CheckBox[] chkSub = new CheckBox[3];
         private readonly TextBox[] txtSub = new TextBox[3];
         private readonly ComboBox[] comboSubBw = new ComboBox[3];
         private readonly ComboBox[] comboSubCP = new ComboBox[3];       // CP_TimeSub
         private readonly CheckBox[] chkTrig = new CheckBox[3];          // TrigEnable
-        private readonly ComboBox[] comboTrigTime = new ComboBox[3];    // TrigTimeout (indice di CP_TimeList / index of CP_TimeList)
+        private readonly ComboBox[] comboTrigTime = new ComboBox[3];    // TrigTimeout (index of CP_TimeList)
         private readonly NumericUpDown[] numTrigVal = new NumericUpDown[3];
         private readonly NumericUpDown[] numLev = new NumericUpDown[4];
         private readonly Panel[] panelColor = new Panel[5];
@@ -48,8 +46,6 @@ namespace DralaDex
         private static decimal Fit(NumericUpDown n, double v) { return Math.Max(n.Minimum, Math.Min(n.Maximum, (decimal)v)); }
 
         /// <summary>
-        /// Righe dei sotto-ricevitori (frequenza, banda; tempo CP e trigger) e delle soglie IHC, uguali
-        /// tra loro: create qui, come i gestori delle opzioni.
         /// The sub-receiver rows (frequency, bandwidth; CP time and trigger) and the IHC threshold rows
         /// are alike, so they are built here, with the handlers of the options.
         /// </summary>
@@ -81,13 +77,13 @@ namespace DralaDex
                 panelColor[i] = new Panel { Location = new Point(10, 24 + i * 28), Size = new Size(22, 22), BorderStyle = BorderStyle.FixedSingle, Cursor = Cursors.Hand };
                 panelColor[i].Click += (s, e) => PickColor(k);
                 grpIHC.Controls.Add(panelColor[i]);
-                if (i == 4) continue;   // l'ultimo colore e' "sotto la soglia 4" / the last colour is "below threshold 4"
+                if (i == 4) continue;   // the last colour is "below threshold 4"
                 numLev[i] = new NumericUpDown { Location = new Point(40, 24 + i * 28), Width = 70, Minimum = -200, Maximum = 0 };
                 numLev[i].ValueChanged += (s, e) => { if (!loading) GlobalVar.IHC_sogliaMap[k].UiVal = (int)numLev[k].Value; };
                 grpIHC.Controls.Add(numLev[i]);
             }
             comboCPbw.Items.AddRange(GlobalVar.FilterBwPresetStr);
-            // le enum hanno nomi doppi per lo stesso valore: un elemento per valore / the enums have several names per value: one item per value
+            // the enums have several names per value: one item per value
             foreach (Sweep_Mode m in Enum.GetValues(typeof(Sweep_Mode))) if (!comboSweepMode.Items.Contains(m)) comboSweepMode.Items.Add(m);
             foreach (CP_Mode m in Enum.GetValues(typeof(CP_Mode))) if (!comboCPmode.Items.Contains(m)) comboCPmode.Items.Add(m);
             comboCPmode.FormattingEnabled = true;
@@ -96,14 +92,14 @@ namespace DralaDex
             foreach (int s in GlobalVar.SpanDefaultList) comboSpan.Items.Add((s * 1000).ToString());
             comboPreamp.Items.AddRange(Enum.GetNames(typeof(PreAmplifierIndex)));
 
-            // impostazioni dei preset che nessun'altra scheda mostra / preset settings no other tab shows
+            // preset settings no other tab shows
             numSlowScan.ValueChanged += (s, e) => { if (!loading) GlobalVar.SlowScanTime = (int)numSlowScan.Value; };
             numStep.ValueChanged += (s, e) => { if (!loading) GlobalVar.FrequencyStep.UiVal = (double)numStep.Value; };
             comboStepUnit.SelectionChangeCommitted += (s, e) => { GlobalVar.FrequencyStepUnit = comboStepUnit.Text; };
             numAvg.ValueChanged += (s, e) => { if (!loading) GlobalVar.PlotAvgDepth.UiVal = (int)numAvg.Value; };
             comboUnits.SelectionChangeCommitted += (s, e) => { GlobalVar.Units_dBm = comboUnits.SelectedIndex == 0; };
             comboPreamp.SelectionChangeCommitted += (s, e) => { GlobalVar.FrontendIdx = comboPreamp.SelectedIndex; GlobalVar.DecodePreamplifer(GlobalVar.FrontendIdx); };
-            // gli array per ricevitore vanno rifatti / the per-receiver arrays are rebuilt
+            // the per-receiver arrays are rebuilt
             numMaxRx.ValueChanged += (s, e) => { if (!loading) { GlobalVar.MAXRX = (int)numMaxRx.Value; reffMain.InitVar_MAXRX(); } };
             chkAskMeas.CheckedChanged += (s, e) => { if (!loading) GlobalVar.cfgNewMeasConfirm = chkAskMeas.Checked; };
             chkScreenshot.CheckedChanged += (s, e) => { if (!loading) GlobalVar.AutomaticScreenshot = chkScreenshot.Checked; };
@@ -112,7 +108,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Mostra i valori correnti (alla creazione e ogni volta che si entra nella scheda).
         /// Shows the current values; fMain calls it whenever the Setup or Collaudo tab is entered.
         /// </summary>
         public void InitSetup()
@@ -165,7 +160,7 @@ namespace DralaDex
 
                 if (GlobalVar.DBlist != null && GlobalVar.DBlist.Count > 0)
                 {
-                    // senza antenna scelta vale quella di default (Omni0dB) / with none chosen, the default one (Omni0dB)
+                    // with none chosen, the default one (Omni0dB)
                     if (GlobalVar.IDantennaSelected <= 0)
                     {
                         GlobalVar.IDantennaSelected = reffMain.GetDefaultAntenna();
@@ -252,7 +247,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Frequenza / Frequency
+        #region Frequency
         private void ApplyFreq()
         {
             reffMain.SetFreqCenterFormCb(txtFreq.Text, true, false);
@@ -269,14 +264,12 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Canale TETRA scelto: il centro va sulla frequenza del canale. ChangeCenterFreq rimette lo
-        /// stesso valore in numCH, che qui allora non fa nulla.
         /// A TETRA channel puts the centre on its frequency; ChangeCenterFreq writes the same channel
         /// back into numCH, which then does nothing here.
         /// </summary>
         private void numCH_ValueChanged(object sender, EventArgs e)
         {
-            // solo un cambio dell'utente: fMain scrive numCH anche da SetChannelCenterForm / only a change made by the user
+            // only a change made by the user
             if (loading || !numCH.ContainsFocus || (int)numCH.Value == GlobalVar.TetraChannel.UiVal) return;
             reffMain.SetFreqCenterFormCb(GlobalVar.FormatCenterFreq(GlobalVar.ConvertCHtoFreq((int)numCH.Value)), true, false);
         }
@@ -301,7 +294,7 @@ namespace DralaDex
         {
             if (loading) return;
             GlobalVar.SetEnFreqCorrection(checFreqCorr.Checked);
-            // la correzione puo' spostare il centro sul canale / the correction may move the centre onto the channel
+            // the correction may move the centre onto the channel
             reffMain.SetFreqCenterFormCb(GlobalVar.FormatCenterFreq(GlobalVar.CenterFreqManual.UiVal), true, false);
         }
         #endregion
@@ -313,7 +306,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Carica il preset scelto (del progetto o globale) e applica frequenza, span e banda.
         /// Loads the chosen preset (project or global) and applies bandwidth, span and centre.
         /// </summary>
         private void btnLoadPreset_Click(object sender, EventArgs e)
@@ -342,7 +334,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region TETRA e CP / TETRA sweep and CP
+        #region TETRA sweep and CP
         private void comboSweepMode_SelectionChangeCommitted(object sender, EventArgs e)
         {
             GlobalVar.ModeSweepSearch = (Sweep_Mode)comboSweepMode.SelectedItem;
@@ -390,9 +382,8 @@ namespace DralaDex
         }
         #endregion
 
-        #region Antenna e rotore / Antenna and rotor
+        #region Antenna and rotor
         /// <summary>
-        /// Nome, tipo e punti di correzione dell'antenna caricata (AntOffset_X/Y).
         /// Name, type and correction points of the loaded antenna (AntOffset_X/Y).
         /// </summary>
         private void ShowAntenna()
@@ -419,8 +410,7 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Punti della tabella (Hz, dB) in AntOffset_X/Y, ordinati per frequenza come vuole
-        /// CalculateAntennaFactor. Table points into AntOffset_X/Y, sorted by frequency.
+        /// Table points (Hz, dB) into AntOffset_X/Y, sorted by frequency as CalculateAntennaFactor needs.
         /// </summary>
         private bool ReadAntPoints()
         {
@@ -471,7 +461,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Soglie IHC e backup / IHC thresholds and backup
+        #region IHC thresholds and backup
         private void PickColor(int idx)
         {
             using (ColorDialog dlg = new ColorDialog { Color = GlobalVar.IHC_ColorMap[idx] })

@@ -6,7 +6,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Ricevitori TETRA: per ogni ricevitore attivo spettro del canale, costellazione e testi decodificati.
     /// TETRA screen: for each receiver (up to GlobalVar.MAXRX) its channel spectrum, constellation
     /// and decoded texts (TetraInfoStr, TetraInfoStr2, TetraInfoStr3, TetraNeig).
     /// </summary>
@@ -14,9 +13,8 @@ namespace DralaDex
     {
         public fMain reffMain { get; set; }
 
-        #region Variabili / Variables
+        #region Variables
         /// <summary>
-        /// Dati di un ricevitore; il thread li sostituisce, la UI li disegna.
         /// One receiver's data: the thread replaces the arrays, the UI thread draws them.
         /// </summary>
         private class RxData
@@ -41,12 +39,11 @@ namespace DralaDex
 
         #region Init
         /// <summary>
-        /// Un pannello per ricevitore (GlobalVar.MAXRX); rifatto se il numero cambia.
         /// One panel per receiver; rebuilt when GlobalVar.MAXRX changes, then redrawn with the current scale.
         /// </summary>
         public void InitAllPlotterTetra()
         {
-            // anche dal thread di misura (NextSweepPoints) / also called by the measurement thread
+            // also called by the measurement thread
             if (InvokeRequired)
             {
                 try { BeginInvoke((MethodInvoker)InitAllPlotterTetra); }
@@ -96,7 +93,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Dati dal thread / Data from the measurement thread
+        #region Data from the measurement thread
         public void SetDataSpectrum(int i, int ch, double freqMHz, float[] points, int n, double af)
         {
             if (i < 0 || i >= rx.Length || points == null) return;
@@ -121,7 +118,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Disegno / Drawing
+        #region Drawing
         private void PaintRx(Graphics g, int i)
         {
             RxData d = rx[i];
@@ -136,7 +133,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Spettro del canale TETRA: scala RefLevelTetra e dB/div PointPerDivIdxTetra, 8 divisioni.
         /// TETRA channel spectrum with the RefLevelTetra / PointPerDivIdxTetra scale, 8 divisions.
         /// </summary>
         internal static void DrawTetraSpectrum(Graphics g, Rectangle r, float[] data, double af)
@@ -162,8 +158,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Costellazione I/Q normalizzata al valore efficace; con viewError gli 8 punti ideali e i
-        /// punti oltre l'errore ammesso (percento del raggio) in rosso.
         /// I/Q constellation normalised to its RMS; with viewError the 8 ideal points and, in red,
         /// the points farther than errPct percent of the radius from the nearest one.
         /// </summary>
@@ -220,7 +214,7 @@ namespace DralaDex
         #endregion
 
         /// <summary>
-        /// Scala degli spettri TETRA (anche su Analyze) / TETRA spectrum scale, here and on Analyze.
+        /// TETRA spectrum scale, here and on Analyze.
         /// </summary>
         private void PlotTetra_Changed(object sender, EventArgs e)
         {
@@ -229,7 +223,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Scansione TETRA dei ricevitori attorno al canale centrale (RecalcManualTetra); tolta, li ferma.
         /// TETRA scan of the receiver bank around the centre channel; unchecked, it stops them.
         /// </summary>
         private void enTetraScan_CheckedChanged(object sender, EventArgs e)

@@ -4,7 +4,7 @@ using System.Data;
 namespace DralaDex
 {
     /// <summary>
-    /// DataSet dei report IHC / dataset of the IHC reports: dsViewIHC is filled from viewIHC and
+    /// Dataset of the IHC reports: dsViewIHC is filled from viewIHC and
     /// viewIHC_LAC, viewIHCSub from viewIHCsub (columns the view adds beyond these are added by Fill).
     /// The cell columns are text, as QryModifyDataTableWithVER writes "-" in them.
     /// </summary>

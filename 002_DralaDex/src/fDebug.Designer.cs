@@ -13,7 +13,7 @@ namespace DralaDex
             base.Dispose(disposing);
         }
 
-        #region Codice generato da Progettazione Windows Form
+        #region Windows Form Designer generated code
 
         private void InitializeComponent()
         {

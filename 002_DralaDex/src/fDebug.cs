@@ -6,13 +6,12 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Finestra di debug: mostra la traccia dei comandi HW (GlobalVar.dbgHw) raccolta da fMain.PrintDebug.
     /// Debug window: shows the hardware command trace that fMain.PrintDebug hands over.
     /// </summary>
     public partial class fDebug : Form
     {
-        #region Variabili / Variables
-        private const int MaxLines = 2000;      // righe tenute nella lista / lines kept in the list
+        #region Variables
+        private const int MaxLines = 2000;      // lines kept in the list
         private readonly DebugFormInterface debugIntrf;
         #endregion
 
@@ -22,9 +21,8 @@ namespace DralaDex
             debugIntrf = intrf;
         }
 
-        #region Traccia / Trace
+        #region Trace
         /// <summary>
-        /// Aggiunge le righe ricevute; dal thread di misura passa per Invoke.
         /// Appends the lines handed over. PrintDebug clears the list right after the call, so the
         /// lines are copied before any marshalling.
         /// </summary>
@@ -55,7 +53,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Eventi / Events
+        #region Events
         private void btnClear_Click(object sender, EventArgs e)
         {
             listDebug.Items.Clear();
@@ -69,7 +67,7 @@ namespace DralaDex
             Clipboard.SetText(string.Join(Environment.NewLine, all));
         }
 
-        // la chiusura passa a fMain, che toglie il segno da chkDebug / closing tells fMain, which unchecks chkDebug
+        // closing tells fMain, which unchecks chkDebug
         private void fDebug_FormClosed(object sender, FormClosedEventArgs e)
         {
             if (debugIntrf != null && debugIntrf.CloseDebug != null) debugIntrf.CloseDebug();

@@ -620,7 +620,7 @@ namespace DralaDex
                 NextScan = true;
 
                 GlobalVar.isSweepMode.UiVal = 1;
-                GlobalVar.isSweepEnd = false;   // una CP di "Scan+CP" attende la fine di questa scansione / a "Scan+CP" CP waits for this sweep to end
+                GlobalVar.isSweepEnd = false;   // a "Scan+CP" CP waits for this sweep to end
                 SetLblSweep(true);
             }
             else

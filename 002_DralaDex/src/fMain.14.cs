@@ -675,7 +675,7 @@ namespace DralaDex
             if (uc_P == null) return 1;
             try
             {
-                uc_P.LoadPolarSession(GlobalVar.IDloadSessione); // diagramma della sessione aperta, anche prima della scheda Diagram / the open session's diagram, also before its tab was shown
+                uc_P.LoadPolarSession(GlobalVar.IDloadSessione); // the open session's diagram, also before its tab was shown
                 int oldPlotterBorderTop = uc_P.polarPlot.BorderTop;
                 int old_width = uc_P.polarPlot.Width;
                 int old_height = uc_P.polarPlot.Height;
@@ -709,7 +709,7 @@ namespace DralaDex
                     bitmap = new Bitmap(tmpPlotter.Width, tmpPlotter.Height);
                 }
                 tmpPlotter.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
-                using (System.IO.FileStream fs = System.IO.File.Create(ImgPath)) bitmap.Save(fs, fm); // per flusso: il percorso con '\' vale anche sotto Mono / through a stream, so the '\' path also holds under Mono
+                using (System.IO.FileStream fs = System.IO.File.Create(ImgPath)) bitmap.Save(fs, fm); // through a stream, so the '\' path also holds under Mono
 
                 uc_P.polarPlot.BorderTop = oldPlotterBorderTop;
                 uc_P.polarPlot.Width = old_width;

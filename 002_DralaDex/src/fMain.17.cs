@@ -650,7 +650,7 @@ namespace DralaDex
                     GlobalVar.DecodedTetraTimeoutMan[0].Start();
 
                 GlobalVar.isSweepEnd = false;
-                if (sw_history == null) sw_history = new Stopwatch(); // senza thread (Demo) / without the thread (Demo)
+                if (sw_history == null) sw_history = new Stopwatch(); // without the thread (Demo)
                 sw_history.Start(); // var controllo per posizionamento
 
             }

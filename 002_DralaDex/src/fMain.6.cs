@@ -134,7 +134,7 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Click sul label del thread: ferma il thread se gira, lo riavvia se era stato fermato.
+        /// Click on the thread label: stops the thread if it runs, restarts it if it was stopped.
         /// Only a thread started by StartHWcommunucation (hardware in use) can be restarted.
         /// </summary>
         private void StatusLabelThread_Click(object sender, EventArgs e)

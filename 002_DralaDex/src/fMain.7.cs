@@ -32,7 +32,7 @@ namespace DralaDex
             int newscan = 0;            
         
             GlobalVar.FreqTable = GenerateFreqTable();           
-            DecodeListSweep(GlobalVar.ListaSweepCH ?? ""); // lista canali del preset, vuota se nessuno e' letto / the preset's channel list, empty until one is read
+            DecodeListSweep(GlobalVar.ListaSweepCH ?? ""); // the preset's channel list, empty until one is read
             GlobalVar.FreqSweepTable = GenerateFreqSweepTable(GlobalVar.FreqTable, GlobalVar.MAXRX, ref bActiveCommunication);
 
             int ret;

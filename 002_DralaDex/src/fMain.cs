@@ -488,7 +488,7 @@ string ErrMsg ="";
         {
             GlobalVar.Unload_Controls(panelMain);
             SvuotaTabControl();
-            // rifatto anche al cambio di database: l'app torna PRJ / also run again on a database change: the app is PRJ again
+            // also run again on a database change: the app is PRJ again
             CtlToNull();
             GlobalVar.refApp = GlobalVar.appPrj;
             // The translation tables are loaded before the buttons, whose accessible names pass
@@ -693,7 +693,7 @@ string ErrMsg ="";
                             // Buttons stack down from y = 55, one button height apart. With the
                             // height of 50 the third button sits at 155.
                             int top = 55;
-                            // i pulsanti di prima vengono sostituiti / buttons of an earlier build are replaced
+                            // buttons of an earlier build are replaced
                             if (b != null) foreach (System.Windows.Forms.Button old in b) old.Dispose();
                             Array.Resize(ref b, count);
                             while (reader.Read())

@@ -9,8 +9,6 @@ using MainSolution;
 namespace DralaDex
 {
     /// <summary>
-    /// Finestra di servizio: frequenza, span, banda, riferimenti, calibrazione del front-end, PLL e tuning,
-    /// tutto attraverso i delegati di ServiceFormInterface; il lavoro lo fa il thread di misura.
     /// Service form: centre frequency, span, CP bandwidth, references, front-end calibration, PLL and
     /// tuning, all through the ServiceFormInterface delegates; the measurement thread does the work
     /// (UpdateHwCalibrationVariables, UpdateHwPPMVariables) and calls back UpdateCalibration,
@@ -18,14 +16,13 @@ namespace DralaDex
     /// </summary>
     public partial class fService : Form
     {
-        #region Variabili / Variables
+        #region Variables
         private readonly ServiceFormInterface intrf;
         private readonly fMain reffMain;
         private const int MaxStatusLines = 500;
-        private string oldCenterFreq = "";      // centro da ripristinare a calibrazione finita / centre restored when calibration ends
+        private string oldCenterFreq = "";      // centre restored when calibration ends
 
         /// <summary>
-        /// Una riga di calibrazione del front-end; i delegati nulli non hanno il pulsante.
         /// One front-end calibration row; a null delegate has no button.
         /// </summary>
         private class CalibRow
@@ -71,11 +68,10 @@ namespace DralaDex
             chkDelta.Text = reffMain.Traduci("Frequency values as offset (Hz)", "chkDelta");
         }
 
-        #region Costruzione righe / Calibration rows
+        #region Calibration rows
         private void BuildCalibRows()
         {
             ServiceFormInterface i = intrf;
-            // slot 0-1: EnableClockFreqCalib li abilita insieme e porta il centro sul riferimento IF2
             // slots 0-1 are enabled together and move the centre to the IF2 reference
             AddRow("IF2 Base Band frequency offset", f => i.EnableClockFreqCalib(f, oldCenterFreq), () => i.GetBBandFreqOffset(), () => i.GetBBandFreqOffsetUnit(), null, t => i.WriteBBandFreqOffset(t, true), () => i.ReadBBandFreqOffset(true));
             AddRow("IF2 Base Band frequency tuning", f => i.EnableClockFreqCalib(f, oldCenterFreq), () => i.GetBBandFreqTuning(), () => i.GetBBandFreqTuningUnit(), null, t => i.WriteBBandFreqOffset(t, false), () => i.ReadBBandFreqOffset(false));
@@ -131,11 +127,9 @@ namespace DralaDex
         }
         #endregion
 
-        #region Chiamate dal thread / Calls from fMain and the thread
-        // Senza handle (finestra non ancora mostrata) BeginInvoke rifiuta e la chiamata si perde, invece di toccare
-        // i controlli da un altro thread / without a handle (form not shown yet) BeginInvoke refuses and the call is dropped
+        #region Calls from fMain and the thread
+        // without a handle (form not shown yet) BeginInvoke refuses and the call is dropped
         /// <summary>
-        /// Aggiunge una riga alla lista di stato (dal thread passa per Invoke).
         /// Adds a line to the status list; from another thread it goes through Invoke.
         /// </summary>
         public void SetServiceStatusListCb(string s, LogIndex idx)
@@ -152,7 +146,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Mostra l'ultima risposta, in rosso se il codice e' di errore.
         /// Shows the last answer, in red when its code is an error.
         /// </summary>
         public void SetTxtServiceAnswerCb(string s, LogIndex idx)
@@ -168,7 +161,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Rilegge valori e unita' di tutte le righe di calibrazione dopo una lettura/scrittura.
         /// Reads back the value and unit of every calibration row after the thread finished an action.
         /// </summary>
         public void UpdateCalibration()
@@ -191,7 +183,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Aggiorna centro, span, banda, riferimenti e marker 1 dai valori di fMain.
         /// Shows the current centre, span, bandwidth, reference level, IF2 reference and marker 1.
         /// </summary>
         public void UpdateMain()
@@ -220,7 +211,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// Conteggi della spazzata PLL: passi fatti e passi agganciati.
         /// PLL sweep counts: steps sent and steps locked.
         /// </summary>
         public void UpdatePLLstate(long count, long lockedCount)
@@ -237,7 +227,7 @@ namespace DralaDex
         }
         #endregion
 
-        #region Comandi / Commands
+        #region Commands
         private static bool ReadNum(TextBox t, out double v)
         {
             return double.TryParse(t.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out v);
@@ -271,7 +261,7 @@ namespace DralaDex
 
         private void chkService_CheckedChanged(object sender, EventArgs e)
         {
-            // all'attivazione si parte con ogni calibrazione spenta / service mode starts with every calibration off
+            // service mode starts with every calibration off
             if (chkService.Checked) oldCenterFreq = intrf.GetCenterFrequency("MHz").ToString("0.000000");
             Report(intrf.EnableFwServiceMode(chkService.Checked, new bool[GlobalVar.FrontendWork.enCalibration.Length]), chkService.Text);
             foreach (CalibRow r in calibRows) { r.chk.Checked = false; r.chk.Enabled = chkService.Checked && r.Enable != null; }
@@ -295,7 +285,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// SendCommandsPPM attende che il motore sia pronto: gira fuori dal thread della UI.
         /// SendCommandsPPM waits until the engine is ready, so it runs off the UI thread.
         /// </summary>
         private void btnPPMsend_Click(object sender, EventArgs e)
@@ -353,7 +342,6 @@ namespace DralaDex
         }
 
         /// <summary>
-        /// La X nasconde la finestra (resta di ctlCollaudo) e lo dice a fMain con CloseService.
         /// The close box hides the form, which stays owned by ctlCollaudo, and tells fMain through CloseService.
         /// </summary>
         private void fService_FormClosing(object sender, FormClosingEventArgs e)

@@ -1,7 +1,7 @@
 namespace DralaDex
 {
     /// <summary>
-    /// Statistiche TETRA di un canale lette dal device (comando 0x18).
+    /// TETRA statistics of a channel read from the device (command 0x18).
     /// The device gives the constellation (vector) error in hundredths of a percent and the
     /// frequency error in Hz; _verr_perc and _ferr_Hz hold them in % and Hz. Sync, delay and CRC
     /// counters are not shown by the program.
