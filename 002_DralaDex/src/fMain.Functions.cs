@@ -211,6 +211,8 @@ namespace DralaDex
                     case "CP":
                         tipoevento = 2;
                         MainSolution.GlobalVar.PanCPstart = true;       //to calculate CP pans 
+                        // With no sweep to wait for, the CP timer ends the measurement as it does after a sweep.
+                        if (MainSolution.GlobalVar.isSweepMode.UiVal == 0) MainSolution.GlobalVar.isSweepEnd = true;
                         break;
                     case "Scan+CP":
                         tipoevento = 3;
