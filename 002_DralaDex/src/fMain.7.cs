@@ -295,6 +295,10 @@ namespace DralaDex
                     // AVVIO CP
                     if (GlobalVar.PanCPstart && !TimerCP.IsRunning)
                     {
+                        // Error and power vectors are cleared so the CP stores only what is measured
+                        // from now on, not values held from earlier points or sub-receivers.
+                        Array.Clear(VectorErr, 0, VectorErr.Length);
+                        GlobalPowerValues.Populate(-200f);
                         TimerCP.Start();
                     }
 
