@@ -189,6 +189,8 @@ namespace DralaDex
         public long StartScanEvent(long IDsessione, string strEvento, int posizione, int angle, int posHant, int PointX, int PointY, int PointDim, Color pointColor, string pathscreenshot, string pointlev)
         {
             long result = 0;
+            // Without a device (Demo) no thread would end the measurement, so none is started or stored.
+            if (!MainSolution.GlobalVar.UseHW) return result;
             int tipoevento = 1;
             // The manual centre frequency is held in MHz and is stored in Hz. For example 390.5
             // becomes 390500000.
