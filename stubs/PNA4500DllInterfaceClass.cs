@@ -52,7 +52,8 @@ namespace PNA4500DllInterface
             {
                 lock (sync)
                 {
-                    if (scenario == null) scenario = ReceiverScenario.Load();
+                    // A scenario that can't be read leaves no device attached (as "none"); its error still reaches the caller.
+                    if (scenario == null) { scenario = new ReceiverScenario(); scenario = ReceiverScenario.Load(); }
                     return scenario;
                 }
             }
@@ -202,7 +203,7 @@ namespace PNA4500DllInterface
         private static int DeviceInfo(ref byte[] data, ref int len)
         {
             string oldPath = scenario == null ? null : scenario.FilePath;
-            scenario = null;
+            scenario = new ReceiverScenario();     // no device while the file can't be read
             scenario = ReceiverScenario.Load();
             ResetState(scenario.FilePath != oldPath);
             len = 0;
