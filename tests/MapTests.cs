@@ -56,6 +56,46 @@ public class MapTests
             Assert.Equal("120,80;300,200", Screens.Sql("SELECT group_concat(PointLoc_X || ',' || PointLoc_Y, ';') FROM tblEventi ORDER BY idEvento").Rows[0][0]);
         }
     }
+
+    /// <summary>A plain CP as the first measurement ends and stores its channels; a CP after two sub-receivers stores the same channels.</summary>
+    [Fact]
+    public void FirstPlainCp_EndsAndStores_CpAfterSubReceiversStoresOnlyTheMainReceiverChannels()
+    {
+        try
+        {
+            using (var app = Screens.Open("IHC", "Mappa", plan: true))
+            {
+                GlobalVar.SubReciverUi.tuningFreq[0] = 390.0125;
+                GlobalVar.SubReciverUi.tuningFreq[1] = 391.5;
+                GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = true;
+                app.Do(() => ((ComboBox)app.Find("comboEvent")).SelectedItem = "CP");
+                foreach (int x in new[] { 120, 300 })
+                {
+                    ClickMap(app, x, 80);
+                    Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0, 60000), "CP did not end");
+                }
+                string strong = "SELECT group_concat(frequency) FROM (SELECT frequency FROM tblMisurazioni WHERE idEvento = @p0 AND cp > -100 ORDER BY frequency)";
+                long[] cps = Screens.Sql("SELECT idEvento FROM tblEventi WHERE idTipoEvento = 2 ORDER BY idEvento").Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[0])).ToArray();
+                Assert.Equal(2, cps.Length);
+                Assert.Contains("392512500", Screens.Sql(strong, cps[0]).Rows[0][0].ToString());
+                Assert.Equal(Screens.Sql(strong, cps[0]).Rows[0][0], Screens.Sql(strong, cps[1]).Rows[0][0]);
+            }
+        }
+        finally { GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = false; }
+    }
+
+    /// <summary>Demo has no device to end a measurement: a click on the plan stores no event and the next click does not wait.</summary>
+    [Fact]
+    public void Demo_ClickOnPlan_StartsNoMeasurement()
+    {
+        using (var app = Screens.Open("IHC", "Mappa", plan: true, demo: true))
+        {
+            app.Do(() => Click(app, new[] { 120, 80, 300, 200 }));
+            Assert.True(GlobalVar.IDlastEvento < 0);
+            Assert.DoesNotContain(app.Dialogs, d => d.Contains("Last Scan not finished"));
+            Assert.Equal(0L, Screens.Sql("SELECT COUNT(*) FROM tblEventi").Rows[0][0]);
+        }
+    }
 }
 
 /// <summary>
@@ -64,14 +104,14 @@ public class MapTests
 /// </summary>
 internal static class Screens
 {
-    public static OctaApp Open(string appCode, string tab, bool plan = false)
+    public static OctaApp Open(string appCode, string tab, bool plan = false, bool demo = false)
     {
         GlobalVar.PanExpertActive = GlobalVar.ModeGridIdx = false;    // vista Easy, come enEasyExp all'avvio / Easy view, as enEasyExp at start
         // GlobalVar sopravvive a fMain: la misura riparte come in un processo nuovo / GlobalVar outlives fMain: no sweep or CP left open
         GlobalVar.isSweepMode.UiVal = GlobalVar.isSweepMode.HwVal = 0;
         GlobalVar.isSweepEnd = GlobalVar.PanCPstart = false;
         GlobalVar.IDlastEvento = -1;
-        var app = new OctaApp().Login();
+        var app = new OctaApp(demo ? "none" : null).Login(demo);
         try { Prepare(app, appCode, tab, plan); }
         catch (Exception) { app.Dispose(); throw; }
         return app;
