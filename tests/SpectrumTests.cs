@@ -80,6 +80,7 @@ public class SpectrumTests
             Retune(app, "392.3125");
             app.Do(() =>
             {
+                GlobalVar.ModeSweepSearch = Sweep_Mode.Mean;   // channel-list mode, not the shipped preset's threshold mode
                 GlobalVar.ListaSweepCH = "3600 3700 3750 3785";
                 app.Main.DecodeListSweep(GlobalVar.ListaSweepCH);
                 GlobalVar.session_name = "Sweep";

@@ -35,3 +35,9 @@ CREATE TABLE tblPuntiAntenne (
     refPuntiAntenna INTEGER,
     enable          BOOLEAN
 );
+
+-- Global preset 0 (Preset1), loaded when a project is opened: TETRA sweep in threshold mode
+-- (Sweep_Mode.Thr = 1) with a threshold of -100 dBm. Every other setting has no row, so the
+-- program's start value (the default of LoadDBSettingsGlobalPreset) applies.
+INSERT INTO tblSysConfigurazioni (TipoOggetto, IDOggetti, Proprieta, Valore) VALUES ('Setup_TETRA', 1, 'CH_TetraMode_0', '1');
+INSERT INTO tblSysConfigurazioni (TipoOggetto, IDOggetti, Proprieta, Valore) VALUES ('Setup_TETRA', 1, 'SogliaSearch_0', '-100');
