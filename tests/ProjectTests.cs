@@ -104,6 +104,18 @@ public class ProjectTests
         }
     }
 
+    /// <summary>A session belongs to its app: after a change of app none is open, so the new app asks for its own.</summary>
+    [Fact]
+    public void ChangingApp_LeavesNoSessionOpen()
+    {
+        using (var app = Screens.Open("PM", "Project"))
+        {
+            Assert.True(GlobalVar.IDloadSessione > 0);
+            app.Click("btn_IHC");
+            Assert.Equal(-1, GlobalVar.IDloadSessione);
+        }
+    }
+
     [Fact]
     public void ChoosingAnotherDatabase_RebuildsTheScreenOnIt_ProjectClosed()
     {
