@@ -381,6 +381,8 @@ string ErrMsg ="";
         public fMain()
         {
             InitializeComponent();
+            // The Easy/Expert views follow the Exp box from the start, by the rule of its handler.
+            GlobalVar.PanExpertActive = GlobalVar.ModeGridIdx = enEasyExp.Checked;
         }
 
         public void fMain_Load(object sender, EventArgs e)
