@@ -48,7 +48,8 @@ public class SetupTests
             Assert.Equal(392.5125 - 19 * 0.025 - 0.0125, GlobalVar.StartFrequencySweep.UiVal, 6);
             Assert.Equal(392.5125 + 19 * 0.025 + 0.0125, GlobalVar.StopFrequencySweep.UiVal, 6);
 
-            app.Do(() => { NumericUpDown ch = Ctl<NumericUpDown>(app, "numCH"); ch.Focus(); ch.Value = 3750; });
+            // the value comes without the focus, as when the box is left with Tab or stepped by its arrows
+            app.Do(() => Ctl<NumericUpDown>(app, "numCH").Value = 3750);
             Assert.Equal(393.7625, GlobalVar.CenterFreqManual.UiVal, 6);
             Assert.Equal("393.762500", app.Do(() => Ctl<TextBox>(app, "txtFreq").Text));
 

@@ -276,8 +276,9 @@ namespace DralaDex
         /// </summary>
         private void numCH_ValueChanged(object sender, EventArgs e)
         {
-            // solo un cambio dell'utente: fMain scrive numCH anche da SetChannelCenterForm / only a change made by the user
-            if (loading || !numCH.ContainsFocus || (int)numCH.Value == GlobalVar.TetraChannel.UiVal) return;
+            // only a change made by the user: fMain also writes numCH before the box is created
+            // (LoadSetup) and with the channel it has just set (equal value)
+            if (loading || !numCH.Created || (int)numCH.Value == GlobalVar.TetraChannel.UiVal) return;
             reffMain.SetFreqCenterFormCb(GlobalVar.FormatCenterFreq(GlobalVar.ConvertCHtoFreq((int)numCH.Value)), true, false);
         }
 
