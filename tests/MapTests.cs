@@ -56,6 +56,28 @@ public class MapTests
             Assert.Equal("120,80;300,200", Screens.Sql("SELECT group_concat(PointLoc_X || ',' || PointLoc_Y, ';') FROM tblEventi ORDER BY idEvento").Rows[0][0]);
         }
     }
+
+    /// <summary>The zoomed plan dragged with the left button scrolls the map panel; the release starts no measurement.</summary>
+    [Fact]
+    public void DragOnZoomedPlan_ScrollsThePanel_ReleaseMeasuresNothing()
+    {
+        using (var app = Screens.Open("IHC", "Mappa", plan: true))
+        {
+            Control pic = app.Find("picMap");
+            Action<string, MouseButtons, int, int> mouse = (ev, b, x, y) =>
+                typeof(Control).GetMethod(ev, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pic, new object[] { new MouseEventArgs(b, 1, x, y, 0) });
+            app.Do(() =>
+            {
+                for (int i = 0; i < 3; i++) mouse("OnMouseClick", MouseButtons.Right, 10, 10);   // zoom 400%: 1600 x 1200
+                mouse("OnMouseDown", MouseButtons.Left, 300, 200);
+                mouse("OnMouseMove", MouseButtons.Left, 200, 150);
+                mouse("OnMouseClick", MouseButtons.Left, 200, 150);
+            });
+            Assert.Equal(new Point(-100, -50), app.Do(() => ((Panel)app.Find("panelMap")).AutoScrollPosition));
+            Assert.Equal(-1, GlobalVar.IDlastEvento);
+            Assert.Equal(0L, Screens.Sql("SELECT COUNT(*) FROM tblEventi").Rows[0][0]);
+        }
+    }
 }
 
 /// <summary>

@@ -26,6 +26,9 @@ namespace DralaDex
         private Bitmap drawnImage;      // planimetria con i punti / floor plan with the points
         private long loadedSession = -1;
         private bool loading = false;
+        private Point dragStart;        // screen point where the button went down
+        private Point dragScroll;       // scroll position of panelMap at that moment
+        private bool dragged = false;   // the plan was dragged: the button's release is no click
         #endregion
 
         public ctlMappa()
@@ -36,6 +39,8 @@ namespace DralaDex
             foreach (PointType t in Enum.GetValues(typeof(PointType))) comboType.Items.Add(t);
             foreach (PointInfo i in Enum.GetValues(typeof(PointInfo))) comboInfo.Items.Add(i);
             picMap.MouseWheel += picMap_MouseWheel;
+            picMap.MouseDown += picMap_MouseDown;
+            picMap.MouseMove += picMap_MouseMove;
         }
 
         #region Init
@@ -185,7 +190,7 @@ namespace DralaDex
                 ApplyZoom();
                 return;
             }
-            if (e.Button != MouseButtons.Left || GlobalVar.IDloadSessione <= 0) return;
+            if (e.Button != MouseButtons.Left || dragged || GlobalVar.IDloadSessione <= 0) return;
             int x = (int)(e.X / Zooms[zoomIdx]), y = (int)(e.Y / Zooms[zoomIdx]);
             if (reffMain.WaitScan() == 1) return;
             if (GlobalVar.cfgNewMeasConfirm && MessageBox.Show(reffMain.Traduci("Start a new measurement here?", "msg_NewMeas"), GlobalVar.appAndCompanyName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
@@ -222,6 +227,26 @@ namespace DralaDex
             if (picMap.Image == null) return;
             zoomIdx = (zoomIdx + (e.Delta > 0 ? 1 : Zooms.Length - 1)) % Zooms.Length;
             ApplyZoom();
+        }
+
+        private void picMap_MouseDown(object sender, MouseEventArgs e)
+        {
+            dragStart = picMap.PointToScreen(e.Location);
+            dragScroll = new Point(-panelMap.AutoScrollPosition.X, -panelMap.AutoScrollPosition.Y);
+            dragged = false;
+        }
+
+        /// <summary>
+        /// With the left button held down the plan follows the mouse: panelMap scrolls by the distance
+        /// moved. Moves within the system's drag size still count as a click.
+        /// </summary>
+        private void picMap_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left) return;
+            Point p = picMap.PointToScreen(e.Location);
+            if (!dragged && Math.Abs(p.X - dragStart.X) <= SystemInformation.DragSize.Width / 2 && Math.Abs(p.Y - dragStart.Y) <= SystemInformation.DragSize.Height / 2) return;
+            dragged = true;
+            panelMap.AutoScrollPosition = new Point(dragScroll.X - (p.X - dragStart.X), dragScroll.Y - (p.Y - dragStart.Y));
         }
         #endregion
 
