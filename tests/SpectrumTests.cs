@@ -118,4 +118,23 @@ public class SpectrumTests
             Assert.True(app.WaitFor(() => app.Find("lblLac").Text == "LAC: 2"));
         }
     }
+
+    [Fact]
+    public void ChannelPowerBars_SitOnTheChannels_WhenTheScreenOpensAndAfterASpanChange()
+    {
+        using (var app = StartSV("Main"))
+        {
+            ctlMain m = app.Field<ctlMain>("uc_M");
+            // the edges of the centre channel (TETRA, 25 kHz) as the thread lays them out on the plot
+            Func<bool> placed = () =>
+            {
+                double[] x = m.plotter_scan.CoordXPowerVal;
+                double c = GlobalVar.CenterFreqManual.UiVal;
+                return x != null && x[x.Length / 2 - 1] == m.CalcCoordXFromFreq(c - 0.0125) && x[x.Length / 2] == m.CalcCoordXFromFreq(c + 0.0125);
+            };
+            Assert.True(app.WaitFor(placed), "no bars when the screen opens");
+            app.Do(() => app.Main.ChangeSpanForm("1000000"));
+            Assert.True(app.WaitFor(placed), "bars of the old span");
+        }
+    }
 }

@@ -57,6 +57,7 @@ namespace DralaDex
         {
             OriginalSpan = GlobalVar.GloabalSpan.UiVal;
             OriginalFreq = GlobalVar.CenterFreqManual.UiVal;
+            GlobalVar.RecalculatePointCP = true;    // the thread places the channel-power bar on this plot
             loading = true;
             chkViewErr.Checked = GlobalVar.ViewConstellationError;
             numErrPct.Value = (decimal)Math.Max(5, Math.Min(100, GlobalVar.PercentConstellationError.UiVal));

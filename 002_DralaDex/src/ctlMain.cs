@@ -63,6 +63,7 @@ namespace DralaDex
             {
                 OriginalSpan = GlobalVar.GloabalSpan.UiVal;
                 OriginalFreq = GlobalVar.CenterFreqManual.UiVal;
+                GlobalVar.RecalculatePointCP = true;    // the thread places the channel-power bars on this plot
                 numRefLev.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.RefLevel.UiVal));
                 comboDbDiv.SelectedIndex = Math.Min(GlobalVar.dBPerDivIdx.UiVal, comboDbDiv.Items.Count - 1);
                 numDivX.Value = Math.Max(1, Math.Min(50, GlobalVar.NDivX.UiVal));

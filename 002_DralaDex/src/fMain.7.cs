@@ -853,10 +853,9 @@ namespace DralaDex
                                 }
                             }
 
-                            // The power arrays and plot geometry are rebuilt on a size change
-                            // unless a CP recalculation is pending, or whenever a resize was
-                            // requested.
-                            if (((GlobalPowerValues.Length != demodSpectrumPointLen) && (!GlobalVar.RecalculatePointCP)) || GlobalVar.ResizeActivated)
+                            // The power arrays and plot geometry are rebuilt on a size change,
+                            // when a CP recalculation is pending or a resize was requested.
+                            if ((GlobalPowerValues.Length != demodSpectrumPointLen) || GlobalVar.RecalculatePointCP || GlobalVar.ResizeActivated)
                             {
                                 if (uc_M != null) uc_M.plotter_scan.PowerValues = new float[demodSpectrumPointLen];
                                 if (uc_A != null) uc_A.plotterSpectrum.PowerValues = new float[demodSpectrumPointLen];
