@@ -137,4 +137,26 @@ public class SpectrumTests
             Assert.True(app.WaitFor(placed), "bars of the old span");
         }
     }
+
+    [Fact]
+    public void Marker_AfterACentreOrSpanChange_ReadsTheFrequencyOfItsPoint()
+    {
+        using (var app = StartSV("Main", demo: true))
+        {
+            Marker mk = GlobalVar.markers[2];
+            int oldIdx = mk.FreqOCTAIdx.UiVal;
+            double oldF = mk.AbscissaValue;
+            Func<double> atPoint = () => GlobalVar.StartFrequency.UiVal + mk.FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
+            try
+            {
+                mk.FreqOCTAIdx.UiVal = GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal] / 4;
+                mk.AbscissaValue = atPoint();
+                Retune(app, "390.0125");
+                Assert.Equal(atPoint(), mk.AbscissaValue, 6);
+                app.Do(() => app.Main.ChangeSpanForm("1000000"));
+                Assert.Equal(atPoint(), mk.AbscissaValue, 6);
+            }
+            finally { mk.FreqOCTAIdx.UiVal = oldIdx; mk.AbscissaValue = oldF; }
+        }
+    }
 }

@@ -885,6 +885,9 @@ namespace DralaDex
 
                     double.TryParse(tmpDouble.ToString(), out tmpDouble);
                     ChangeCenterFreq(tmpDouble, ref txt);
+                    // markers keep their point index: their frequency follows the new span (as in SetNewManualTetra)
+                    for (int i = 0; i < 8; i++)
+                        GlobalVar.markers[i].AbscissaValue = GlobalVar.StartFrequency.UiVal + GlobalVar.markers[i].FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
                     ret = 1;
                 }
                 catch (Exception ex)
@@ -1027,6 +1030,9 @@ namespace DralaDex
                     // span that was finally accepted.
                     MainSolution.GlobalVar.CheckSpanDLL();
                     RecalcZoomStartStop();
+                    // markers keep their point index: their frequency follows the new span (as in SetNewManualTetra)
+                    for (int i = 0; i < 8; i++)
+                        GlobalVar.markers[i].AbscissaValue = GlobalVar.StartFrequency.UiVal + GlobalVar.markers[i].FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
                     ResizePANpanel();
                 }
                 catch (Exception ex)
