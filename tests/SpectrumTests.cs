@@ -159,4 +159,20 @@ public class SpectrumTests
             finally { mk.FreqOCTAIdx.UiVal = oldIdx; mk.AbscissaValue = oldF; }
         }
     }
+
+    [Fact]
+    public void GpsOn_LabelShowsTheDecodedPosition()
+    {
+        using (var app = StartSV("Main"))
+        {
+            Control lbl = app.Find("lblGPS");
+            app.Do(() => GlobalVar.EnableGpsPowerOn = true);
+            try
+            {
+                // shown by the window's thread: a label made visible from the measurement thread is never painted
+                Assert.True(app.WaitFor(() => lbl.Visible && !lbl.InvokeRequired && lbl.Text.StartsWith("Decode GPS.Longitude: 9°11'24''E")), lbl.Text);
+            }
+            finally { GlobalVar.EnableGpsPowerOn = false; }
+        }
+    }
 }

@@ -348,7 +348,9 @@ namespace DralaDex
 
         public void EnableGPSView(bool enable)
         {
-            if (lblGPS.InvokeRequired)
+            // asked of the screen, not of the hidden label: that has no handle yet, and shown from
+            // the measurement thread it would never be painted
+            if (InvokeRequired)
             {
                 FlagChanged d = new FlagChanged(EnableGPSView);
                 try { this.BeginInvoke(d, new object[] { enable }); }
@@ -360,7 +362,7 @@ namespace DralaDex
 
         public void UpdateteLblGPSInfo(string info)
         {
-            if (lblGPS.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetTxtDbg d = new SetTxtDbg(UpdateteLblGPSInfo);
                 try { this.BeginInvoke(d, new object[] { info }); }
