@@ -175,4 +175,19 @@ public class SpectrumTests
             finally { GlobalVar.EnableGpsPowerOn = false; }
         }
     }
+
+    [Fact]
+    public void SpectrumOnly_PlotEndsAtTheFrequencyStrip()
+    {
+        using (var app = StartSV("Main", demo: true))
+        {
+            int old = GlobalVar.PlotPercentuale.UiVal;
+            try
+            {
+                app.Do(() => { app.Main.SetSPC_WTF(0); app.Field<ctlMain>("uc_M").InitPlot(true); });   // "Spectrum %" 100/0
+                Assert.Equal(app.Do(() => app.Find("panelFreq").Top), app.Do(() => app.Find("plotter_scan").Bottom));
+            }
+            finally { GlobalVar.PlotPercentuale.UiVal = old; }
+        }
+    }
 }

@@ -132,7 +132,7 @@ namespace DralaDex
             {
                 int pct = Math.Max(0, Math.Min(4, GlobalVar.PlotPercentuale.UiVal)) * 20;
                 evrivexWaterfall1.Visible = pct > 0;
-                plotter_scan.Height = Math.Max(60, panelPlot.ClientSize.Height * (100 - pct) / 100);
+                plotter_scan.Height = Math.Max(60, (panelPlot.ClientSize.Height - panelInfo.Height - panelFreq.Height) * (100 - pct) / 100);
             }
             reffMain.GestCPplot(plotter_scan);
             SetLabelFreqPlot(GlobalVar.CenterFreqManual.UiVal);
