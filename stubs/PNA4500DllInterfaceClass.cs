@@ -1,12 +1,13 @@
 // Stand-in (see README) for the library of the OCTA USB receiver, PNA4500DllInterface.PNA4500DllInterfaceClass.
 // It simulates one receiver from the scenario file (ReceiverScenario.cs, OctaScenario.xml): it keeps what the
 // program sets (tuning, spectrum and channel parameters, FPGA and HW configuration, record/play mode, EEPROM,
-// I2C front end)
+// I2C front end; its last recording survives in a file of the user's temporary folder)
 // and answers every command of fMain in the layout its caller checks. Not part of the real product.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using System.Text;
 using MainSolution;
 
@@ -40,6 +41,7 @@ namespace PNA4500DllInterface
         private static int acqMode;                                         // code 6: 0 live, 1 play, 2 record
         private static readonly Stopwatch recTimer = new Stopwatch();
         private static byte[] recSnapshot, playFile;                        // 0x31 header of the recorded file
+        private static readonly string recordingFile = Path.Combine(Path.GetTempPath(), "OctaStandInRecording.bin");   // kept across program runs
         private static readonly Dictionary<byte, byte[]> i2c = new Dictionary<byte, byte[]>();
         private static readonly Dictionary<int, byte[]> eeprom = new Dictionary<int, byte[]>();
         #endregion
@@ -236,9 +238,11 @@ namespace PNA4500DllInterface
             glbLevel = bbandLevel = 0;
             clockHz = NominalClockHz;
             hwsParams.Clear();
-            acqMode = 0;
             recTimer.Reset();
-            recSnapshot = playFile = null;
+            recSnapshot = null;
+            // the device keeps its last recording and opens playing it
+            playFile = File.Exists(recordingFile) ? File.ReadAllBytes(recordingFile) : null;
+            acqMode = playFile == null ? 0 : 1;
             i2c.Clear();
             if (!eraseEeprom) return;
             eeprom.Clear();
@@ -293,7 +297,7 @@ namespace PNA4500DllInterface
         private static double PowerChannelFreq(int i)
         {
             double width = cpStep == 25000 ? cpStep : (double)(specStop - specStart) / nPow;
-            return ncoFloHz + (specStart + specStop) / 2.0 + (i - (nPow - 1) / 2.0) * width;
+            return Centre() + (specStart + specStop) / 2.0 + (i - (nPow - 1) / 2.0) * width;
         }
 
         private static int SetHwsParam(byte[] data, ref int len)
@@ -356,7 +360,14 @@ namespace PNA4500DllInterface
         private static void FinishRecording()
         {
             playFile = recSnapshot;
+            if (playFile != null) File.WriteAllBytes(recordingFile, playFile);
             recTimer.Reset();
+        }
+
+        /// <summary>Centre of the spectrum in Hz: the live tuning, or while playing the recorded file's.</summary>
+        private static double Centre()
+        {
+            return acqMode == 1 && playFile != null ? BitConverter.ToUInt64(playFile, 0) : ncoFloHz;
         }
         #endregion
 
@@ -373,7 +384,7 @@ namespace PNA4500DllInterface
             int off = 0;
             Put(r, off, m); off += 4;
             for (int i = 0; i < m; i++, off += ps)
-                PutLevel(r, off, ps, scenario.LevelAt(ncoFloHz + fs + (double)i * (fe - fs) / m) + ofs, false);
+                PutLevel(r, off, ps, scenario.LevelAt(Centre() + fs + (double)i * (fe - fs) / m) + ofs, false);
             Put(r, off, nPow); off += 4;
             for (int i = 0; i < nPow; i++, off += ps)
                 PutLevel(r, off, ps, scenario.ChannelPower(PowerChannelFreq(i), cpBw) + ofs, true);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -188,6 +189,36 @@ public class SpectrumTests
                 Assert.Equal(app.Do(() => app.Find("panelFreq").Top), app.Do(() => app.Find("plotter_scan").Bottom));
             }
             finally { GlobalVar.PlotPercentuale.UiVal = old; }
+        }
+    }
+
+    [Fact]
+    public void Recording_IsPlayedAtTheNextConnect()
+    {
+        try
+        {
+            using (var app = StartSV("Main"))
+            {
+                Retune(app, "390.0125");
+                // recorded once the device is there: the cell's carrier is the trace's peak at the centre
+                double[] y = null;
+                Assert.True(app.WaitFor(() => (y = app.Field<ctlMain>("uc_M").plotter_scan.Ydata).Length > 0 && Math.Abs(Array.IndexOf(y, y.Max()) - y.Length / 2) < y.Length / 50));
+                app.Click("btnRec");
+                Assert.Equal(2, GlobalVar.dllAcquisitionMode.UiVal);
+                Assert.True(app.WaitFor(() => GlobalVar.dllAcquisitionMode.UiVal == 0, 25000), "the recording did not end");
+                Retune(app, "392.5125");
+            }
+            using (var app = new OctaApp().Login())
+            {
+                Assert.Equal(1, GlobalVar.dllAcquisitionMode.UiVal);
+                Assert.True(app.WaitFor(() => GlobalVar.dllAcquisitionMode.HwVal == 1 && Math.Abs(GlobalVar.CenterFreqManual.UiVal - 390.0125) < 1e-6));
+            }
+        }
+        finally
+        {
+            // the device stand-in keeps its recording for the next program start
+            File.Delete(Path.Combine(Path.GetTempPath(), "OctaStandInRecording.bin"));
+            GlobalVar.dllAcquisitionMode.UiVal = GlobalVar.dllAcquisitionMode.HwVal = 0;
         }
     }
 }
