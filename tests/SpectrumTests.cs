@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -112,6 +113,108 @@ public class SpectrumTests
             Assert.Equal("390012500,392512500,393762500,394637500",
                 Screens.Sql("SELECT group_concat(frequency) FROM (SELECT frequency FROM tblMisurazioni WHERE lac = 0 AND idEvento = @p0 ORDER BY frequency)", ev).Rows[0][0]);
             Assert.True(app.WaitFor(() => app.Find("lblLac").Text == "LAC: 2"));
+        }
+    }
+
+    [Fact]
+    public void ChannelPowerBars_SitOnTheChannels_WhenTheScreenOpensAndAfterASpanChange()
+    {
+        using (var app = StartSV("Main"))
+        {
+            ctlMain m = app.Field<ctlMain>("uc_M");
+            // the edges of the centre channel (TETRA, 25 kHz) as the thread lays them out on the plot
+            Func<bool> placed = () =>
+            {
+                double[] x = m.plotter_scan.CoordXPowerVal;
+                double c = GlobalVar.CenterFreqManual.UiVal;
+                return x != null && x[x.Length / 2 - 1] == m.CalcCoordXFromFreq(c - 0.0125) && x[x.Length / 2] == m.CalcCoordXFromFreq(c + 0.0125);
+            };
+            Assert.True(app.WaitFor(placed), "no bars when the screen opens");
+            app.Do(() => app.Main.ChangeSpanForm("1000000"));
+            Assert.True(app.WaitFor(placed), "bars of the old span");
+        }
+    }
+
+    [Fact]
+    public void Marker_AfterACentreOrSpanChange_ReadsTheFrequencyOfItsPoint()
+    {
+        using (var app = StartSV("Main", demo: true))
+        {
+            Marker mk = GlobalVar.markers[2];
+            int oldIdx = mk.FreqOCTAIdx.UiVal;
+            double oldF = mk.AbscissaValue;
+            Func<double> atPoint = () => GlobalVar.StartFrequency.UiVal + mk.FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
+            try
+            {
+                mk.FreqOCTAIdx.UiVal = GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal] / 4;
+                mk.AbscissaValue = atPoint();
+                Retune(app, "390.0125");
+                Assert.Equal(atPoint(), mk.AbscissaValue, 6);
+                app.Do(() => app.Main.ChangeSpanForm("1000000"));
+                Assert.Equal(atPoint(), mk.AbscissaValue, 6);
+            }
+            finally { mk.FreqOCTAIdx.UiVal = oldIdx; mk.AbscissaValue = oldF; }
+        }
+    }
+
+    [Fact]
+    public void GpsOn_LabelShowsTheDecodedPosition()
+    {
+        using (var app = StartSV("Main"))
+        {
+            Control lbl = app.Find("lblGPS");
+            app.Do(() => GlobalVar.EnableGpsPowerOn = true);
+            try
+            {
+                // shown by the window's thread: a label made visible from the measurement thread is never painted
+                Assert.True(app.WaitFor(() => lbl.Visible && !lbl.InvokeRequired && lbl.Text.StartsWith("Decode GPS.Longitude: 9°11'24''E")), lbl.Text);
+            }
+            finally { GlobalVar.EnableGpsPowerOn = false; }
+        }
+    }
+
+    [Fact]
+    public void SpectrumOnly_PlotEndsAtTheFrequencyStrip()
+    {
+        using (var app = StartSV("Main", demo: true))
+        {
+            int old = GlobalVar.PlotPercentuale.UiVal;
+            try
+            {
+                app.Do(() => { app.Main.SetSPC_WTF(0); app.Field<ctlMain>("uc_M").InitPlot(true); });   // "Spectrum %" 100/0
+                Assert.Equal(app.Do(() => app.Find("panelFreq").Top), app.Do(() => app.Find("plotter_scan").Bottom));
+            }
+            finally { GlobalVar.PlotPercentuale.UiVal = old; }
+        }
+    }
+
+    [Fact]
+    public void Recording_IsPlayedAtTheNextConnect()
+    {
+        try
+        {
+            using (var app = StartSV("Main"))
+            {
+                Retune(app, "390.0125");
+                // recorded once the device is there: the cell's carrier is the trace's peak at the centre
+                double[] y = null;
+                Assert.True(app.WaitFor(() => (y = app.Field<ctlMain>("uc_M").plotter_scan.Ydata).Length > 0 && Math.Abs(Array.IndexOf(y, y.Max()) - y.Length / 2) < y.Length / 50));
+                app.Click("btnRec");
+                Assert.Equal(2, GlobalVar.dllAcquisitionMode.UiVal);
+                Assert.True(app.WaitFor(() => GlobalVar.dllAcquisitionMode.UiVal == 0, 25000), "the recording did not end");
+                Retune(app, "392.5125");
+            }
+            using (var app = new OctaApp().Login())
+            {
+                Assert.Equal(1, GlobalVar.dllAcquisitionMode.UiVal);
+                Assert.True(app.WaitFor(() => GlobalVar.dllAcquisitionMode.HwVal == 1 && Math.Abs(GlobalVar.CenterFreqManual.UiVal - 390.0125) < 1e-6));
+            }
+        }
+        finally
+        {
+            // the device stand-in keeps its recording for the next program start
+            File.Delete(Path.Combine(Path.GetTempPath(), "OctaStandInRecording.bin"));
+            GlobalVar.dllAcquisitionMode.UiVal = GlobalVar.dllAcquisitionMode.HwVal = 0;
         }
     }
 }

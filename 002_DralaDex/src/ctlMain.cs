@@ -58,6 +58,7 @@ namespace DralaDex
             {
                 OriginalSpan = GlobalVar.GloabalSpan.UiVal;
                 OriginalFreq = GlobalVar.CenterFreqManual.UiVal;
+                GlobalVar.RecalculatePointCP = true;    // the thread places the channel-power bars on this plot
                 numRefLev.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.RefLevel.UiVal));
                 comboDbDiv.SelectedIndex = Math.Min(GlobalVar.dBPerDivIdx.UiVal, comboDbDiv.Items.Count - 1);
                 numDivX.Value = Math.Max(1, Math.Min(50, GlobalVar.NDivX.UiVal));
@@ -124,7 +125,7 @@ namespace DralaDex
             {
                 int pct = Math.Max(0, Math.Min(4, GlobalVar.PlotPercentuale.UiVal)) * 20;
                 evrivexWaterfall1.Visible = pct > 0;
-                plotter_scan.Height = Math.Max(60, panelPlot.ClientSize.Height * (100 - pct) / 100);
+                plotter_scan.Height = Math.Max(60, (panelPlot.ClientSize.Height - panelInfo.Height - panelFreq.Height) * (100 - pct) / 100);
             }
             reffMain.GestCPplot(plotter_scan);
             SetLabelFreqPlot(GlobalVar.CenterFreqManual.UiVal);
@@ -333,7 +334,9 @@ namespace DralaDex
 
         public void EnableGPSView(bool enable)
         {
-            if (lblGPS.InvokeRequired)
+            // asked of the screen, not of the hidden label: that has no handle yet, and shown from
+            // the measurement thread it would never be painted
+            if (InvokeRequired)
             {
                 FlagChanged d = new FlagChanged(EnableGPSView);
                 try { this.BeginInvoke(d, new object[] { enable }); }
@@ -345,7 +348,7 @@ namespace DralaDex
 
         public void UpdateteLblGPSInfo(string info)
         {
-            if (lblGPS.InvokeRequired)
+            if (InvokeRequired)
             {
                 SetTxtDbg d = new SetTxtDbg(UpdateteLblGPSInfo);
                 try { this.BeginInvoke(d, new object[] { info }); }
