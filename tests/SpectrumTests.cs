@@ -168,6 +168,12 @@ public class SpectrumTests
             {
                 // shown by the window's thread: a label made visible from the measurement thread is never painted
                 Assert.True(app.WaitFor(() => lbl.Visible && !lbl.InvokeRequired && lbl.Text.StartsWith("Decode GPS.Longitude: 9°11'24''E")), lbl.Text);
+                // a measurement stores the position, latitude and longitude each in its own columns
+                app.Do(() => { GlobalVar.session_name = "GPS"; long s = -1, m = -1; app.Main.EditMapImage(EditType.New, ref s, ref m); GlobalVar.IDloadSessione = s; });
+                app.Click("btnMeas");
+                Assert.Equal("45 27 N 9 11 E", Screens.Sql("SELECT latitudineDEG || ' ' || latitudineMIN || ' ' || latitudineDIR || ' ' || longitudineDEG || ' ' || longitudineMIN || ' ' || longitudineDIR"
+                    + " FROM tblEventi WHERE idEvento = @p0", GlobalVar.IDlastEvento).Rows[0][0]);
+                Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento == -1, 60000), "the scan did not end");
             }
             finally { GlobalVar.EnableGpsPowerOn = false; }
         }
