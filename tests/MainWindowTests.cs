@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -83,6 +84,41 @@ public class MainWindowTests
             Assert.Equal(50, app.Do(() => app.Find("panelMnu").Width));
             Assert.Equal("IHC", ihc());
         }
+    }
+
+    /// <summary>
+    /// Every control of the window, shown or not yet, at both menu widths: none lies over the click area or
+    /// text of a control behind it (pictures and the empty top panel have none); the project label holds
+    /// its two lines and the sweep button its text from the start.
+    /// </summary>
+    [Fact]
+    public void Layout_NoControlCoversAnother_ProjectLabelAndSweepButtonShowTheirText()
+    {
+        try
+        {
+            using (var app = new OctaApp().Login())
+            {
+                app.Do(() => { GlobalVar.prj_name = "Site A"; GlobalVar.session_name = "Floor 1"; app.Main.InitControls2(); });
+                for (int width = 0; width < 2; width++, app.Click("btn_Mnu"))
+                    app.Do(() =>
+                    {
+                        var all = app.Main.Controls.Cast<Control>().ToList();   // front first
+                        Func<Control, Rectangle[]> areas = c => c is PictureBox || c is FlowLayoutPanel ? new Rectangle[0]
+                            : c.Name == "panelMnu" ? c.Controls.Cast<Control>().Select(b => new Rectangle(b.Left + c.Left, b.Top + c.Top, b.Width, b.Height)).ToArray()
+                            : new[] { c.Bounds };
+                        for (int i = 0; i < all.Count; i++)
+                            for (int j = i + 1; j < all.Count; j++)
+                                Assert.False(areas(all[j]).Any(r => r.IntersectsWith(all[i].Bounds)), all[i].Name + " over " + all[j].Name);
+                        Assert.Equal("SWEEP OFF", app.Find("btn_startScan").Text);
+                        foreach (Control c in new[] { app.Find("lbPrjName"), app.Find("btn_startScan") })
+                        {
+                            Size text = TextRenderer.MeasureText(c.Text, c.Font, new Size(c.Width, 0), TextFormatFlags.WordBreak);
+                            Assert.True(text.Width <= c.Width && text.Height <= c.Height, c.Name + ": " + text);
+                        }
+                    });
+            }
+        }
+        finally { GlobalVar.prj_name = ""; GlobalVar.session_name = ""; }
     }
 
     [Fact]

@@ -152,9 +152,9 @@ namespace DralaDex
             // 
             this.lbPrjName.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lbPrjName.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
-            this.lbPrjName.Location = new System.Drawing.Point(254, 607);
+            this.lbPrjName.Location = new System.Drawing.Point(254, 8);
             this.lbPrjName.Name = "lbPrjName";
-            this.lbPrjName.Size = new System.Drawing.Size(789, 26);
+            this.lbPrjName.Size = new System.Drawing.Size(789, 52);
             this.lbPrjName.TabIndex = 26;
             this.lbPrjName.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
@@ -196,11 +196,12 @@ namespace DralaDex
             this.btn_startScan.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
             this.btn_startScan.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.btn_startScan.FlatAppearance.BorderSize = 0;
-            this.btn_startScan.Location = new System.Drawing.Point(11, 122);
+            this.btn_startScan.Location = new System.Drawing.Point(0, 322);
             this.btn_startScan.Name = "btn_startScan";
-            this.btn_startScan.Size = new System.Drawing.Size(35, 35);
+            this.btn_startScan.Size = new System.Drawing.Size(50, 50);
             this.btn_startScan.TabIndex = 48;
             this.btn_startScan.TabStop = false;
+            this.btn_startScan.Text = "SWEEP OFF";
             this.btn_startScan.UseVisualStyleBackColor = true;
             this.btn_startScan.Click += new System.EventHandler(this.btn_startScan_Click);
             // 
@@ -218,7 +219,7 @@ namespace DralaDex
             // 
             this.chkDebug.Cursor = System.Windows.Forms.Cursors.Hand;
             this.chkDebug.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.chkDebug.Location = new System.Drawing.Point(9, 210);
+            this.chkDebug.Location = new System.Drawing.Point(9, 425);
             this.chkDebug.Name = "chkDebug";
             this.chkDebug.Size = new System.Drawing.Size(35, 30);
             this.chkDebug.TabIndex = 51;
@@ -230,7 +231,7 @@ namespace DralaDex
             // 
             this.imgOverload.BackColor = System.Drawing.Color.Transparent;
             this.imgOverload.Image = ((System.Drawing.Image)(resources.GetObject("imgOverload.Image")));
-            this.imgOverload.Location = new System.Drawing.Point(11, 170);
+            this.imgOverload.Location = new System.Drawing.Point(11, 385);
             this.imgOverload.Name = "imgOverload";
             this.imgOverload.Size = new System.Drawing.Size(35, 35);
             this.imgOverload.TabIndex = 52;
@@ -252,18 +253,18 @@ namespace DralaDex
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(1335, 659);
+            this.Controls.Add(this.btn_Esci);
+            this.Controls.Add(this.btn_Mnu);
             this.Controls.Add(this.imgPCOverload);
             this.Controls.Add(this.imgOverload);
             this.Controls.Add(this.chkDebug);
-            this.Controls.Add(this.pictureBox2);
             this.Controls.Add(this.btn_startScan);
             this.Controls.Add(this.panelMain);
-            this.Controls.Add(this.btn_Mnu);
             this.Controls.Add(this.lbPrjName);
             this.Controls.Add(this.statusStrip);
+            this.Controls.Add(this.pictureBox2);
             this.Controls.Add(this.flowPanelMnu);
             this.Controls.Add(this.panelMnu);
-            this.Controls.Add(this.btn_Esci);
             this.DoubleBuffered = true;
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
