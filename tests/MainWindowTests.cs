@@ -80,6 +80,9 @@ public class MainWindowTests
             Assert.Equal(148, app.Do(() => app.Find("panelMnu").Width));
             Assert.Equal("In-House Coverage", ihc());
             Assert.Equal("Expert mode", app.Do(() => app.Find("enEasyExp").Text));
+            // a database change rebuilds the buttons: they keep the wide captions
+            app.Do(() => app.Main.StartControls2());
+            Assert.Equal("In-House Coverage", ihc());
             app.Click("btn_Mnu");
             Assert.Equal(50, app.Do(() => app.Find("panelMnu").Width));
             Assert.Equal("IHC", ihc());

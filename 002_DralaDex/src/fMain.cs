@@ -495,6 +495,8 @@ string ErrMsg ="";
             // through Traduci.
             PreLoadData();
             LoadAppButtonControl();
+            // The new buttons take the menu's width and captions, as after the login.
+            InitControls(true);
             LoadOctaInterface("PRJ");
             LoadSettingWithNoProjectDB();
         }
