@@ -305,12 +305,19 @@ namespace DralaDex
             btnPPMsend.Enabled = false;
             Thread t = new Thread(() =>
             {
-                int rc = intrf.SendCommandsPPM(cmds, sweep, stop);
-                SetServiceStatusListCb("PPM: " + cmds.Length.ToString() + " cmd, rc " + rc.ToString(), (LogIndex)rc);
-                if (!sweep)
+                try
                 {
-                    try { this.BeginInvoke((MethodInvoker)delegate () { btnPPMsend.Enabled = true; }); }
-                    catch (Exception) { }
+                    int rc = intrf.SendCommandsPPM(cmds, sweep, stop);
+                    SetServiceStatusListCb("PPM: " + cmds.Length.ToString() + " cmd, rc " + rc.ToString(), (LogIndex)rc);
+                    if (!sweep)
+                    {
+                        try { this.BeginInvoke((MethodInvoker)delegate () { btnPPMsend.Enabled = true; }); }
+                        catch (Exception) { }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    reffMain.Log("fService (btnPPMsend_Click): " + ex.Message + "\n" + ex.StackTrace, "EXC");
                 }
             });
             t.IsBackground = true;
