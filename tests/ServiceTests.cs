@@ -87,6 +87,35 @@ public class ServiceTests
             finally { GlobalVar.ServiceMode = false; }
     }
 
+    /// <summary>
+    /// "FM…" tunes the down-converter: the thread sends the new frequency and the PLL board answers. A
+    /// command too short for its frequency throws in the send thread: logged as EXC, the program goes on.
+    /// </summary>
+    [Fact]
+    public void Ppm_FmCommandReachesThePllBoard_ExceptionInTheSendThreadLogged()
+    {
+        using (var app = new OctaApp())
+            try
+            {
+                fService f = OpenService(app);
+                Action<string> send = cmd => app.Do(() =>
+                {
+                    Ctl<TabControl>(f, "tabService").SelectedIndex = 2;
+                    Ctl<CheckBox>(f, "chkPPM").Checked = true;
+                    Ctl<TextBox>(f, "txtPPM").Lines = new[] { cmd };
+                    Ctl<Button>(f, "btnPPMsend").PerformClick();
+                });
+                send("FM100393762500;");
+                Assert.True(app.WaitFor(() => StatusHas(app, f, "FM:100393762500,LOCK YES;") && Ctl<Button>(f, "btnPPMsend").Enabled));
+
+                GlobalVar.DebugMode = true;     // Log writes its file only in debug mode
+                send("FM1;");
+                Assert.True(app.WaitFor(() => File.ReadAllText(GlobalVar.logFile).Contains("EXC fService (btnPPMsend_Click)")));
+                Assert.True(app.Do(() => app.Main.Visible));
+            }
+            finally { GlobalVar.ServiceMode = false; GlobalVar.DebugMode = false; }
+    }
+
     [Fact]
     public void DebugWindow_ShowsTheHardwareTrace_CloseEndsIt()
     {

@@ -12,7 +12,7 @@ namespace MainSolution
         public double CFReference = 0;
         public double IF1 = 0;
         public double IF2 = 0;
-        public int IsOL1fixed = 1;
+        public int IsOL1fixed = 0;      // 0: OL1 tuned by the PLL board, with its down-converter model (PPMClass.DownConverterFLO)
         public pllMode OL1mode = pllMode.cf_fixed;
         public int SignOL1 = 1;
         public int SwapIQ = 0;
