@@ -29,6 +29,7 @@ public sealed class OctaApp : IDisposable
     public OctaApp(string scenario = null, bool installDb = true, Action<string> prepareDb = null)
     {
         GlobalVar.UseHW = true;     // as a new process starts; a Demo login sets it false
+        GlobalVar.refCtl = GlobalVar.ctlMap;    // as a new process starts: no tab of an earlier window is left
         if (installDb) InstallDb(DbFolder); else Directory.CreateDirectory(DbFolder);
         prepareDb?.Invoke(DbFolder);
         GlobalVar.SetAppValue("pathOCTADB", DbFolder);
