@@ -199,7 +199,8 @@ namespace PNA4500DllInterface
         #region Identity (0x10)
         /// <summary>
         /// Opening the device reads the scenario again and resets the state (the EEPROM stays if the
-        /// scenario is the same, else it restarts from the scenario's factory content).
+        /// scenario is the same, else it restarts from the scenario's factory content; the last
+        /// recording stays).
         /// Device opened: the 106-byte identity block of DeviceInfoHwClass.
         /// </summary>
         private static int DeviceInfo(ref byte[] data, ref int len)
