@@ -104,7 +104,7 @@ public class ProjectTests
         }
     }
 
-    /// <summary>A session belongs to its app: after a change of app none is open, so the new app asks for its own.</summary>
+    /// <summary>A session belongs to its app: after a change of app none is open, nor named in the label, so the new app asks for its own.</summary>
     [Fact]
     public void ChangingApp_LeavesNoSessionOpen()
     {
@@ -113,6 +113,7 @@ public class ProjectTests
             Assert.True(GlobalVar.IDloadSessione > 0);
             app.Click("btn_IHC");
             Assert.Equal(-1, GlobalVar.IDloadSessione);
+            Assert.StartsWith("Project: Site\nMain Receiver", Label(app));
         }
     }
 

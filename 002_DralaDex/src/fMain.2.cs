@@ -196,8 +196,8 @@ namespace DralaDex
                 // app's controls. uc_L is not cleared.
                 CtlToNull();
                 // A session belongs to its app: once the old controls have saved its settings, a
-                // change of app leaves no session open, so the new app's screens ask for their own.
-                if (newrefApp != GlobalVar.refApp) { GlobalVar.IDloadSessione = -1; GlobalVar.session_name = GlobalVar.session_level = ""; }
+                // change of app leaves no session open, nor in the label; new screens ask for their own.
+                if (newrefApp != GlobalVar.refApp) { GlobalVar.IDloadSessione = -1; GlobalVar.session_name = GlobalVar.session_level = ""; InitControls2(); }
                 GlobalVar.refApp = newrefApp;
                 LoadOctaInterface(GlobalVar.refApp);
                 // This throws when the new app produced no tabs. The exception is logged and
