@@ -89,10 +89,11 @@ public class ServiceTests
 
     /// <summary>
     /// "FM…" tunes the down-converter: the thread sends the new frequency and the PLL board answers. A
-    /// command too short for its frequency throws in the send thread: logged as EXC, the program goes on.
+    /// command too short for its frequency throws in the send thread: shown in the status list, Send
+    /// enabled again, the program goes on.
     /// </summary>
     [Fact]
-    public void Ppm_FmCommandReachesThePllBoard_ExceptionInTheSendThreadLogged()
+    public void Ppm_FmCommandReachesThePllBoard_ExceptionInTheSendThreadShown()
     {
         using (var app = new OctaApp())
             try
@@ -108,12 +109,11 @@ public class ServiceTests
                 send("FM100393762500;");
                 Assert.True(app.WaitFor(() => StatusHas(app, f, "FM:100393762500,LOCK YES;") && Ctl<Button>(f, "btnPPMsend").Enabled));
 
-                GlobalVar.DebugMode = true;     // Log writes its file only in debug mode
                 send("FM1;");
-                Assert.True(app.WaitFor(() => File.ReadAllText(GlobalVar.logFile).Contains("EXC fService (btnPPMsend_Click)")));
+                Assert.True(app.WaitFor(() => StatusHas(app, f, "PPM: Index and length") && Ctl<Button>(f, "btnPPMsend").Enabled));
                 Assert.True(app.Do(() => app.Main.Visible));
             }
-            finally { GlobalVar.ServiceMode = false; GlobalVar.DebugMode = false; }
+            finally { GlobalVar.ServiceMode = false; }
     }
 
     [Fact]

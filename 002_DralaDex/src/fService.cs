@@ -307,6 +307,9 @@ namespace DralaDex
                 catch (Exception ex)
                 {
                     reffMain.Log("fService (btnPPMsend_Click): " + ex.Message + "\n" + ex.StackTrace, "EXC");
+                    SetServiceStatusListCb("PPM: " + ex.Message, LogIndex.USERS);
+                    try { this.BeginInvoke((MethodInvoker)delegate () { btnPPMsend.Enabled = true; }); }
+                    catch (Exception) { }
                 }
             });
             t.IsBackground = true;
