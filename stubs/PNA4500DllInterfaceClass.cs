@@ -348,9 +348,9 @@ namespace PNA4500DllInterface
             byte[] r = new byte[48];
             Array.Copy(BitConverter.GetBytes((ulong)Math.Round(ncoFloHz)), 0, r, 0, 8);
             int span = specStop - specStart;
-            int maxSpan = fpgaConfig == 2 ? GlobalVar.MaxFrequencySpan_6144k
+            int maxSpan = fpgaConfig == 2 ? GlobalVar.MaxFrequencySpan_192k
                         : fpgaConfig == 3 ? GlobalVar.MaxFrequencySpan_1536k
-                        : fpgaConfig == 4 ? GlobalVar.MaxFrequencySpan_192k : span;
+                        : fpgaConfig == 4 ? GlobalVar.MaxFrequencySpan_6144k : span;
             Put(r, 8, maxSpan);
             Put(r, 12, span);
             Put(r, 16, hwConfig.Length > 0 ? hwConfig[0] : 0);
