@@ -60,7 +60,7 @@ namespace DralaDex
             if (btnService.InvokeRequired)
             {
                 FlagChanged d = new FlagChanged(BtnServiceChanged);
-                try { this.Invoke(d, new object[] { open }); }
+                try { btnService.Invoke(d, new object[] { open }); }
                 catch (Exception) { }
                 return;
             }

@@ -139,7 +139,7 @@ namespace DralaDex
             if (plotter_scan.InvokeRequired)
             {
                 FlagChanged d = new FlagChanged(InitPlotCb);
-                try { this.Invoke(d, new object[] { resize }); }
+                try { plotter_scan.Invoke(d, new object[] { resize }); }
                 catch (Exception) { }
             }
             else
