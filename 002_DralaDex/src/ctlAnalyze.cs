@@ -82,9 +82,9 @@ namespace DralaDex
 
         public void InitPlotCb(bool resize, bool reset)
         {
-            if (plotterSpectrum.InvokeRequired)
+            if (reffMain.InvokeRequired)
             {
-                try { this.Invoke((MethodInvoker)delegate () { InitPlot(resize, reset); }); }
+                try { reffMain.Invoke((MethodInvoker)delegate () { InitPlot(resize, reset); }); }
                 catch (Exception) { }
             }
             else

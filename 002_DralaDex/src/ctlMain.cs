@@ -136,10 +136,10 @@ namespace DralaDex
 
         public void InitPlotCb(bool resize)
         {
-            if (plotter_scan.InvokeRequired)
+            if (reffMain.InvokeRequired)
             {
                 FlagChanged d = new FlagChanged(InitPlotCb);
-                try { plotter_scan.Invoke(d, new object[] { resize }); }
+                try { reffMain.Invoke(d, new object[] { resize }); }
                 catch (Exception) { }
             }
             else
