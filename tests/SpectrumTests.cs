@@ -130,8 +130,13 @@ public class SpectrumTests
                 return x != null && x[x.Length / 2 - 1] == m.CalcCoordXFromFreq(c - 0.0125) && x[x.Length / 2] == m.CalcCoordXFromFreq(c + 0.0125);
             };
             Assert.True(app.WaitFor(placed), "no bars when the screen opens");
+            // centre and span changed one after the other, as in Setup: the span while the thread's pass for the centre still reads the old span
+            Retune(app, "392.5375");
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => GlobalVar.CenterFreqManual.HwVal == GlobalVar.CenterFreqManual.UiVal, 20000));
             app.Do(() => app.Main.ChangeSpanForm("1000000"));
             Assert.True(app.WaitFor(placed), "bars of the old span");
+            // the channel numbers at the plot's edges: 1 MHz holds 39 channels, 19 on each side of 392.5375 MHz (3701)
+            Assert.True(app.WaitFor(() => m.lblCHstart.Text == "3682" && m.lblCHstop.Text == "3720"), m.lblCHstart.Text + " .. " + m.lblCHstop.Text + " for the old span");
         }
     }
 

@@ -859,7 +859,8 @@ namespace DralaDex
 
                             // The power arrays and plot geometry are rebuilt on a size change,
                             // when a CP recalculation is pending or a resize was requested.
-                            if ((GlobalPowerValues.Length != demodSpectrumPointLen) || GlobalVar.RecalculatePointCP || GlobalVar.ResizeActivated)
+                            bool newPointLen = GlobalPowerValues.Length != demodSpectrumPointLen;
+                            if (newPointLen || GlobalVar.RecalculatePointCP || GlobalVar.ResizeActivated)
                             {
                                 if (uc_M != null) uc_M.plotter_scan.PowerValues = new float[demodSpectrumPointLen];
                                 if (uc_A != null) uc_A.plotterSpectrum.PowerValues = new float[demodSpectrumPointLen];
@@ -889,7 +890,7 @@ namespace DralaDex
                             CalculateCPpowerGrid(cpvalue, counterSubreceiver);
                             // A second rebuild covers a size change or an explicit table refresh.
                             // It also resets the channel range shown in the grid.
-                            if ((GlobalPowerValues.Length != demodSpectrumPointLen) || (GlobalVar.RefrechCPtable == true))
+                            if (newPointLen || (GlobalVar.RefrechCPtable == true))
                             {
 
 
