@@ -30,6 +30,7 @@ public sealed class OctaApp : IDisposable
     {
         GlobalVar.UseHW = true;     // as a new process starts; a Demo login sets it false
         GlobalVar.refCtl = GlobalVar.ctlMap;    // as a new process starts: no tab of an earlier window is left
+        GlobalVar.CenterFreqManual.HwVal = 0;   // as a new process starts: no centre tuned yet
         if (installDb) InstallDb(DbFolder); else Directory.CreateDirectory(DbFolder);
         prepareDb?.Invoke(DbFolder);
         GlobalVar.SetAppValue("pathOCTADB", DbFolder);

@@ -106,6 +106,8 @@ public class ServiceTests
                     Ctl<TextBox>(f, "txtPPM").Lines = new[] { cmd };
                     Ctl<Button>(f, "btnPPMsend").PerformClick();
                 });
+                // as a user who waits for the start tuning to end: a centre set during the thread's first pass is never sent
+                Assert.True(app.WaitFor(() => GlobalVar.CenterFreqManual.HwVal == GlobalVar.CenterFreqManual.UiVal), "no start tuning");
                 send("FM100393762500;");
                 Assert.True(app.WaitFor(() => StatusHas(app, f, "FM:100393762500,LOCK YES;") && Ctl<Button>(f, "btnPPMsend").Enabled));
 

@@ -22,6 +22,9 @@ public class SpectrumTests
         GlobalVar.PanCPstart = GlobalVar.EnableManualTetraDecoder = false;
         GlobalVar.IDlastEvento = -1;
         var app = new OctaApp(demo ? "none" : null).Login(demo);
+        // as a user who waits for the start tuning to end: a centre or span set while the thread's first pass
+        // runs is taken as sent at the pass's end (UpdateHwVariables) and never reaches the device
+        if (!demo) Assert.True(app.WaitFor(() => GlobalVar.CenterFreqManual.HwVal == GlobalVar.CenterFreqManual.UiVal), "no start tuning");
         app.Do(() =>
         {
             GlobalVar.IDloadProject = 1;
