@@ -206,6 +206,25 @@ public class MainSolutionTests : IDisposable
     }
 
     [Fact]
+    public void DeviceIdentity_StringsThatFillTheirFieldsEndAtTheFieldEnd()
+    {
+        byte[] block = new byte[DeviceInfoHwClass.DEVICE_HW_INFO_LENGTH];
+        foreach (var f in new[] { Tuple.Create(DeviceInfoHwClass.DEVICE_HW_INFO_ADDR_SN, "SIM0001-ABCDEFGHIJKLMNOPQRSTUVWX"),
+            Tuple.Create(DeviceInfoHwClass.DEVICE_HW_INFO_ADDR_NAME, "OCTA"), Tuple.Create(DeviceInfoHwClass.DEVICE_HW_INFO_ADDR_COMPANY, "RENSARA-ELECTRON"),
+            Tuple.Create(DeviceInfoHwClass.DEVICE_HW_INFO_ADDR_MODEL, "OCTA-RX-1234567X") })
+            System.Text.Encoding.ASCII.GetBytes(f.Item2).CopyTo(block, f.Item1);
+        for (int i = DeviceInfoHwClass.DEVICE_HW_INFO_ADDR_FORMAT; i < block.Length; i++)
+            block[i] = 0x41;                        // no zero byte after the model either
+
+        DeviceInfoHwClass device = new DeviceInfoHwClass();
+        Assert.Equal(0, device.InitializeDeviceInfoHw(block, block.Length));
+        Assert.Equal("SIM0001-ABCDEFGHIJKLMNOPQRSTUVWX", device.SerialNumber);
+        Assert.Equal("OCTA", device.Name);
+        Assert.Equal("RENSARA-ELECTRON", device.Company);
+        Assert.Equal("OCTA-RX-1234567X", device.Model);
+    }
+
+    [Fact]
     public void Preamplifier_DecodedSwitchesEncodeToTheSameCode()
     {
         GlobalVar.FrontendWork = new FrontEndgroup();

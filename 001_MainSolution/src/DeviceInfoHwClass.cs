@@ -197,11 +197,10 @@ namespace MainSolution {
             {
                 try
                 {
-                    Int32 localIndexInternat = 0;
-                    // The scan stops at the first zero byte at or after the offset, not at the
-                    // field's end. With no zero byte before the block ends, the length stays 0 and
-                    // the string is empty.
-                    for (int i = DEVICE_HW_INFO_ADDR_SN; i < Data.Length; i++)
+                    // Each string ends at its first zero byte, or fills its field (up to the next
+                    // field's address) when the device leaves no zero byte in it.
+                    Int32 localIndexInternat = DEVICE_HW_INFO_ADDR_NAME - DEVICE_HW_INFO_ADDR_SN;
+                    for (int i = DEVICE_HW_INFO_ADDR_SN; i < DEVICE_HW_INFO_ADDR_NAME; i++)
                     {
                         if (Data[i] == 0)
                         {
@@ -220,8 +219,8 @@ namespace MainSolution {
                     VID = BitConverter.ToUInt16(Data, 0);
                     PID = BitConverter.ToUInt16(Data, 2);
 
-                    localIndexInternat = 0;
-                    for (int i = DEVICE_HW_INFO_ADDR_NAME; i < Data.Length; i++)
+                    localIndexInternat = DEVICE_HW_INFO_ADDR_COMPANY - DEVICE_HW_INFO_ADDR_NAME;
+                    for (int i = DEVICE_HW_INFO_ADDR_NAME; i < DEVICE_HW_INFO_ADDR_COMPANY; i++)
                     {
                         if (Data[i] == 0)
                         {
@@ -232,8 +231,8 @@ namespace MainSolution {
                     ASCIIEncoding asciiName = new ASCIIEncoding();
                     Name = asciiName.GetString(Data, DEVICE_HW_INFO_ADDR_NAME, localIndexInternat);
 
-                    localIndexInternat = 0;
-                    for (int i = DEVICE_HW_INFO_ADDR_COMPANY; i < Data.Length; i++)
+                    localIndexInternat = DEVICE_HW_INFO_ADDR_MODEL - DEVICE_HW_INFO_ADDR_COMPANY;
+                    for (int i = DEVICE_HW_INFO_ADDR_COMPANY; i < DEVICE_HW_INFO_ADDR_MODEL; i++)
                     {
                         if (Data[i] == 0)
                         {
@@ -255,8 +254,8 @@ namespace MainSolution {
                     }
 
                     
-                    localIndexInternat = 0;
-                    for (int i = DEVICE_HW_INFO_ADDR_MODEL; i < Data.Length; i++)
+                    localIndexInternat = DEVICE_HW_INFO_ADDR_FORMAT - DEVICE_HW_INFO_ADDR_MODEL;
+                    for (int i = DEVICE_HW_INFO_ADDR_MODEL; i < DEVICE_HW_INFO_ADDR_FORMAT; i++)
                     {
                         if (Data[i] == 0)
                         {
