@@ -194,9 +194,10 @@ namespace MainSolution {
             {
                 string[] buf = ParamStr.Split(';');
                 // Expects "value;step;" parsed in the current culture. A failure is swallowed
-                // after any earlier field has already changed. Only the value is re-clamped; the
-                // step is not checked against MinStep and MaxStep.
-                uiVal = System.Convert.ToDouble(buf[0]);
+                // after any earlier field has already changed; the value is clamped as it is
+                // stored, so a missing step leaves it within MinVal..MaxVal. The step is not
+                // checked against MinStep and MaxStep.
+                UiVal = System.Convert.ToDouble(buf[0]);
                 incrStep = System.Convert.ToDouble(buf[1]);
                 VerifyDoubleValue();
             }
