@@ -462,8 +462,7 @@ namespace MainSolution
                     }
                 }
 
-                // buff_string is used as a format string, so a '{' or '}' in the input throws.
-                out_string = string.Format(new CultureInfo("en-US"), buff_string);
+                out_string = string.Format(new CultureInfo("en-US"), "{0}", buff_string);
             }
 
             return number_found;
@@ -1987,6 +1986,7 @@ namespace MainSolution
                         g.DrawString(text, font, textBrush, textPoint, format);
 
                         pointBrush.Dispose();
+                        textBrush.Dispose();
                         font.Dispose();
                         format.Dispose();
                     }
@@ -2064,8 +2064,8 @@ namespace MainSolution
             List<string> parts = new List<string>();
 
             int i = 0;
-            // Each line is replaced in place by its pieces, and i advances past them, so inserted
-            // pieces are not split again by the same separator.
+            // Each line is replaced in place by its pieces (none for a line of separators only),
+            // and i advances past them, so inserted pieces are not split again by the same separator.
             while (i < lines.Count)
             {
                 parts = MakeLineList(lines[i], "\n");
@@ -2078,8 +2078,6 @@ namespace MainSolution
                         i++;
                     }
                 }
-                else
-                    i++;
             }
 
             // After "\n", a second pass splits on "\r", so "\r\n", "\n" and "\r" all end a line.
@@ -2096,8 +2094,6 @@ namespace MainSolution
                         i++;
                     }
                 }
-                else
-                    i++;
             }
 
             return lines;
