@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -82,6 +83,38 @@ public class MapTests
             }
         }
         finally { GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = false; }
+    }
+
+    /// <summary>
+    /// Under a comma-decimal culture, which the measurement thread takes from the system, a scan with two
+    /// sub-receivers stores its decoded cells, the channel powers of the sweep and the sub-receivers' CP.
+    /// </summary>
+    [Fact]
+    public void CommaCulture_ScanWithSubReceivers_StoresCellsChannelPowersAndSubReceiverCp()
+    {
+        CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
+        try
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+            using (var app = Screens.Open("IHC", "Mappa", plan: true))
+            {
+                GlobalVar.SubReciverUi.tuningFreq[0] = 390.0125;
+                GlobalVar.SubReciverUi.tuningFreq[1] = 391.5;
+                GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = true;
+                ClickMap(app, 120, 80);
+                long id = GlobalVar.IDlastEvento;
+                Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0, 120000), "scan did not end");
+                Func<string, long> count = where => (long)Screens.Sql("SELECT COUNT(*) FROM " + where, id).Rows[0][0];
+                Assert.True(count("tblMisurazioni WHERE idEvento = @p0 AND lac > 0") > 0, "decoded cells");
+                Assert.True(count("tblMisurazioni WHERE idEvento = @p0 AND lac = 0") > 0, "channel powers");
+                Assert.Equal(2L, count("tblMisurazioniSub WHERE idEvento = @p0"));
+            }
+        }
+        finally
+        {
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = false;
+        }
     }
 
     /// <summary>Demo has no device to end a measurement: a click on the plan stores no event and the next click does not wait.</summary>

@@ -8,6 +8,7 @@ using System.Drawing;
 using System.Threading;
 using System.Diagnostics.CodeAnalysis;
 using System.Data.SQLite;
+using System.Globalization;
 using DataAccessLayer;
 using System.Reflection;
 using MainSolution;
@@ -234,7 +235,8 @@ namespace DralaDex
                 using (DALUtility dal = new DALUtility())
                 {
                     // Text values pass through EscapeSqlText because the statement is built by
-                    // concatenation. Numbers are written with ToString in the current culture.
+                    // concatenation. The GPS seconds are written with a point as decimal separator,
+                    // whatever the thread's culture (the measurement thread stores sub-receiver events).
                     string tmp = "INSERT INTO tblEventi(" +
                         "idTipoEvento, counter, idCPBandwidth,idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span,"
                         + "CenterFrequency,angle,posHAntenna,PointLoc_X,PointLoc_Y,PointDim,PointColor,"
@@ -257,11 +259,11 @@ namespace DralaDex
                         + "'" + pointColor.Name.ToString() + "'" + ", "
                         + MainSolution.GlobalVar.LatitudeDEG.ToString() + ", "
                         + MainSolution.GlobalVar.LatitudeMIN.ToString() + ", "
-                        + MainSolution.GlobalVar.LatitudeSEC.ToString() + ", '"
+                        + MainSolution.GlobalVar.LatitudeSEC.ToString(CultureInfo.InvariantCulture) + ", '"
                         + MainSolution.GlobalVar.LatitudeDir.ToString() + "', "
                         + MainSolution.GlobalVar.LongitudeDEG.ToString() + ", "
                         + MainSolution.GlobalVar.LongitudeMIN.ToString() + ", "
-                        + MainSolution.GlobalVar.LongitudeSEC.ToString() + ", '"
+                        + MainSolution.GlobalVar.LongitudeSEC.ToString(CultureInfo.InvariantCulture) + ", '"
                         + MainSolution.GlobalVar.LongitudeDir.ToString()
                         + "', "
                         + MainSolution.GlobalVar.GPSquality.ToString()
@@ -301,7 +303,7 @@ namespace DralaDex
                             + ") VALUES (" + MainSolution.GlobalVar.IDlastEvento.ToString()
                             + ", " + MainSolution.GlobalVar.IDlastPosizione.ToString()
                             + ", " + freq.ToString()
-                            + ", " + tinfo.LEV.ToString("0.00")   //      CP
+                            + ", " + tinfo.LEV.ToString("0.00", CultureInfo.InvariantCulture)   //      CP
                             + ", " + tinfo.main._dl_freq.ToString()
                             + ", " + tinfo.main._ul_freq.ToString()
                             + ", " + tinfo.main._mnc.ToString()
@@ -310,7 +312,7 @@ namespace DralaDex
                             + ", " + tinfo.main._la.ToString()
                             + ", " + tinfo.main._fn.ToString()
                             + ", " + tinfo.main._mn.ToString()
-                            +", "  + ber.ToString("0.000");
+                            +", "  + ber.ToString("0.000", CultureInfo.InvariantCulture);
 
                         // Exactly 32 neighbour carriers are written to the columns N1 to N32, so
                         // tinfo.neighbours._main_carrier must hold at least 32 entries.
@@ -347,8 +349,8 @@ namespace DralaDex
                 QRY = "INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES ("
                     + MainSolution.GlobalVar.IDlastEvento.ToString()
                     + ", " + MainSolution.GlobalVar.IDlastPosizione.ToString()
-                    + ", " + freq.ToString() + ", " + CP.ToString("0.00")
-                        +"," + ber.ToString("0.00");
+                    + ", " + freq.ToString() + ", " + CP.ToString("0.00", CultureInfo.InvariantCulture)
+                        +"," + ber.ToString("0.00", CultureInfo.InvariantCulture);
 
                 QRY += ");";
 
@@ -463,13 +465,13 @@ namespace DralaDex
                             + MainSolution.GlobalVar.IDlastEvento.ToString()
                             + ", " + MainSolution.GlobalVar.IDlastPosizione.ToString()
                             + ", " + (counter + 1).ToString()
-                            + ", " + MainSolution.GlobalVar.CPsub[counter].CPmax.ToString("0.00")
-                            + "," + MainSolution.GlobalVar.CPsub[counter].CPmin.ToString("0.00")
-                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg.ToString("0.00")
-                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg2.ToString("0.00")
-                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg8.ToString("0.00")
-                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg16.ToString("0.00")
-                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg32.ToString("0.00")
+                            + ", " + MainSolution.GlobalVar.CPsub[counter].CPmax.ToString("0.00", CultureInfo.InvariantCulture)
+                            + "," + MainSolution.GlobalVar.CPsub[counter].CPmin.ToString("0.00", CultureInfo.InvariantCulture)
+                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg.ToString("0.00", CultureInfo.InvariantCulture)
+                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg2.ToString("0.00", CultureInfo.InvariantCulture)
+                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg8.ToString("0.00", CultureInfo.InvariantCulture)
+                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg16.ToString("0.00", CultureInfo.InvariantCulture)
+                            + "," + MainSolution.GlobalVar.CPsub[counter].CPavg32.ToString("0.00", CultureInfo.InvariantCulture)
                             + "," + MainSolution.GlobalVar.CPsub[counter].countcp.ToString()
                             + "," + cp_time.ToString();
                         tmp += ");";
@@ -769,14 +771,14 @@ namespace DralaDex
                             + resultx.ToString()
                             + ", '" + guidantenna + "', "
                             + MainSolution.GlobalVar.AntOffset_X[i].ToString() + ","
-                            + MainSolution.GlobalVar.AntOffset_Y[i].ToString("0.00")
+                            + MainSolution.GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture)
                             + "," + MainSolution.GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
                         result2 = (int)dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
                         tmp = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna, enable) VALUES ("
                             + result.ToString()
                             + ", '" + guidantenna + "', "
                             + MainSolution.GlobalVar.AntOffset_X[i].ToString() + ","
-                            + MainSolution.GlobalVar.AntOffset_Y[i].ToString("0.00")
+                            + MainSolution.GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture)
                             + "," + tableidx2.ToString() + " , True);";
                         result2 = (int)dal.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, tmp);
                     }
