@@ -104,6 +104,24 @@ public class ProjectTests
         }
     }
 
+    /// <summary>An antenna edited in the project after the settings copy: opening the project replaces the settings' points with the project's, under the settings antenna's id.</summary>
+    [Fact]
+    public void OpenProject_WithAntennaNewerThanSettings_CopiesItsPointsToTheSettingsAntenna()
+    {
+        using (var app = new OctaApp(prepareDb: f =>
+        {
+            string prj = Path.Combine(f, "octadb.db");
+            Sql(prj, "INSERT INTO tblProgetti(dscProgetto) VALUES ('Old site')");
+            Sql(prj, "UPDATE tblAntenne SET dscAntenna = 'Omni, edited' WHERE codAntenna = 'Omni0dB'");
+            Sql(prj, "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) SELECT idAntenna, guidAntenna, 390000000, 1.25, 1, 1 FROM tblAntenne WHERE codAntenna = 'Omni0dB'");
+        }).Login())
+        {
+            app.Click("btnOpenPrj");
+            DataTable pts = Screens.SqlIn(Path.Combine(app.DbFolder, "dbSettings.db"), "SELECT p.Frequency, p.Offset FROM tblPuntiAntenne p JOIN tblAntenne a ON a.idAntenna = p.idAntenna WHERE a.codAntenna = 'Omni0dB' AND p.enable");
+            Assert.Equal(new object[] { 390000000L, 1.25 }, pts.Rows.Cast<DataRow>().Single().ItemArray);
+        }
+    }
+
     /// <summary>A session belongs to its app: after a change of app none is open, nor named in the label, so the new app asks for its own.</summary>
     [Fact]
     public void ChangingApp_LeavesNoSessionOpen()

@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -87,7 +88,7 @@ namespace DralaDex
                         for (int i = 0; i < GlobalVar.AntOffset_X.Length; i++)
                         {
                             // Offsets are written with two decimals, e.g. 1.236 becomes 1.24.
-                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,Frequency,Offset,refPuntiAntenna, enable) VALUES (" + idAntenna.ToString() + ", " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00") + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
+                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,Frequency,Offset,refPuntiAntenna, enable) VALUES (" + idAntenna.ToString() + ", " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture) + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
                             res1 = _dal.SaveDataToDbSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
                         }
                     }
@@ -98,12 +99,12 @@ namespace DralaDex
                         res1 = _dal.SaveDataToDbSQLite(GlobalVar.path_dBsettings, qry);
                         for (int i = 0; i < GlobalVar.AntOffset_X.Length; i++)
                         {
-                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00") + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
+                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture) + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
                             res1 = _dal.SaveDataToDbSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
 
                             // The settings copy uses that database's own refPuntiAntenna and is
                             // linked to the antenna through guidAntenna.
-                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idLocalAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00") + "," + idLocalRefPuntiAnt.ToString() + " , True);";
+                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idLocalAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture) + "," + idLocalRefPuntiAnt.ToString() + " , True);";
                             res1 = _dal.SaveDataToDbSQLite(GlobalVar.path_dBsettings, qry);
                         }
                         // An empty point list leaves -1, the value used elsewhere for no antenna

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -417,7 +418,7 @@ namespace DralaDex
 
                                   
 
-                                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString()+ ", " + _frequency + ", " + _offset + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
+                                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString()+ ", " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
                                     DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, sstr);
                                     
                                 }
@@ -476,7 +477,7 @@ namespace DralaDex
                                         double _offset = Convert.ToDouble(SelectedRow["Offset"].ToString());
 
 
-                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString() + ", " + _frequency + ", " + _offset + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
+                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString() + ", " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
                                         DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                                         
                                     }
@@ -525,7 +526,7 @@ namespace DralaDex
                                     {
                                         // Offsets are written rounded to two decimals. For
                                         // example, 1.237 is stored as 1.24.
-                                        sstr = "INSERT INTO tblPuntiAntenne(guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES ('" + SqlText(_guidAntenna) + "', " + _frequencies[j].ToString()+ "," + _offsets[j].ToString("0.00") + "," + refPuntiAntenna.ToString() + " , True);";
+                                        sstr = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + result[0]["idAntenna"].ToString() + ", '" + SqlText(_guidAntenna) + "', " + _frequencies[j].ToString()+ "," + _offsets[j].ToString("0.00", CultureInfo.InvariantCulture) + "," + refPuntiAntenna.ToString() + " , True);";
                                         DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                                     }
 
@@ -663,7 +664,7 @@ namespace DralaDex
                                                         long _frequency = Convert.ToInt64(SelectedRow["Frequency"].ToString());
                                                         double _offset = Convert.ToDouble(SelectedRow["Offset"].ToString());
 
-                                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", " + _frequency + ", " + _offset + ", " + refPuntiAntenna.ToString() + " , True);";
+                                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", '" + SqlText(GuidAntenna) + "', " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", " + refPuntiAntenna.ToString() + " , True);";
                                                         DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                                                         
                                                     }
@@ -748,7 +749,7 @@ namespace DralaDex
                     double _offset = Convert.ToDouble(SelectedRow["Offset"].ToString());
 
 
-                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", " + _frequency + ", " + _offset + ", " + refPuntiAntenna.ToString() + " , True);";
+                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", '" + SqlText(GuidAntenna) + "', " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", " + refPuntiAntenna.ToString() + " , True);";
                     DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                     }
 
