@@ -117,6 +117,27 @@ public class MapTests
         }
     }
 
+    /// <summary>SV: after a measurement the channel counts include a cell stored earlier with a location area above 32767 (a 16-bit code).</summary>
+    [Fact]
+    public void SvMeasure_AfterACellWithAHighLocationArea_CountsItsChannelToo()
+    {
+        using (var app = Screens.Open("SV", "Main"))
+        {
+            long old = Convert.ToInt64(Screens.Sql("INSERT INTO tblEventi(idTipoEvento, counter, idCPBandwidth, idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span, CenterFrequency, angle, posHAntenna, PointLoc_X, PointLoc_Y, PointDim, PointColor, Setup)"
+                + " VALUES (1, 1, 6, @p0, 1, '', -1, 1000000, 394637500, -1, 0, 0, 0, 0, 'Red', ''); SELECT last_insert_rowid()", GlobalVar.IDloadSessione).Rows[0][0]);
+            Screens.Sql("INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,dlFreq,ulFreq,mnc,mainch,mcc,lac) VALUES (@p0, 1, 394637500, -90, 394637500, 384637500, 10, 3785, 222, 40000)", old);
+            GlobalVar.tchCount = GlobalVar.mcchCount = 0;
+            Screens.Ready(app);
+            app.Click("btnMeas");
+            long ev = GlobalVar.IDlastEvento;
+            Assert.True(ev > old);
+            Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0, 60000), "the scan did not end");
+            long cells = (long)Screens.Sql("SELECT COUNT(DISTINCT frequency) FROM tblMisurazioni WHERE idEvento = @p0 AND lac > 0", ev).Rows[0][0];
+            Assert.True(cells > 0);
+            Assert.True(app.WaitFor(() => app.Find("lblTchMcch").Text == "TCH+MCCH: " + (cells + 1)), app.Do(() => app.Find("lblTchMcch").Text));
+        }
+    }
+
     /// <summary>Demo has no device to end a measurement: a click on the plan stores no event and the next click does not wait.</summary>
     [Fact]
     public void Demo_ClickOnPlan_StartsNoMeasurement()

@@ -370,7 +370,7 @@ namespace DralaDex
                         string[] values = new string[retTbl.Columns.Count];
 
                         int angle = Convert.ToInt16(item["angle"]);
-                        int lac = Convert.ToInt16(item["lac"]);
+                        int lac = Convert.ToInt32(item["lac"]);
                         int mainch = Convert.ToInt32(item["mainch"]);
 
                         double _freq = Convert.ToInt64(item["frequency"]);
