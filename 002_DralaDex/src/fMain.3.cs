@@ -172,7 +172,8 @@ namespace DralaDex
         {
             // Runs one script file against project idxDB inside a single transaction. On success
             // it writes the script's version into the project and into _dbV. It returns true only
-            // when the transaction was rolled back.
+            // when the script did not apply: the transaction was rolled back or the project did
+            // not open.
             bool aggMOS = false;
             // The file is read outside the try. A read failure therefore goes to the caller, not
             // to the catch below.
@@ -264,7 +265,12 @@ namespace DralaDex
                 }
             }
             catch (Exception ex)
-            { String s = ex.Message; }
+            {
+                // The project could not be opened, so nothing of the script ran, as after a rollback.
+                string msgbuffer = "ctlLogin - UpadateDBWCurScript" + "\n" + " Script " + _fname + " - " + ex.Message;
+                Log(msgbuffer, "Main");
+                aggMOS = true;
+            }
 
             // This is false both after a successful script and after an empty one.
             return aggMOS;
@@ -554,11 +560,11 @@ namespace DralaDex
         /// </summary>
         private void InitGuidProject()
         {
+            // GetSQLConfigurazioni and SetSQLConfigurazioni work on the project at _idxDBlist,
+            // so the index is pointed at each project in turn and restored afterwards.
+            int idou = MainSolution.GlobalVar._idxDBlist;
             try
             {
-                // GetSQLConfigurazioni and SetSQLConfigurazioni work on the project at _idxDBlist,
-                // so the index is pointed at each project in turn and restored afterwards.
-                int idou = MainSolution.GlobalVar._idxDBlist;
                 for (int i = 0; i < MainSolution.GlobalVar.DBlist.Count; i++)
                 {
 
@@ -703,13 +709,16 @@ namespace DralaDex
                    
 
                 }
-                // The index is restored only after the whole loop finishes.
-                MainSolution.GlobalVar._idxDBlist = idou;
             }
             catch (Exception ex)
             {
                 string msg = "main (InitGuidProject): " + ex.Message + "\n" + ex.StackTrace;
                 Log(msg, "Main");
+            }
+            finally
+            {
+                // The index is restored after the whole loop, also when a project failed.
+                MainSolution.GlobalVar._idxDBlist = idou;
             }
         }
 
