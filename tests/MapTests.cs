@@ -138,6 +138,24 @@ public class MapTests
         }
     }
 
+    /// <summary>Points stored with no number yet (counter 0, as by earlier versions) are numbered and listed once each.</summary>
+    [Fact]
+    public void UnnumberedPoints_AreNumberedAndListedOnce()
+    {
+        using (var app = Screens.Open("IHC", "Mappa", plan: true))
+        {
+            foreach (int x in new[] { 120, 300 })
+            {
+                long ev = Convert.ToInt64(Screens.Sql("INSERT INTO tblEventi(idTipoEvento, counter, idCPBandwidth, idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span, CenterFrequency, angle, posHAntenna, PointLoc_X, PointLoc_Y, PointDim, PointColor, Setup)"
+                    + " VALUES (1, 0, 6, @p0, 1, '', -1, 1000000, 392512500, -1, 0, @p1, 80, 8, 'Red', ''); SELECT last_insert_rowid()", GlobalVar.IDloadSessione, x).Rows[0][0]);
+                Screens.Sql("INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES (@p0, 1, 392512500, -70, 0)", ev);
+            }
+            app.Do(() => ((ctlMappa)app.Find("uc_I")).UpdateTabellaMap());
+            Assert.Equal("2|300,1|120", app.Do(() => string.Join(",", ((DataGridView)app.Find("gridPoints")).Rows.Cast<DataGridViewRow>()
+                .Select(r => r.Cells["ID"].Value + "|" + r.Cells["PointLoc_X"].Value))));
+        }
+    }
+
     /// <summary>Demo has no device to end a measurement: a click on the plan stores no event and the next click does not wait.</summary>
     [Fact]
     public void Demo_ClickOnPlan_StartsNoMeasurement()

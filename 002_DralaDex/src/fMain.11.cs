@@ -571,11 +571,13 @@ namespace DralaDex
             {
                 using (DataAccessLayer.DALUtility _dal = new DataAccessLayer.DALUtility())
                 {
-                    SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path);
-                    dsOCTA data = new dsOCTA();
-                    SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery_LAC, mConnection);
-                    localAdapter.Fill(data.dsViewIHC);
-                    retTbl = data.dsViewIHC;
+                    using (SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path))
+                    {
+                        dsOCTA data = new dsOCTA();
+                        using (SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery_LAC, mConnection))
+                            localAdapter.Fill(data.dsViewIHC);
+                        retTbl = data.dsViewIHC;
+                    }
                 }
             }
             catch (Exception ex)
@@ -651,23 +653,26 @@ namespace DralaDex
             {
                 using (DataAccessLayer.DALUtility _dal = new DataAccessLayer.DALUtility())
                 {
-                    SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path);
-                    dsOCTA data = new dsOCTA();
-                    SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection);
-                    localAdapter.Fill(data.dsViewIHC);
-                    retTbl = data.dsViewIHC;
-                    if (retTbl.Rows.Count > 0)
+                    using (SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path))
                     {
-                        // An ID of 0 in the first row is treated as events not yet numbered. The
-                        // counters are rebuilt with UpdateCounterEventi and the view is read
-                        // again.
-                        int ID = Convert.ToUInt16(retTbl.Rows[0]["ID"]);
-                        if (ID == 0)
-                        {
-                            UpdateCounterEventi(idLoadSessione);
-                            localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection);
+                        dsOCTA data = new dsOCTA();
+                        using (SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection))
                             localAdapter.Fill(data.dsViewIHC);
-                            retTbl = data.dsViewIHC;
+                        retTbl = data.dsViewIHC;
+                        if (retTbl.Rows.Count > 0)
+                        {
+                            // An ID of 0 in the first row is treated as events not yet numbered. The
+                            // counters are rebuilt with UpdateCounterEventi and the view is read
+                            // again, in place of the rows read first.
+                            int ID = Convert.ToUInt16(retTbl.Rows[0]["ID"]);
+                            if (ID == 0)
+                            {
+                                UpdateCounterEventi(idLoadSessione);
+                                data.dsViewIHC.Clear();
+                                using (SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection))
+                                    localAdapter.Fill(data.dsViewIHC);
+                                retTbl = data.dsViewIHC;
+                            }
                         }
                     }
                 }
