@@ -62,15 +62,15 @@ public class ProjectTests
             string img = Path.Combine(app.DbFolder, "plan.png");
             using (var bmp = new Bitmap(16, 8)) bmp.Save(img, ImageFormat.Png);
             Type(app, "txtSessName", "Floor 1");
-            Type(app, "txtLevel", "1");
+            Type(app, "txtLevel", "Sotto l'attico");
             Type(app, "txtImage", img);
             app.Click("btnNewSess");
             long sess = GlobalVar.IDloadSessione;
             Assert.True(sess > 0);
             Assert.Equal(prj, GlobalVar.IDloadProject);
-            DataRow r = Screens.Sql("SELECT s.dscSessione, a.Codice, m.mappa, m.dscMappa FROM tblSessioni s JOIN tblSysApplicazioni a ON a.idSysApplicazione = s.idSysApplicazione"
+            DataRow r = Screens.Sql("SELECT s.dscSessione || '|' || s.level, a.Codice, m.mappa, m.dscMappa FROM tblSessioni s JOIN tblSysApplicazioni a ON a.idSysApplicazione = s.idSysApplicazione"
                 + " JOIN tblMappeXSessioni x ON x.idSessione = s.idSessione JOIN tblMappe m ON m.IDMappe = x.idMappe WHERE s.idSessione = @p0", sess).Rows[0];
-            Assert.Equal(new object[] { "Floor 1", "IHC", "plan.png" }, new[] { r[0], r[1], r[3] });
+            Assert.Equal(new object[] { "Floor 1|Sotto l'attico", "IHC", "plan.png" }, new[] { r[0], r[1], r[3] });
             Assert.Equal(File.ReadAllBytes(img), (byte[])r[2]);
             Assert.StartsWith("Project: Site A \\ Session:Floor 1", Label(app));
             Assert.Equal(1, Sessions(app));

@@ -589,7 +589,7 @@ namespace DralaDex
 
                         case MainSolution.EditType.Edit:
                             tmp = "update tblSessioni set dscSessione='" + EscapeSqlText(MainSolution.GlobalVar.session_name) + "', level='"
-                                + MainSolution.GlobalVar.session_level + "' where idSessione=" + IDXsessione;
+                                + EscapeSqlText(MainSolution.GlobalVar.session_level) + "' where idSessione=" + IDXsessione;
                             dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
                             break;
 
@@ -597,7 +597,7 @@ namespace DralaDex
                             string idsysapp = findIDSysApplicazione();
                             tmp = "INSERT INTO tblSessioni(dscSessione,level,idProgetti,idSysApplicazione) VALUES ('"
                                 + EscapeSqlText(MainSolution.GlobalVar.session_name) + "','"
-                                + MainSolution.GlobalVar.session_level +
+                                + EscapeSqlText(MainSolution.GlobalVar.session_level) +
                                 "'," + MainSolution.GlobalVar.IDloadProject.ToString() + "," + idsysapp + ");";
 
                             IDXsessione = dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
