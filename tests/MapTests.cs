@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -82,6 +83,77 @@ public class MapTests
             }
         }
         finally { GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = false; }
+    }
+
+    /// <summary>
+    /// Under a comma-decimal culture, which the measurement thread takes from the system, a scan with two
+    /// sub-receivers stores its decoded cells, the channel powers of the sweep and the sub-receivers' CP.
+    /// </summary>
+    [Fact]
+    public void CommaCulture_ScanWithSubReceivers_StoresCellsChannelPowersAndSubReceiverCp()
+    {
+        CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
+        try
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+            using (var app = Screens.Open("IHC", "Mappa", plan: true))
+            {
+                GlobalVar.SubReciverUi.tuningFreq[0] = 390.0125;
+                GlobalVar.SubReciverUi.tuningFreq[1] = 391.5;
+                GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = true;
+                ClickMap(app, 120, 80);
+                long id = GlobalVar.IDlastEvento;
+                Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0, 120000), "scan did not end");
+                Func<string, long> count = where => (long)Screens.Sql("SELECT COUNT(*) FROM " + where, id).Rows[0][0];
+                Assert.True(count("tblMisurazioni WHERE idEvento = @p0 AND lac > 0") > 0, "decoded cells");
+                Assert.True(count("tblMisurazioni WHERE idEvento = @p0 AND lac = 0") > 0, "channel powers");
+                Assert.Equal(2L, count("tblMisurazioniSub WHERE idEvento = @p0"));
+            }
+        }
+        finally
+        {
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            GlobalVar.SubReciverUi.isActive[0] = GlobalVar.SubReciverUi.isActive[1] = false;
+        }
+    }
+
+    /// <summary>SV: after a measurement the channel counts include a cell stored earlier with a location area above 32767 (a 16-bit code).</summary>
+    [Fact]
+    public void SvMeasure_AfterACellWithAHighLocationArea_CountsItsChannelToo()
+    {
+        using (var app = Screens.Open("SV", "Main"))
+        {
+            long old = Convert.ToInt64(Screens.Sql("INSERT INTO tblEventi(idTipoEvento, counter, idCPBandwidth, idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span, CenterFrequency, angle, posHAntenna, PointLoc_X, PointLoc_Y, PointDim, PointColor, Setup)"
+                + " VALUES (1, 1, 6, @p0, 1, '', -1, 1000000, 394637500, -1, 0, 0, 0, 0, 'Red', ''); SELECT last_insert_rowid()", GlobalVar.IDloadSessione).Rows[0][0]);
+            Screens.Sql("INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,dlFreq,ulFreq,mnc,mainch,mcc,lac) VALUES (@p0, 1, 394637500, -90, 394637500, 384637500, 10, 3785, 222, 40000)", old);
+            GlobalVar.tchCount = GlobalVar.mcchCount = 0;
+            Screens.Ready(app);
+            app.Click("btnMeas");
+            long ev = GlobalVar.IDlastEvento;
+            Assert.True(ev > old);
+            Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento < 0, 60000), "the scan did not end");
+            long cells = (long)Screens.Sql("SELECT COUNT(DISTINCT frequency) FROM tblMisurazioni WHERE idEvento = @p0 AND lac > 0", ev).Rows[0][0];
+            Assert.True(cells > 0);
+            Assert.True(app.WaitFor(() => app.Find("lblTchMcch").Text == "TCH+MCCH: " + (cells + 1)), app.Do(() => app.Find("lblTchMcch").Text));
+        }
+    }
+
+    /// <summary>Points stored with no number yet (counter 0, as by earlier versions) are numbered and listed once each.</summary>
+    [Fact]
+    public void UnnumberedPoints_AreNumberedAndListedOnce()
+    {
+        using (var app = Screens.Open("IHC", "Mappa", plan: true))
+        {
+            foreach (int x in new[] { 120, 300 })
+            {
+                long ev = Convert.ToInt64(Screens.Sql("INSERT INTO tblEventi(idTipoEvento, counter, idCPBandwidth, idSessione, idAntenna, guidAntenna, refPuntiAntenna, Span, CenterFrequency, angle, posHAntenna, PointLoc_X, PointLoc_Y, PointDim, PointColor, Setup)"
+                    + " VALUES (1, 0, 6, @p0, 1, '', -1, 1000000, 392512500, -1, 0, @p1, 80, 8, 'Red', ''); SELECT last_insert_rowid()", GlobalVar.IDloadSessione, x).Rows[0][0]);
+                Screens.Sql("INSERT INTO tblMisurazioni(idEvento,idPosizione,frequency,cp,BER) VALUES (@p0, 1, 392512500, -70, 0)", ev);
+            }
+            app.Do(() => ((ctlMappa)app.Find("uc_I")).UpdateTabellaMap());
+            Assert.Equal("2|300,1|120", app.Do(() => string.Join(",", ((DataGridView)app.Find("gridPoints")).Rows.Cast<DataGridViewRow>()
+                .Select(r => r.Cells["ID"].Value + "|" + r.Cells["PointLoc_X"].Value))));
+        }
     }
 
     /// <summary>Demo has no device to end a measurement: a click on the plan stores no event and the next click does not wait.</summary>

@@ -62,15 +62,15 @@ public class ProjectTests
             string img = Path.Combine(app.DbFolder, "plan.png");
             using (var bmp = new Bitmap(16, 8)) bmp.Save(img, ImageFormat.Png);
             Type(app, "txtSessName", "Floor 1");
-            Type(app, "txtLevel", "1");
+            Type(app, "txtLevel", "Sotto l'attico");
             Type(app, "txtImage", img);
             app.Click("btnNewSess");
             long sess = GlobalVar.IDloadSessione;
             Assert.True(sess > 0);
             Assert.Equal(prj, GlobalVar.IDloadProject);
-            DataRow r = Screens.Sql("SELECT s.dscSessione, a.Codice, m.mappa, m.dscMappa FROM tblSessioni s JOIN tblSysApplicazioni a ON a.idSysApplicazione = s.idSysApplicazione"
+            DataRow r = Screens.Sql("SELECT s.dscSessione || '|' || s.level, a.Codice, m.mappa, m.dscMappa FROM tblSessioni s JOIN tblSysApplicazioni a ON a.idSysApplicazione = s.idSysApplicazione"
                 + " JOIN tblMappeXSessioni x ON x.idSessione = s.idSessione JOIN tblMappe m ON m.IDMappe = x.idMappe WHERE s.idSessione = @p0", sess).Rows[0];
-            Assert.Equal(new object[] { "Floor 1", "IHC", "plan.png" }, new[] { r[0], r[1], r[3] });
+            Assert.Equal(new object[] { "Floor 1|Sotto l'attico", "IHC", "plan.png" }, new[] { r[0], r[1], r[3] });
             Assert.Equal(File.ReadAllBytes(img), (byte[])r[2]);
             Assert.StartsWith("Project: Site A \\ Session:Floor 1", Label(app));
             Assert.Equal(1, Sessions(app));
@@ -101,6 +101,24 @@ public class ProjectTests
             Assert.StartsWith("Project: Old site", Label(app));
             Assert.Equal("Old site", GlobalVar.prj_name);
             Assert.NotEqual("", GlobalVar.guidProject);
+        }
+    }
+
+    /// <summary>An antenna edited in the project after the settings copy: opening the project replaces the settings' points with the project's, under the settings antenna's id.</summary>
+    [Fact]
+    public void OpenProject_WithAntennaNewerThanSettings_CopiesItsPointsToTheSettingsAntenna()
+    {
+        using (var app = new OctaApp(prepareDb: f =>
+        {
+            string prj = Path.Combine(f, "octadb.db");
+            Sql(prj, "INSERT INTO tblProgetti(dscProgetto) VALUES ('Old site')");
+            Sql(prj, "UPDATE tblAntenne SET dscAntenna = 'Omni, edited' WHERE codAntenna = 'Omni0dB'");
+            Sql(prj, "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) SELECT idAntenna, guidAntenna, 390000000, 1.25, 1, 1 FROM tblAntenne WHERE codAntenna = 'Omni0dB'");
+        }).Login())
+        {
+            app.Click("btnOpenPrj");
+            DataTable pts = Screens.SqlIn(Path.Combine(app.DbFolder, "dbSettings.db"), "SELECT p.Frequency, p.Offset FROM tblPuntiAntenne p JOIN tblAntenne a ON a.idAntenna = p.idAntenna WHERE a.codAntenna = 'Omni0dB' AND p.enable");
+            Assert.Equal(new object[] { 390000000L, 1.25 }, pts.Rows.Cast<DataRow>().Single().ItemArray);
         }
     }
 

@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -87,7 +88,7 @@ namespace DralaDex
                         for (int i = 0; i < GlobalVar.AntOffset_X.Length; i++)
                         {
                             // Offsets are written with two decimals, e.g. 1.236 becomes 1.24.
-                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,Frequency,Offset,refPuntiAntenna, enable) VALUES (" + idAntenna.ToString() + ", " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00") + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
+                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,Frequency,Offset,refPuntiAntenna, enable) VALUES (" + idAntenna.ToString() + ", " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture) + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
                             res1 = _dal.SaveDataToDbSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
                         }
                     }
@@ -98,12 +99,12 @@ namespace DralaDex
                         res1 = _dal.SaveDataToDbSQLite(GlobalVar.path_dBsettings, qry);
                         for (int i = 0; i < GlobalVar.AntOffset_X.Length; i++)
                         {
-                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00") + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
+                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture) + "," + GlobalVar.refIDPuntiAntenna.ToString() + " , True);";
                             res1 = _dal.SaveDataToDbSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
 
                             // The settings copy uses that database's own refPuntiAntenna and is
                             // linked to the antenna through guidAntenna.
-                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idLocalAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00") + "," + idLocalRefPuntiAnt.ToString() + " , True);";
+                            qry = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idLocalAntenna.ToString() + ", '" + GlobalVar.AntennaGuid + "', " + GlobalVar.AntOffset_X[i].ToString() + "," + GlobalVar.AntOffset_Y[i].ToString("0.00", CultureInfo.InvariantCulture) + "," + idLocalRefPuntiAnt.ToString() + " , True);";
                             res1 = _dal.SaveDataToDbSQLite(GlobalVar.path_dBsettings, qry);
                         }
                         // An empty point list leaves -1, the value used elsewhere for no antenna
@@ -369,7 +370,7 @@ namespace DralaDex
                         string[] values = new string[retTbl.Columns.Count];
 
                         int angle = Convert.ToInt16(item["angle"]);
-                        int lac = Convert.ToInt16(item["lac"]);
+                        int lac = Convert.ToInt32(item["lac"]);
                         int mainch = Convert.ToInt32(item["mainch"]);
 
                         double _freq = Convert.ToInt64(item["frequency"]);
@@ -570,11 +571,13 @@ namespace DralaDex
             {
                 using (DataAccessLayer.DALUtility _dal = new DataAccessLayer.DALUtility())
                 {
-                    SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path);
-                    dsOCTA data = new dsOCTA();
-                    SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery_LAC, mConnection);
-                    localAdapter.Fill(data.dsViewIHC);
-                    retTbl = data.dsViewIHC;
+                    using (SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path))
+                    {
+                        dsOCTA data = new dsOCTA();
+                        using (SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery_LAC, mConnection))
+                            localAdapter.Fill(data.dsViewIHC);
+                        retTbl = data.dsViewIHC;
+                    }
                 }
             }
             catch (Exception ex)
@@ -650,23 +653,26 @@ namespace DralaDex
             {
                 using (DataAccessLayer.DALUtility _dal = new DataAccessLayer.DALUtility())
                 {
-                    SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path);
-                    dsOCTA data = new dsOCTA();
-                    SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection);
-                    localAdapter.Fill(data.dsViewIHC);
-                    retTbl = data.dsViewIHC;
-                    if (retTbl.Rows.Count > 0)
+                    using (SQLiteConnection mConnection = new SQLiteConnection("Data Source =" + GlobalVar.DBlist[GlobalVar._idxDBlist]._path))
                     {
-                        // An ID of 0 in the first row is treated as events not yet numbered. The
-                        // counters are rebuilt with UpdateCounterEventi and the view is read
-                        // again.
-                        int ID = Convert.ToUInt16(retTbl.Rows[0]["ID"]);
-                        if (ID == 0)
-                        {
-                            UpdateCounterEventi(idLoadSessione);
-                            localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection);
+                        dsOCTA data = new dsOCTA();
+                        using (SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection))
                             localAdapter.Fill(data.dsViewIHC);
-                            retTbl = data.dsViewIHC;
+                        retTbl = data.dsViewIHC;
+                        if (retTbl.Rows.Count > 0)
+                        {
+                            // An ID of 0 in the first row is treated as events not yet numbered. The
+                            // counters are rebuilt with UpdateCounterEventi and the view is read
+                            // again, in place of the rows read first.
+                            int ID = Convert.ToUInt16(retTbl.Rows[0]["ID"]);
+                            if (ID == 0)
+                            {
+                                UpdateCounterEventi(idLoadSessione);
+                                data.dsViewIHC.Clear();
+                                using (SQLiteDataAdapter localAdapter = new SQLiteDataAdapter(GlobalVar.IHCfilterQuery, mConnection))
+                                    localAdapter.Fill(data.dsViewIHC);
+                                retTbl = data.dsViewIHC;
+                            }
                         }
                     }
                 }

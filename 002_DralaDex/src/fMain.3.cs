@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -171,7 +172,8 @@ namespace DralaDex
         {
             // Runs one script file against project idxDB inside a single transaction. On success
             // it writes the script's version into the project and into _dbV. It returns true only
-            // when the transaction was rolled back.
+            // when the script did not apply: the transaction was rolled back or the project did
+            // not open.
             bool aggMOS = false;
             // The file is read outside the try. A read failure therefore goes to the caller, not
             // to the catch below.
@@ -263,7 +265,12 @@ namespace DralaDex
                 }
             }
             catch (Exception ex)
-            { String s = ex.Message; }
+            {
+                // The project could not be opened, so nothing of the script ran, as after a rollback.
+                string msgbuffer = "ctlLogin - UpadateDBWCurScript" + "\n" + " Script " + _fname + " - " + ex.Message;
+                Log(msgbuffer, "Main");
+                aggMOS = true;
+            }
 
             // This is false both after a successful script and after an empty one.
             return aggMOS;
@@ -417,7 +424,7 @@ namespace DralaDex
 
                                   
 
-                                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString()+ ", " + _frequency + ", " + _offset + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
+                                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString()+ ", " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
                                     DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, sstr);
                                     
                                 }
@@ -476,7 +483,7 @@ namespace DralaDex
                                         double _offset = Convert.ToDouble(SelectedRow["Offset"].ToString());
 
 
-                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString() + ", " + _frequency + ", " + _offset + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
+                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,guidAntenna,refPuntiAntenna,enable) VALUES (" + res.ToString() + ", " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", '" + SqlText(_guidAntenna) + "'," + refPuntiAntenna.ToString() + " , True);";
                                         DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                                         
                                     }
@@ -525,7 +532,7 @@ namespace DralaDex
                                     {
                                         // Offsets are written rounded to two decimals. For
                                         // example, 1.237 is stored as 1.24.
-                                        sstr = "INSERT INTO tblPuntiAntenne(guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES ('" + SqlText(_guidAntenna) + "', " + _frequencies[j].ToString()+ "," + _offsets[j].ToString("0.00") + "," + refPuntiAntenna.ToString() + " , True);";
+                                        sstr = "INSERT INTO tblPuntiAntenne(idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + result[0]["idAntenna"].ToString() + ", '" + SqlText(_guidAntenna) + "', " + _frequencies[j].ToString()+ "," + _offsets[j].ToString("0.00", CultureInfo.InvariantCulture) + "," + refPuntiAntenna.ToString() + " , True);";
                                         DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                                     }
 
@@ -553,11 +560,11 @@ namespace DralaDex
         /// </summary>
         private void InitGuidProject()
         {
+            // GetSQLConfigurazioni and SetSQLConfigurazioni work on the project at _idxDBlist,
+            // so the index is pointed at each project in turn and restored afterwards.
+            int idou = MainSolution.GlobalVar._idxDBlist;
             try
             {
-                // GetSQLConfigurazioni and SetSQLConfigurazioni work on the project at _idxDBlist,
-                // so the index is pointed at each project in turn and restored afterwards.
-                int idou = MainSolution.GlobalVar._idxDBlist;
                 for (int i = 0; i < MainSolution.GlobalVar.DBlist.Count; i++)
                 {
 
@@ -663,7 +670,7 @@ namespace DralaDex
                                                         long _frequency = Convert.ToInt64(SelectedRow["Frequency"].ToString());
                                                         double _offset = Convert.ToDouble(SelectedRow["Offset"].ToString());
 
-                                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", " + _frequency + ", " + _offset + ", " + refPuntiAntenna.ToString() + " , True);";
+                                                        sstr = "INSERT INTO tblPuntiAntenne (idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", '" + SqlText(GuidAntenna) + "', " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", " + refPuntiAntenna.ToString() + " , True);";
                                                         DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                                                         
                                                     }
@@ -702,13 +709,16 @@ namespace DralaDex
                    
 
                 }
-                // The index is restored only after the whole loop finishes.
-                MainSolution.GlobalVar._idxDBlist = idou;
             }
             catch (Exception ex)
             {
                 string msg = "main (InitGuidProject): " + ex.Message + "\n" + ex.StackTrace;
                 Log(msg, "Main");
+            }
+            finally
+            {
+                // The index is restored after the whole loop, also when a project failed.
+                MainSolution.GlobalVar._idxDBlist = idou;
             }
         }
 
@@ -748,7 +758,7 @@ namespace DralaDex
                     double _offset = Convert.ToDouble(SelectedRow["Offset"].ToString());
 
 
-                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", " + _frequency + ", " + _offset + ", " + refPuntiAntenna.ToString() + " , True);";
+                    sstr = "INSERT INTO tblPuntiAntenne (idAntenna,guidAntenna,Frequency,Offset,refPuntiAntenna,enable) VALUES (" + idAntennaNew.ToString() + ", '" + SqlText(GuidAntenna) + "', " + _frequency + ", " + _offset.ToString(CultureInfo.InvariantCulture) + ", " + refPuntiAntenna.ToString() + " , True);";
                     DAL.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, sstr);
                     }
 
