@@ -143,10 +143,17 @@ public class ReportTests
                 clsIHCLAC[] mean = Rows<clsIHCLAC>(Generate(app));
                 Assert.Equal(2, mean.Length);
                 Assert.StartsWith("1101;1102;", mean[0].top);
+                Assert.Equal(mean[0].top, mean[1].top);     // one header for every point
 
                 GlobalVar.IHCbestServerMode = 1;
                 GlobalVar.IHCcoveragedB = -90;
                 Assert.StartsWith("1102;1101;", Rows<clsIHCLAC>(Generate(app))[0].top);
+
+                // LAC 40103, above 32767: an area code is 16-bit unsigned
+                Point(app, "Scan", 3, -1, Cells(app, 393.7625, -70, 40103));
+                clsIHCLAC[] three = Rows<clsIHCLAC>(Generate(app));
+                Assert.Equal(3, three.Length);
+                Assert.Contains(";40103;", ";" + three[0].top);
             }
         }
         finally { GlobalVar.IHCbestServerMode = 0; GlobalVar.IHCcoveragedB = -200; GlobalVar.ModeGridIdx = false; }
@@ -178,6 +185,16 @@ public class ReportTests
                 Assert.Equal(new[] { "clsPANO", "clsIHCTstLAC", "clsPOLreport" }, pan30.Select(t => t.Item1));
                 Assert.Equal(new[] { "3600 -52,;-60,;", "3700 -70,;-65,;" }, Rows<clsPANO>(pan30).Select(p => p.ch + " " + p.values.Substring(0, 10)));
                 Assert.Equal(dialogs, app.Dialogs.Count);
+
+                // an omni cell of LAC 40103 (above 32767, an area code is 16-bit unsigned); 394.6375 decoded
+                // only in an eliminated event and measured without LAC in another: left out
+                Point(app, "Scan+CP", 4, -1, Cells(app, 393.7625, -58, 40103));
+                Point(app, "Scan+CP", 5, 0, Cells(app, 394.6375, -90, 1103));
+                Screens.Sql("UPDATE tblEventi SET eliminated = 1 WHERE idEvento = (SELECT MAX(idEvento) FROM tblEventi)");
+                Point(app, "CP", 6, 0, Cells(app, 394.6375, -91, 0));
+                var pan = Generate(app);
+                Assert.Equal(new[] { "3600:1101", "3700:1102", "3750:40103" }, Rows<clsPANO>(pan).Select(p => p.ch + ":" + p.lac));
+                Assert.StartsWith("1101;40103;1102;;", Rows<clsPOLreport>(pan).Single().lacs);
             }
         }
         finally { GlobalVar.CP_StepDeg.UiVal = 15; }

@@ -227,7 +227,7 @@ namespace DralaDex
 					List<int> numEvents = new List<int>(); // number of lac in the report
 					for (int i = 0; i < dataTable2.Rows.Count; i++)
 					{
-						numEvents.Add(Convert.ToInt16(dataTable2.Rows[i]["lac"]));
+						numEvents.Add(Convert.ToInt32(dataTable2.Rows[i]["lac"]));
 					}
 
 					// Points without positive X and Y coordinates are left out, so their
@@ -275,7 +275,7 @@ namespace DralaDex
 					foreach (DataRow row in dataTable2.Rows)
 					{
 						cpValue = Convert.ToDouble(row["cp"]);
-						int lac = Convert.ToInt16(row["lac"]);
+						int lac = Convert.ToInt32(row["lac"]);
 						int evt = Convert.ToInt32(row["idEvento"]);
 						int indexLAC = numEvents.FindIndex(a => a == lac);
 						int indexEvent = IDevent.FindIndex(a => a == evt);
@@ -423,7 +423,7 @@ namespace DralaDex
 					foreach (DataRow row in dataTable2.Rows)
 					{
 						cpValue = Convert.ToDouble(row["cp"]);
-						int lac = Convert.ToInt16(row["lac"]);
+						int lac = Convert.ToInt32(row["lac"]);
 						int evt = Convert.ToInt32(row["idEvento"]);
 
 						// search the available infoAntenna to decode the idAntenna
@@ -483,12 +483,14 @@ namespace DralaDex
 							Listval = Listval + col[j + 1] + ";";
 						}
 						// When padding is needed, numchannel extra entries are appended, not just
-						// the shortfall.
+						// the shortfall; the header gets them once, on the first point, like its
+						// LAC numbers.
 						if (numlac.Length < numchannel)
 						{
 							for (int i1 = 0; i1 < numchannel; i1++)
 							{
-								top = top + "-120.0" + ";";
+								if (i == 0)
+									top = top + "-120.0" + ";";
 								Listval = Listval + " - " + ";";
 							}
 						}

@@ -84,7 +84,7 @@ namespace DralaDex
                         TBL1 = DAL.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, Query);
                         for (int m = 0; m < TBL1.Rows.Count; m++)
                         {
-                            int lac_id = Convert.ToInt16(TBL1.Rows[m]["lac"]);
+                            int lac_id = Convert.ToInt32(TBL1.Rows[m]["lac"]);
                             if (lac_id > 0)
                             {
                                 if (!LACarr.Exists(x => x == lac_id))
@@ -161,7 +161,7 @@ namespace DralaDex
                         {
                             String[] row = new String[TBL.Columns.Count];
                             int angle = Convert.ToInt16(r["angle"]);
-                            int lac = Convert.ToInt16(r["lac"]);
+                            int lac = Convert.ToInt32(r["lac"]);
                             double cp = Convert.ToDouble(r["cp"]);
                             long frequency = Convert.ToInt64(r["frequency"]);
                             long dlFreq = Convert.ToInt64(r["DLFreq"]);
@@ -355,14 +355,14 @@ namespace DralaDex
                             tbl.Rows[i]["CH"] = CHarr[i].ToString();
                         }
                         Query = "SELECT tblMisurazioni.*, tblEventi.angle,tblEventi.Setup FROM tblMisurazioni, tblEventi, tblSessioni " +
-                                "WHERE tblMisurazioni.frequency IN( Select DISTINCT tblMisurazioni.frequency FROM tblMisurazioni, tblSessioni, tblEventi WHERE tblEventi.idSessione = tblSessioni.idSessione AND tblMisurazioni.idEvento = tblEventi.idEvento AND tblMisurazioni.lac> 0 AND tblEventi.idSessione = " + GlobalVar.IDloadSessione.ToString() + " ) " +
+                                "WHERE tblMisurazioni.frequency IN( Select DISTINCT tblMisurazioni.frequency FROM tblMisurazioni, tblSessioni, tblEventi WHERE tblEventi.idSessione = tblSessioni.idSessione AND tblMisurazioni.idEvento = tblEventi.idEvento AND tblMisurazioni.lac> 0 AND tblEventi.idSessione = " + GlobalVar.IDloadSessione.ToString() + " AND tblEventi.eliminated = 0 ) " +
                                 "AND tblEventi.idSessione = tblSessioni.idSessione AND tblMisurazioni.idEvento = tblEventi.idEvento AND tblEventi.idSessione = " + GlobalVar.IDloadSessione.ToString() + " AND tblEventi.eliminated = 0 ORDER by tblMisurazioni.idEvento";
                         tbl1 = DAL.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, Query);
                         foreach (DataRow r in tbl1.Rows)
                         {
                             String[] row = new String[tbl.Columns.Count];
                             int angle = Convert.ToInt16(r["angle"]);
-                            int lac = Convert.ToInt16(r["lac"]);
+                            int lac = Convert.ToInt32(r["lac"]);
                             double cp = Convert.ToDouble(r["cp"]);
                             long frequency = Convert.ToInt64(r["frequency"]);
                             long dlFreq = Convert.ToInt64(r["DLFreq"]);
@@ -382,9 +382,9 @@ namespace DralaDex
                                 }
                             }
 
-                            // Unlike the LAC block above, this runs without checking i. A channel
-                            // absent from CHarr gives i = -1, the row access throws, and the catch
-                            // below ends the build.
+                            // Unlike the LAC block above, this runs without checking i: the query
+                            // takes only frequencies decoded in non-eliminated events, as CHarr
+                            // does, so each row's channel is in CHarr.
                             if (angle == -1)
                             {
                                 tbl.Rows[i]["Omni"] = r["cp"];
