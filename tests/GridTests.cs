@@ -64,6 +64,12 @@ public class GridTests
             Assert.Equal(Shown(app), Sheet(xlsx));
             Screens.Export(app, "btnCSV", csv);
             Assert.Equal(Shown(app).Select(r => string.Join(",", r.Select(c => "\"" + c + "\""))), File.ReadAllLines(csv));
+
+            // a hidden column is left out; the visible ones after it keep their values
+            string hidden = Path.Combine(app.DbFolder, "hidden.csv");
+            app.Do(() => Grid(app).Columns[0].Visible = false);
+            Screens.Export(app, "btnCSV", hidden);
+            Assert.Equal(Shown(app).Select(r => string.Join(",", r.Skip(1).Select(c => "\"" + c + "\""))), File.ReadAllLines(hidden));
         }
     }
 

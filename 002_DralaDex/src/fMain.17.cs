@@ -25,7 +25,7 @@ namespace DralaDex
             string versionfound = GetInstalledProgramVersionFromRegistry(RegistryView.Registry32, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", name);
             if (string.IsNullOrEmpty(versionfound))
             {
-                versionfound = GetInstalledProgramVersionFromRegistry(RegistryView.Registry64, @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall", name);
+                versionfound = GetInstalledProgramVersionFromRegistry(RegistryView.Registry64, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", name);
                 if (!string.IsNullOrEmpty(versionfound))
                 {
                     version_on_registry = versionfound;
@@ -313,9 +313,10 @@ namespace DralaDex
             object[] cellValues = new object[realColumnCount];
             foreach (DataGridViewRow row in dgv.Rows)
             {
-                for (int i = 0; i < realColumnCount; i++)
+                // Only the visible columns' cells are read, in the order of the headers above.
+                for (int i = 0, c = 0; c < dgv.Columns.Count; c++)
                 {
-                    cellValues[i] = row.Cells[i].Value;
+                    if (dgv.Columns[c].Visible) cellValues[i++] = row.Cells[c].Value;
                 }
                 // Rows.Add copies the values into the new row, which lets one array be reused for
                 // every row.
@@ -440,8 +441,9 @@ namespace DralaDex
         /// <param name="record">The current record to update with the new cell.</param>
         private static void AddCellValue(string s, List<string> record)
         {            
-            // Each cell is wrapped in double quotes before the record is joined.
-            record.Add(string.Format("{0}{1}{0}",  '"', s));
+            // Each cell is wrapped in double quotes before the record is joined; a quote inside
+            // the cell is doubled.
+            record.Add(string.Format("{0}{1}{0}",  '"', s.Replace("\"", "\"\"")));
         }
         #endregion
 
