@@ -224,6 +224,8 @@ namespace DralaDex
                 GlobalVar.IHCfilterQuery_LAC = filterLAC;
 
                 ResizeTempImage(NewBitmap, pathTemp, nameImage);
+                NewBitmap.Dispose();
+                bitmap.Dispose();
             }
             return dt;
         }
@@ -249,6 +251,7 @@ namespace DralaDex
                 // mode that name is "2temp.png".
                 _Img = reffMain.LISTIHCTstLAC[0].dscMappa; 
                 ResizeTempImage(bmpx, pathTemp, _Img);
+                bmpx.Dispose();
             }
         }
 
@@ -454,14 +457,14 @@ namespace DralaDex
                     newWidth = (int)Math.Round(newHeight * c, 0);
                 }
 
-                Bitmap r = ResizeImage(_b, newWidth, newHeight);
+                using (Bitmap r = ResizeImage(_b, newWidth, newHeight))
                 // The image is always written as JPEG, whatever extension the name carries, so
                 // "2temp.png" ends up holding JPEG data.
                 using (FileStream fs = File.Create(_pathTemp + _nameImage)) r.Save(fs, ImageFormat.Jpeg);
             }
             catch (Exception Ex)
             {
-                string errMsg = Ex.Message;
+                MessageBox.Show(Ex.Message);
             }
         }
 
