@@ -88,18 +88,21 @@ namespace DralaDex
             {
                 MainSolution.Xmlconfig xmlconfig = new MainSolution.Xmlconfig(fileConfig, false);
                 // Debug mode holds only when the stored value matches exactly. If reading fails, a
-                // default file is written and read again. The retry result is discarded, so the
-                // call still returns false.
+                // default file is written and, once it is saved, read again. The retry result is
+                // discarded, so the call still returns false.
                 b = (xmlconfig.Settings["ServiceStatus"].Value == "<DEBUG_STATUS_PASSWORD>");
             }
             catch (Exception)
             {
-                SaveServiceStatus();
-                LoadDebugStatus();
+                if (SaveServiceStatus())
+                    LoadDebugStatus();
             }
             return b;
         }
-        private void SaveServiceStatus()
+        /// <summary>
+        /// Writes the default file; false when it could not be written, so a read of it would fail again.
+        /// </summary>
+        private bool SaveServiceStatus()
         {
             string currentDirectory;
             currentDirectory = GlobalVar.default_ProjectsPath;
@@ -112,11 +115,13 @@ namespace DralaDex
                 xmlconfig.Settings["ServiceStatus"].Value = "None";
 
                 xmlconfig.Save(fileConfig);
+                return true;
             }
             catch (Exception ex)
             {
                 string s = string.Format("SaveServiceStatus error:\n{0}", ex.Message);
                 MessageBox.Show(s);
+                return false;
             }
 
         }
@@ -137,10 +142,10 @@ namespace DralaDex
             }
             catch (Exception)
             {
-                // The retry result is discarded, so the call still returns false after a failed
-                // read.
-                SaveServiceStatus();
-                LoadServiceStatus();
+                // The file is read again only once the default has been saved. The retry result
+                // is discarded, so the call still returns false after a failed read.
+                if (SaveServiceStatus())
+                    LoadServiceStatus();
             }
             return b;
         }
