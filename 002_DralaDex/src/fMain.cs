@@ -624,23 +624,25 @@ string ErrMsg ="";
                                 item.orgShortDes = reader[1].ToString();
 
                                 int idx = 0;
+                                item.shortDes = "";
                                 foreach (string part in shortParts)
                                 {
                                     idx++;
                                     if (shortParts.Length > 1 && idx != shortParts.Length)
-                                        item.shortDes = part + "\r\n";
+                                        item.shortDes += part + "\r\n";
                                     else
-                                        item.shortDes = part;
+                                        item.shortDes += part;
                                 }
 
                                 idx = 0;
+                                item.longDes = "";
                                 foreach (string part in longParts)
                                 {
                                     idx++;
                                     if (longParts.Length > 1 && idx != longParts.Length)
-                                        item.longDes = part + "\r\n";
+                                        item.longDes += part + "\r\n";
                                     else
-                                        item.longDes = part;
+                                        item.longDes += part;
                                 }
                                 listDscButtons.Add(item);
                             }
