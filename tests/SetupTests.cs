@@ -122,7 +122,7 @@ public class SetupTests
             OpenSetup(app);
             app.Click("btnBackup");
             Assert.True(app.WaitFor(() => app.Dialogs.Any(d => d.Contains("Bakup OK"))));
-            string bk = Path.Combine(app.DbFolder, "Backup", "bk_" + DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day);
+            string bk = Path.Combine(app.DbFolder, "Backup", "bk_" + DateTime.Now.ToString("yyyyMMdd"));
             Assert.Equal(Directory.GetFiles(app.DbFolder).Select(Path.GetFileName).OrderBy(f => f), Directory.GetFiles(bk).Select(Path.GetFileName).OrderBy(f => f));
             Assert.Equal(File.ReadAllBytes(GlobalVar.path_dBsettings), File.ReadAllBytes(Path.Combine(bk, "dbSettings.db")));
         }

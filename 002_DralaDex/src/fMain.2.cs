@@ -243,7 +243,7 @@ namespace DralaDex
                 if (GlobalVar.refCtl == "Main")
                 {
                     // uc_M is not null-checked here. Any exception in this handler ends up in the
-                    // catch below, which drops it without logging.
+                    // catch below, which logs it.
                     ReloadOldSet(uc_M.OriginalSpan, uc_M.OriginalFreq);
                 }
 
@@ -337,7 +337,8 @@ namespace DralaDex
             }
             catch (Exception ex)
             {
-                string x = ex.Message;
+                string x = "fMain (TabControl2_SelectedIndexChanged): " + ex.Message + "\n" + ex.StackTrace;
+                Log(x, "Main");
             }
             finally
             {
@@ -982,8 +983,7 @@ namespace DralaDex
                     {
                         // A file with the single-part name is renamed to the fixed three-part test
                         // name and registered under that path. If the target name already exists,
-                        // File.Move throws, the catch below swallows it, and the file is not
-                        // added.
+                        // File.Move throws, the catch below logs it, and the file is not added.
                         System.IO.File.Move(Path.GetDirectoryName(path) + @"\" + _tmpFile, Path.GetDirectoryName(path) + @"\" + _tmpFileTest);
                         _tmp = (_tmpFileTest).Split('_');
                         tmpDBinfoList._path = Path.GetDirectoryName(path) + @"\" + _tmpFileTest;
@@ -1004,7 +1004,8 @@ namespace DralaDex
             }
             catch (Exception ex)
             {
-                string strLog = ex.Message;
+                string strLog = "fMain (ProcessFile): " + ex.Message + "\n" + ex.StackTrace;
+                Log(strLog, "Main");
             }
         }
 
@@ -1033,7 +1034,7 @@ namespace DralaDex
                 _Path = DBpath;
 
 
-            GlobalVar.path_dBsettings = DBpath + @"\dbSettings.db";
+            GlobalVar.path_dBsettings = _Path + @"\dbSettings.db";
             // A missing settings database only sets NoSetDb here. Startup goes on.
             if (!File.Exists(GlobalVar.path_dBsettings))
                 NoSetDb = true;
@@ -1062,10 +1063,9 @@ namespace DralaDex
                     Directory.CreateDirectory(DBpath + @"\Backup");
                 }
 
-                // Year, month and day are concatenated without padding, so the stamp length
-                // varies; for example, month 3 and day 5 add "35". A second backup of the same
-                // file on the same day overwrites the first.
-                string _Path = DBpath + @"\Backup\bk_" + DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day + "_" + dbname;
+                // The stamp is yyyyMMdd, one per day. A second backup of the same file on the
+                // same day overwrites the first.
+                string _Path = DBpath + @"\Backup\bk_" + DateTime.Now.ToString("yyyyMMdd") + "_" + dbname;
                 string _Source = DBpath + @"\" + dbname;
 
                 File.Copy(_Source, _Path, true);
@@ -1094,7 +1094,7 @@ namespace DralaDex
 
                 // This is one folder per day, holding a flat copy of every file in the database
                 // folder.
-                string _Path = DBpath + @"\Backup\bk_" + DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day;
+                string _Path = DBpath + @"\Backup\bk_" + DateTime.Now.ToString("yyyyMMdd");
                 if (Directory.Exists(_Path))
                 {
                     // CopyDir copies without overwrite, so an existing backup folder from the same
@@ -1103,7 +1103,7 @@ namespace DralaDex
                     Directory.Delete(_Path, true);
                 }
                 _result = CopyDir(DBpath, _Path);
-                _Msg = "Bakup OK";
+                _Msg = _result ? "Bakup OK" : "Bakup Error";
             }
             catch (Exception ex)
             {
