@@ -60,9 +60,9 @@ namespace DralaDex {
 
 
 					//FREQ settings 
-					int _mult = (int)((MainSolution.GlobalVar.CenterFreqManual.UiVal) * 1000000);
+					int _mult = (int)Math.Round((MainSolution.GlobalVar.CenterFreqManual.UiVal) * 1000000);
 					// CenterFreqManual is in MHz and is stored as whole Hz: 392.5125 MHz becomes
-					// 392512500, the default. The cast drops any sub-hertz part, and only values
+					// 392512500, the default. It is rounded to the nearest hertz, and only values
 					// up to 2147.483647 MHz fit in an int.
 					_value = Convert.ToString(_mult);
 					SetSQLConfigurazioniG(global, "Setup_Freq", "CenterFreq_" + _indexPreset.ToString(), _value, _PK, "",
@@ -123,7 +123,7 @@ namespace DralaDex {
 						// This is the same MHz-to-Hz conversion as the main receiver, with the
 						// same int range. Each sub-receiver has its own key, e.g. "CenterFreq1_2"
 						// for sub-receiver 1 in preset 2.
-						_mult = (int)((MainSolution.GlobalVar.SubReciverUi.tuningFreq[i]) * 1000000);
+						_mult = (int)Math.Round((MainSolution.GlobalVar.SubReciverUi.tuningFreq[i]) * 1000000);
 						_value = Convert.ToString(_mult);
 						SetSQLConfigurazioniG(global, "Setup_Sub", "CenterFreq" + i.ToString() + "_" + _indexPreset.ToString(), _value, _PK, "",
 											MainSolution.GlobalVar.eParamType.GENERAL, "392512500");
@@ -404,9 +404,10 @@ namespace DralaDex {
 				LISTSoglie = new System.Collections.Generic.List<clsIHCRep>();
 				LISTSoglie.Add(new clsIHCRep(MainSolution.GlobalVar.IDloadProject, SetValue_IHC_sogliaMapReport()));
 			} catch(Exception ex) {
-				// A failure here is not logged and does not stop the caller; the preset save goes
+				// A failure here is logged and does not stop the caller; the preset save goes
 				// on with the TETRA keys.
-				string err = ex.Message;
+				string err = "fMain (SwConfigSaveReport): " + ex.Message + "\n" + ex.StackTrace;
+				Log(err, "Main");
 			}
 		}
 
