@@ -313,13 +313,13 @@ namespace DralaDex
 
                 try
                 {
-                    PerformanceCounter performanceCounter = new PerformanceCounter("Process", "ID Process", performanceCounterProcessName);
                     // A counter opened on a name that does not exist throws. The empty catch turns
-                    // that into "try the next name".
-                    if (processId == (int)performanceCounter.NextValue())
-                    {
-                        processFound = false;
-                    }
+                    // that into "try the next name". Each counter is released after its probe.
+                    using (PerformanceCounter performanceCounter = new PerformanceCounter("Process", "ID Process", performanceCounterProcessName))
+                        if (processId == (int)performanceCounter.NextValue())
+                        {
+                            processFound = false;
+                        }
                 }
                 catch (Exception)
                 {
