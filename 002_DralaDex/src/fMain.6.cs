@@ -120,6 +120,8 @@ namespace DralaDex
                     VnaThread.Join(100);
                     VnaThread.Abort();
                 }
+                // The image shown so far is released once replaced, and with it its file.
+                Image oldImage = StatusLabelThread.Image;
                 if (File.Exists(Application.StartupPath + "\\Images\\redCircle.png"))
                 {
                     StatusLabelThread.Image = Image.FromFile(Application.StartupPath + "\\Images\\redCircle.png");
@@ -128,6 +130,7 @@ namespace DralaDex
                 {
                     StatusLabelThread.Image = null;
                 }
+                oldImage?.Dispose();
                 StatusLabelThread.Text = Traduci("THREAD STOPPED", "stl_0101");
                 timer1.Enabled = false;
             }
@@ -149,10 +152,12 @@ namespace DralaDex
                 else
                 {
                     StartVnaThread();
+                    Image oldImage = StatusLabelThread.Image;
                     if (File.Exists(Application.StartupPath + "\\Images\\greenCircle.png"))
                         StatusLabelThread.Image = Image.FromFile(Application.StartupPath + "\\Images\\greenCircle.png");
                     else
                         StatusLabelThread.Image = null;
+                    oldImage?.Dispose();
                     StatusLabelThread.Text = Traduci("THREAD STARTED", "stl_0100");
                     timer1.Interval = GlobalVar.TimerInterval;
                     timer1.Enabled = true;
