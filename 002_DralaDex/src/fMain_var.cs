@@ -158,13 +158,15 @@ namespace DralaDex
                     comboAnt.DataSource = dal.GetValuesForComboSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path,
                                                                                                 "SELECT idAntenna AS ID, codAntenna FROM tblAntenne", true, Traduci("- SELECT -", "msg_0077"));
                     // If the database fails to load, the combo keeps its previous data source and
-                    // no error is shown.
+                    // the error is only logged.
                     MainSolution.GlobalVar.SetMembersCombo(comboAnt);
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                string _esito = "fMain (CaricaTutteAntenne): " + ex.Message + "\n" + ex.StackTrace;
+                Log(_esito, "Main");
                 return;
             }
         }
