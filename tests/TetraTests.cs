@@ -37,6 +37,9 @@ public class TetraTests
             var steps = seen.Zip(seen.Skip(1), (p, q) => new[] { q[0] - p[0], q[1] - p[1] }).Where((d, k) => seen[k + 1][0] < 10).ToList();
             Assert.True(steps.Count >= 3 && steps.All(d => d[0] == d[1]) && steps.Any(d => d[0] > 0), string.Join(" ", seen.Select(x => x[0] + "/" + x[1])));
             Assert.Contains("392512500", Info(0));
+            // the constellation holds every point of the reply, the last one's Q included
+            var iq = typeof(ctlAnalyze).GetField("iq", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True(app.WaitFor(() => iq.GetValue(a) is float[] p && p.Length == 802 && p[801] != 0));
 
             // the receiver table moves receiver 0 to channel 3699, where the scenario has no cell
             app.Do(() => GlobalVar.tetraFormInfoUi.tuningFreq[0] = GlobalVar.ConvertCHtoFreqHz(3699));

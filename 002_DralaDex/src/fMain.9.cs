@@ -817,9 +817,9 @@ namespace DralaDex
                         MeasData = new float[MeasCount * 2];
                         for (int i = 0; i < MeasData.Length; i++)
                         {
-                            // A float is taken only where ind + 8 still lies inside the buffer;
+                            // A float is taken only where its four bytes lie inside the buffer;
                             // entries past that keep 0.
-                            if (ind + 8 < req.Length)
+                            if (ind + sizeof(Single) <= req.Length)
                             {
                                 MeasData[i] = BitConverter.ToSingle(req, ind);
                             }
