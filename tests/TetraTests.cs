@@ -67,6 +67,33 @@ public class TetraTests
         finally { GlobalVar.UseHW = true; }
     }
 
+    /// <summary>
+    /// PM decodes into the scan buffer: a later decode of a known cell merges its neighbours into the
+    /// receiver's list, and the buffer's entry takes the merged list.
+    /// </summary>
+    [Fact]
+    public void ScanBuffer_SameCellDecodedAgain_KeepsTheMergedNeighbours()
+    {
+        using (var app = new OctaApp("none"))
+            try
+            {
+                Func<uint[], TetraInfo> decode = nb =>
+                {
+                    var t = new TetraInfo { LEV = -52, FreqScan = 390012500 };
+                    t.main._main_carrier = 3600; t.main._dl_freq = 390012500; t.main._ul_freq = 380012500; t.main._nadjCells = nb.Length;
+                    Array.Copy(nb, t.neighbours._main_carrier, nb.Length);
+                    return t;
+                };
+                GlobalVar.BufferTetraScan.Clear();
+                Assert.Equal(1, app.Call("DataTetraRead", 0, decode(new uint[] { 3700 }), 390012500u));
+                Assert.Equal(1, app.Call("DataTetraRead", 0, decode(new uint[] { 3700, 3750 }), 390012500u));
+                TetraInfo stored = GlobalVar.BufferTetraScan.Single();
+                Assert.Equal(2, stored.main._nadjCells);
+                Assert.Equal(new uint[] { 3700, 3750 }, stored.neighbours._main_carrier.Take(2));
+            }
+            finally { GlobalVar.BufferTetraScan.Clear(); }
+    }
+
     [Fact]
     public void Tetra_ScanBox_DecodesTheListedCellsByReceiver_UncheckStopsThem()
     {
@@ -82,6 +109,9 @@ public class TetraTests
             Assert.True(app.WaitFor(() => (GlobalVar.TetraInfoStr2[0] ?? "").EndsWith("1101") && (GlobalVar.TetraInfoStr2[1] ?? "").EndsWith("1102")));
             Assert.Contains("393762500", Info(1));
             Assert.Null(GlobalVar.TetraInfoStr[2]);   // -113 dBm: too weak to decode
+            // every neighbour of the decoded cells is listed, also a cell's only one
+            Func<int, string> neighbours = rx => string.Join(" ", GlobalVar.TetraNeig[rx].Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            Assert.True(app.WaitFor(() => neighbours(0) == "3700 3750" && neighbours(1) == "3700"), neighbours(0) + " / " + neighbours(1));
             app.Do(() => box.Checked = false);
             Assert.All(GlobalVar.tetraFormInfoUi.isActive, x => Assert.Equal(0, x));
         }

@@ -263,6 +263,9 @@ namespace DralaDex
                             {
                                 tetraInf.neighbours._main_carrier[i] = tetraNeighboursManual[tformIndex][i];
                             }
+                            // The reading is a new object: it is stored back at the matched index,
+                            // so the buffer holds the merged list (as in DataTetraReadSweep).
+                            GlobalVar.BufferTetraScan[searchBufferTetraIdx] = tetraInf;
                             ret = 1;
                         }
                     }
@@ -447,7 +450,7 @@ namespace DralaDex
                 if (tetraInf.main._nadjCells != 0)
                 {
 
-                    for (uint i = 0; i < tetraInf.main._nadjCells - 1; i++)
+                    for (uint i = 0; i < tetraInf.main._nadjCells; i++)
                     {
                         var currNeigh = tetraInf.neighbours._main_carrier[i].ToString();
                         var result = tmp_neigh_list.Find(item => item == currNeigh);
