@@ -165,6 +165,31 @@ public class SpectrumTests
         }
     }
 
+    /// <summary>
+    /// Max and min hold on, in dBµV (the noise below 0, the carriers above): after another app and
+    /// back the spectrum screen is built again, with new hold traces that follow the levels.
+    /// </summary>
+    [Fact]
+    public void Holds_AfterTheScreenIsBuiltAgain_FollowTheLevels()
+    {
+        bool units = GlobalVar.Units_dBm;
+        try
+        {
+            using (var app = StartSV("Main"))
+            {
+                app.Do(() => { GlobalVar.Units_dBm = false; app.Main.SetMaxMinHold(true, true); });
+                Assert.True(app.WaitFor(() => app.Field<ctlMain>("uc_M").plotter_scan.YdataMaxH != null && !app.Main.ResetMaxHoldFlag_Demod && !app.Main.ResetMinHoldFlag_Demod));
+                app.Click("btn_PRJ");
+                app.Click("btn_SV");
+                app.Do(() => { var tc = app.Field<TabControl>("TabControl2"); tc.SelectedTab = tc.TabPages.Cast<TabPage>().First(t => t.Name == "Main"); });
+                FastPlotter plot = app.Do(() => app.Field<ctlMain>("uc_M").plotter_scan);
+                Func<string> holds = () => plot.YdataMaxH == null || plot.YdataMinH == null ? "none" : plot.YdataMaxH.Min() + " / " + plot.YdataMinH.Max();
+                Assert.True(app.WaitFor(() => plot.YdataMaxH != null && plot.YdataMaxH.Min() < 0 && plot.YdataMinH.Max() > 0), holds());
+            }
+        }
+        finally { GlobalVar.Units_dBm = units; GlobalVar.EnMaxHold = GlobalVar.EnMinHold = false; }
+    }
+
     [Fact]
     public void GpsOn_LabelShowsTheDecodedPosition()
     {

@@ -747,11 +747,12 @@ namespace DralaDex
 
                                             // The hold buffers are reallocated whenever the plot
                                             // length changes. Reallocating drops the previous hold
-                                            // values.
+                                            // values; the -1000 seed lets the first level win.
                                             if ((uc_M.plotter_scan.YdataMaxH == null) || (uc_M.plotter_scan.YdataMaxH.Length != uc_M.plotter_scan.Ydata.Length))
                                             {
                                                 uc_M.plotter_scan.YdataMaxH = new double[GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal]];
                                                 YDemodDataMaxH = new double[GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal]];
+                                                for (int j = 0; j < YDemodDataMaxH.Length; j++) YDemodDataMaxH[j] = -1000;
                                             }
                                             if ((uc_M.plotter_scan.PowerValuesMaxHold == null) || (demodSpectrumPointLen != uc_M.plotter_scan.PowerValuesMaxHold.Length))
                                             {
@@ -803,15 +804,18 @@ namespace DralaDex
                                         {
                                             
 
+                                            // Seeded with 1000, as max hold with -1000, so the first level wins.
                                             if ((uc_M.plotter_scan.YdataMinH == null) || (uc_M.plotter_scan.YdataMinH.Length != uc_M.plotter_scan.Ydata.Length))
                                             {
                                                 uc_M.plotter_scan.YdataMinH = new double[GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal]];
                                                 YDemodDataMinH = new double[GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal]];
+                                                for (int j = 0; j < YDemodDataMinH.Length; j++) YDemodDataMinH[j] = 1000;
                                             }
                                             if ((uc_M.plotter_scan.PowerValuesMinHold == null) || (demodSpectrumPointLen != uc_M.plotter_scan.PowerValuesMinHold.Length))
                                             {
                                                 uc_M.plotter_scan.PowerValuesMinHold = new float[demodSpectrumPointLen];
                                                 YCPMinH = new float[demodSpectrumPointLen];
+                                                for (int j = 0; j < demodSpectrumPointLen; j++) YCPMinH[j] = 1000;
                                             }
 
 
