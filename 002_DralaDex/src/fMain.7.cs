@@ -705,9 +705,9 @@ namespace DralaDex
 
                             for (i = start_index; i < stop_index; i++)
                             {
-                                // Offset of bin i from the left edge of the span. The per-bin step
-                                // is computed first and then multiplied by i.
-                                long KHz_index = i * (GlobalVar.GloabalSpan.UiVal / spectrum.Length);
+                                // Offset of bin i from the left edge of the span, from the
+                                // fractional per-bin step.
+                                long KHz_index = (long)(i * ((double)GlobalVar.GloabalSpan.UiVal / spectrum.Length));
                                 // Absolute RF frequency of the bin. The centre in MHz is scaled to
                                 // Hz and half the span is subtracted, so bin 0 sits at the lower
                                 // edge.
@@ -976,7 +976,7 @@ namespace DralaDex
                         }
                         catch (Exception ex)
                         {
-                            string kkk = ex.Message;
+                            Log("Spectrum Main Plot exception: " + ex.Message, "M-EXC");
                         }
                     }
 
