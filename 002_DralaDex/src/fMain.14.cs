@@ -713,6 +713,8 @@ namespace DralaDex
                 }
                 tmpPlotter.DrawToBitmap(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
                 using (System.IO.FileStream fs = System.IO.File.Create(ImgPath)) bitmap.Save(fs, fm); // through a stream, so the '\' path also holds under Mono
+                bitmap.Dispose();
+                tmpPlotter.Dispose();
 
                 uc_P.polarPlot.BorderTop = oldPlotterBorderTop;
                 uc_P.polarPlot.Width = old_width;
@@ -887,11 +889,11 @@ namespace DralaDex
                     double tmpDouble = Convert.ToDouble(numvalue);
 
                     double.TryParse(tmpDouble.ToString(), out tmpDouble);
-                    ChangeCenterFreq(tmpDouble, ref txt);
+                    int res = ChangeCenterFreq(tmpDouble, ref txt);
                     // markers keep their point index: their frequency follows the new span (as in SetNewManualTetra)
                     for (int i = 0; i < 8; i++)
                         GlobalVar.markers[i].AbscissaValue = GlobalVar.StartFrequency.UiVal + GlobalVar.markers[i].FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
-                    ret = 1;
+                    ret = res < 0 ? -1 : 1;   // a centre that could not be applied is reported
                 }
                 catch (Exception ex)
                 {
@@ -967,19 +969,23 @@ namespace DralaDex
 
                 MainSolution.GlobalVar.SetNewSweepTable();
 
-                if (MainSolution.GlobalVar.FilterBwPresetStep[MainSolution.GlobalVar.BwFilterIdx.UiVal] == 25000)
+                // Without the settings control there is nothing to show or hide.
+                if (uc_S != null)
                 {
-                    uc_S.lblchannel.Visible = true;
-                    uc_S.numCH.Visible = true;
-                    uc_S.checFreqCorr.Visible = true;
-                    uc_S.btnCF.Visible = true;
-                }
-                else
-                {
-                    uc_S.lblchannel.Visible = false;
-                    uc_S.numCH.Visible = false;
-                    uc_S.checFreqCorr.Visible = false;
-                    uc_S.btnCF.Visible = false;
+                    if (MainSolution.GlobalVar.FilterBwPresetStep[MainSolution.GlobalVar.BwFilterIdx.UiVal] == 25000)
+                    {
+                        uc_S.lblchannel.Visible = true;
+                        uc_S.numCH.Visible = true;
+                        uc_S.checFreqCorr.Visible = true;
+                        uc_S.btnCF.Visible = true;
+                    }
+                    else
+                    {
+                        uc_S.lblchannel.Visible = false;
+                        uc_S.numCH.Visible = false;
+                        uc_S.checFreqCorr.Visible = false;
+                        uc_S.btnCF.Visible = false;
+                    }
                 }
 
                 ResizePANpanel();
@@ -1086,7 +1092,7 @@ namespace DralaDex
 
                     // PointDiv[3] is the full-span point count, so this is the span per point.
                     // Scaling by 1e-6 adds it to the start frequency, which is in MHz.
-                    double mhz_div = MainSolution.GlobalVar.GloabalSpan.UiVal / MainSolution.GlobalVar.PointDiv[3];
+                    double mhz_div = (double)MainSolution.GlobalVar.GloabalSpan.UiVal / MainSolution.GlobalVar.PointDiv[3];
                     MainSolution.GlobalVar.StartFreqZoom = (double)(MainSolution.GlobalVar.StartFrequency.UiVal +
                                     (Var_PointDiv_Idx_Min * (mhz_div * 0.000001)));
 
