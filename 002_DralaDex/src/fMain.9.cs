@@ -67,9 +67,15 @@ namespace DralaDex
                         Array.Copy(req, (idx + 1), data, 0, data.Length);
 
                         sData = System.Text.Encoding.ASCII.GetString(data);
+                        // A text shorter than its 11-character key holds no GPS infos.
+                        if (sData.Length < 11)
+                        {
+                            log = "CmdReadGpsData(): No Gps infos available";
+                            PrintDebug(log);
+                            return ret;
+                        }
                         string[] split_sData = new string[2];
-                        // Substring needs at least 11 characters of text. Those first 11
-                        // characters act as a key for the whole block.
+                        // The first 11 characters act as a key for the whole block.
                         split_sData[0] = sData.Substring(0,11);
                         split_sData[1] = sData.Substring(11);
 
@@ -634,6 +640,9 @@ namespace DralaDex
             // gives -12500..12500.
             int startF = -cpBandwidth / 2;
             int stopF = cpBandwidth / 2;
+            // A unit that keeps answering short is asked at most three times.
+            int maxjIdx = 3;
+            int jIdx = 0;
 
             if (GlobalVar.UseHW == true)
             {
@@ -671,8 +680,13 @@ namespace DralaDex
                     }
                     //number of packets x bytes per datapoint
                     reqCount = 8 + (BitConverter.ToInt32(req, 4) * hfdlrate) + 4;
+                    jIdx++;
 
-                } while (rslt < reqCount);
+                } while (rslt < reqCount && jIdx < maxjIdx);
+
+                // A reply still short after the last request fails as a DLL error does.
+                if (rslt >= 0 && rslt < reqCount)
+                    rslt = -1;
 
                 //Flow b. Failure
                 if (rslt < 0)
@@ -755,6 +769,8 @@ namespace DralaDex
             byte[] req = new byte[12 + MeasSize * 4 * 2];
             int reqCount = req.Length;
             int Recv = 1;
+            int maxjIdx = 3;
+            int jIdx = 0;
 
             int ind = 0;
             byte[] tmp = new byte[0];
@@ -788,13 +804,14 @@ namespace DralaDex
 
                         // A result of 12 or less (an error or a header-only reply) ends the
                         // retries. Otherwise the request is repeated until the DLL reports at
-                        // least the full buffer size.
+                        // least the full buffer size, at most three times.
                         if (rslt <= 12)
                         {
                             break;
                         }
+                        jIdx++;
 
-                    } while (rslt < reqCount);
+                    } while (rslt < reqCount && jIdx < maxjIdx);
 
                     if (rslt < 0)
                     { return rslt; }
