@@ -588,8 +588,9 @@ namespace DralaDex
                                     PrintMainDebug(decstr, false);
                                     // The third character of the reply is the result flag. A "?"
                                     // or "!" leaves the loop, and the list is cleared, so the
-                                    // remaining commands are dropped.
-                                    decstr = decstr.Substring(2, 1);
+                                    // remaining commands are dropped. A reply too short to hold
+                                    // the flag (the "!" of a failed decode) counts as failed.
+                                    decstr = decstr.Length > 2 ? decstr.Substring(2, 1) : "!";
                                     if (decstr == "?" || decstr == "!")
                                         break;
                                 }
@@ -610,7 +611,8 @@ namespace DralaDex
                                     // A reply ending in "YES;" counts as a locked step.
                                     if (decstr.EndsWith("YES;"))
                                         PPMsweepLockedCount++;
-                                    decstr = decstr.Substring(2, 1);
+                                    // A reply too short to hold the flag counts as failed.
+                                    decstr = decstr.Length > 2 ? decstr.Substring(2, 1) : "!";
                                     // Leaving the switch here skips the index advance. The step is
                                     // not counted, and the state stays as requested until the UI
                                     // changes it.
@@ -733,8 +735,8 @@ namespace DralaDex
                             PrintMainDebug(">> Command to Cy OK\n", false);
                         stateCyCommand.UiVal = -1;
                         stateCyCommand.HwVal = -1;
-                        EnablePPMCommand.UiVal = 0;
-                        EnablePPMCommand.HwVal = 0;
+                        EnableCyCommand.UiVal = 0;
+                        EnableCyCommand.HwVal = 0;
                     }
                 }
             }
