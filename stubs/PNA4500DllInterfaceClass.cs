@@ -342,7 +342,7 @@ namespace PNA4500DllInterface
             return 0;
         }
 
-        /// <summary>File header kept at start: CF, max span, span, front end, 7 HW config words.</summary>
+        /// <summary>File header kept at start: CF, max span, span, the 8 HW config words of the sweep table (front end first).</summary>
         private static void StartRecording()
         {
             byte[] r = new byte[48];
@@ -353,8 +353,7 @@ namespace PNA4500DllInterface
                         : fpgaConfig == 4 ? GlobalVar.MaxFrequencySpan_6144k : span;
             Put(r, 8, maxSpan);
             Put(r, 12, span);
-            Put(r, 16, hwConfig.Length > 0 ? hwConfig[0] : 0);
-            for (int i = 0; i < 7 && i < hwConfig.Length; i++) Put(r, 20 + 4 * i, hwConfig[i]);
+            for (int i = 0; i < 8 && i < hwConfig.Length; i++) Put(r, 16 + 4 * i, hwConfig[i]);
             recSnapshot = r;
             recTimer.Restart();
         }

@@ -36,7 +36,7 @@ namespace DralaDex
                         break;
 
                     case oscIndex.RF_OSCILLATOR_TYPE_LOW_NOISE_SAW_OSC:
-                        GlobalVar.FrontendWork.frontEndInfo[(int)FrontEndIndex.LowNoiseSawFrequency].Value = GlobalVar.FormatToHz(freq_value, GlobalVar.FrontendWork.frontEndInfo[(int)FrontEndIndex.LowNoiseSawFrequency].Unit);
+                        GlobalVar.FrontendWork.frontEndInfo[(int)FrontEndIndex.LowNoiseSawFrequency].Value = GlobalVar.FormatFromHz(freq_value, GlobalVar.FrontendWork.frontEndInfo[(int)FrontEndIndex.LowNoiseSawFrequency].Unit);
                         GlobalVar.FrontendWork.frontEndInfo[(int)FrontEndIndex.LowNoiseSawLevel].Value = level_value;
                         break;
                 
@@ -90,8 +90,8 @@ namespace DralaDex
         {
             int ret = -1;
             // The record is a fixed 48-byte layout: 8-byte centre frequency, 4-byte maximum span,
-            // 4-byte span, 4-byte front-end index, then seven Int32 settings. A reply of any other
-            // length is ignored and -1 is returned.
+            // 4-byte span, then the eight Int32 settings of ConvertHwConfigsForRec, the front-end
+            // index first. A reply of any other length is ignored and -1 is returned.
             Byte[] writeArray = new byte[48];
             int writeCount = writeArray.Length;
             int offset = 0;
@@ -111,9 +111,9 @@ namespace DralaDex
                 spanFreq = i32Val;
                 offset += 4;  //4 byte offset per data fiels -- Int32
                 GlobalVar.FrontendIdx = BitConverter.ToInt32(writeArray, offset);
-                offset += 4;//4 byte offset per data fiels -- Int32
-                // With a 48-byte reply and offset 20, this gives (48 - 20) / 4 = 7 values, which
-                // is enough for the five indices that ConvertHwConfigsForPlay reads.
+                // The settings start at the front-end index, as ConvertHwConfigsForRec wrote them:
+                // with a 48-byte reply and offset 16, (48 - 16) / 4 = 8 values, enough for the
+                // five indices that ConvertHwConfigsForPlay reads.
                 data = new Int32[(writeCount - offset) / 4];
 
                 int idx = 0;
@@ -123,8 +123,6 @@ namespace DralaDex
                     offset += 4;  //4 byte offset per data fiels -- Int32
                     idx++;
                 }
-                // ConvertHwConfigsForPlay sets GlobalVar.FrontendIdx again from data[0], so the
-                // value read from the header just above is overwritten by the first setting word.
                 ret = ConvertHwConfigsForPlay(data);
             }
             
