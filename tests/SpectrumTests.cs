@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -190,26 +191,33 @@ public class SpectrumTests
         finally { GlobalVar.Units_dBm = units; GlobalVar.EnMaxHold = GlobalVar.EnMinHold = false; }
     }
 
+    /// <summary>The measurement thread decodes the GPS sentence in the system's culture, here a comma-decimal one.</summary>
     [Fact]
     public void GpsOn_LabelShowsTheDecodedPosition()
     {
-        using (var app = StartSV("Main"))
+        CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
+        try
         {
-            Control lbl = app.Find("lblGPS");
-            app.Do(() => GlobalVar.EnableGpsPowerOn = true);
-            try
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("it-IT");
+            using (var app = StartSV("Main"))
             {
-                // shown by the window's thread: a label made visible from the measurement thread is never painted
-                Assert.True(app.WaitFor(() => lbl.Visible && !lbl.InvokeRequired && lbl.Text.StartsWith("Decode GPS.Longitude: 9°11'24''E")), lbl.Text);
-                // a measurement stores the position, latitude and longitude each in its own columns
-                app.Do(() => { GlobalVar.session_name = "GPS"; long s = -1, m = -1; app.Main.EditMapImage(EditType.New, ref s, ref m); GlobalVar.IDloadSessione = s; });
-                app.Click("btnMeas");
-                Assert.Equal("45 27 N 9 11 E", Screens.Sql("SELECT latitudineDEG || ' ' || latitudineMIN || ' ' || latitudineDIR || ' ' || longitudineDEG || ' ' || longitudineMIN || ' ' || longitudineDIR"
-                    + " FROM tblEventi WHERE idEvento = @p0", GlobalVar.IDlastEvento).Rows[0][0]);
-                Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento == -1, 60000), "the scan did not end");
+                Control lbl = app.Find("lblGPS");
+                app.Do(() => GlobalVar.EnableGpsPowerOn = true);
+                try
+                {
+                    // shown by the window's thread: a label made visible from the measurement thread is never painted
+                    Assert.True(app.WaitFor(() => lbl.Visible && !lbl.InvokeRequired && lbl.Text.StartsWith("Decode GPS.Longitude: 9°11'24''E")), lbl.Text);
+                    // a measurement stores the position, latitude and longitude each in its own columns
+                    app.Do(() => { GlobalVar.session_name = "GPS"; long s = -1, m = -1; app.Main.EditMapImage(EditType.New, ref s, ref m); GlobalVar.IDloadSessione = s; });
+                    app.Click("btnMeas");
+                    Assert.Equal("45 27 N 9 11 E", Screens.Sql("SELECT latitudineDEG || ' ' || latitudineMIN || ' ' || latitudineDIR || ' ' || longitudineDEG || ' ' || longitudineMIN || ' ' || longitudineDIR"
+                        + " FROM tblEventi WHERE idEvento = @p0", GlobalVar.IDlastEvento).Rows[0][0]);
+                    Assert.True(app.WaitFor(() => GlobalVar.IDlastEvento == -1, 60000), "the scan did not end");
+                }
+                finally { GlobalVar.EnableGpsPowerOn = false; }
             }
-            finally { GlobalVar.EnableGpsPowerOn = false; }
         }
+        finally { CultureInfo.DefaultThreadCurrentCulture = culture; }
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -242,10 +243,11 @@ namespace DralaDex
                             // The latitude is ddmm.mmmm and the longitude dddmm.mmmm, so the
                             // degree parts are the first two and first three characters. For
                             // example, "4807.038" gives 48 degrees and 7.038 minutes.
+                            // NMEA writes its minutes with a point, whatever the culture of the thread.
                             int.TryParse(val1.Substring(0, 2), out x1LATI);
-                            double.TryParse(val1.Substring(2), out x2LATI);
+                            double.TryParse(val1.Substring(2), NumberStyles.Float, CultureInfo.InvariantCulture, out x2LATI);
                             int.TryParse(val3.Substring(0, 3), out x1LONG);
-                            double.TryParse(val3.Substring(3), out x2LONG);
+                            double.TryParse(val3.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out x2LONG);
                             // Minute parts over 60 are rejected as malformed. Globals change only
                             // while the receiver is powered, otherwise only the raw sentence is
                             // shown.
