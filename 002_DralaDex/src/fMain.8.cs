@@ -434,15 +434,19 @@ namespace DralaDex
                         break;
                     }
 
-                    // A short reply reissues the whole request with a fresh buffer. The loop has
-                    // no retry limit and ends only on a negative result or a reply of at least
-                    // packetSize bytes.
+                    // A short reply reissues the whole request with a fresh buffer, at most three
+                    // requests in all; the loop also ends on a negative result or a reply of at
+                    // least packetSize bytes.
                     if (result < packetSize)
                     {
                         continue;
                     }
 
-                } while (result < packetSize);
+                } while (result < packetSize && spectrum_packets_requested < 2);
+
+                // A reply still short after the last request fails as a DLL error does.
+                if (result >= 0 && result < packetSize)
+                    result = -1;
 
                 if (result < 0)
                 {
