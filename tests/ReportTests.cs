@@ -195,9 +195,15 @@ public class ReportTests
                 var pan = Generate(app);
                 Assert.Equal(new[] { "3600:1101", "3700:1102", "3750:40103" }, Rows<clsPANO>(pan).Select(p => p.ch + ":" + p.lac));
                 Assert.StartsWith("1101;40103;1102;;", Rows<clsPOLreport>(pan).Single().lacs);
+
+                // the report of sub-receiver 1, tuned above 2147 MHz: its Hz are past the int range
+                GlobalVar.SelectedReceiver = 1;
+                GlobalVar.SubReciverUi.isActive[0] = true;
+                GlobalVar.SubReciverUi.tuningFreq[0] = 2200;
+                Assert.Equal(new[] { "2200000000" }, Rows<clsPANO>(Generate(app)).Select(p => p.frequency));
             }
         }
-        finally { GlobalVar.CP_StepDeg.UiVal = 15; }
+        finally { GlobalVar.CP_StepDeg.UiVal = 15; GlobalVar.SelectedReceiver = 0; GlobalVar.SubReciverUi.isActive[0] = false; }
     }
 
     [Fact]

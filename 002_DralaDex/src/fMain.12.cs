@@ -581,7 +581,7 @@ namespace DralaDex
 					dataTable.Clear();
 					dataTable.Columns.Add("SUB");
 					dataTable.Columns.Add("CH", typeof(int));
-					dataTable.Columns.Add("Frequency", typeof(int));
+					dataTable.Columns.Add("Frequency", typeof(long));
 					dataTable.Columns.Add("OmniMax", typeof(double));
 					dataTable.Columns.Add("OmniAvg", typeof(double));
 					dataTable.Columns.Add("OmniMin", typeof(double));
