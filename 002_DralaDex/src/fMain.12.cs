@@ -146,9 +146,9 @@ namespace DralaDex
 		{
 			string strSQL = "";
 			int count = 0;
-			// The guard checks the index into DBlist even though this method writes to the
-			// separate settings database, so saving settings is skipped while no DB is selected.
-			if (GlobalVar._idxDBlist < 0) return;
+			// The guard checks the settings database this method writes to, so settings are
+			// saved whether or not a project DB is selected.
+			if (GlobalVar.path_dBsettings == "") return;
 			if (valore == "")
 			{
 				valore = init;
