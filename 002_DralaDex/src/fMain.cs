@@ -402,8 +402,9 @@ string ErrMsg ="";
                 ClearTStatusScan();
                 StartLog();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
 
             // This runs outside the try block, so the debug status is loaded even when the block
