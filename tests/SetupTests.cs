@@ -93,18 +93,21 @@ public class SetupTests
             ProjectTests.NewProject(app, "Presets");
             OpenSetup(app);
             ProjectTests.Choose(app, "comboCPbw", "TETRA/24.3kHz");
+            GlobalVar.SubReciverUi.tuningFreq[0] = 2200;   // a sub-receiver above the int range of Hz
             SavePreset2(app, false, "392.5125", "250000", -90);
             SavePreset2(app, true, "390.0125", "500000", -70);
             Assert.Equal("392512500", ProjectTests.Sql(ProjectTests.Db, "SELECT Valore FROM tblSysConfigurazioni WHERE Proprieta='CenterFreq_1'").Rows[0][0]);
             Assert.Equal("390012500", ProjectTests.Sql(GlobalVar.path_dBsettings, "SELECT Valore FROM tblSysConfigurazioni WHERE Proprieta='CenterFreq_1'").Rows[0][0]);
 
             ProjectTests.Choose(app, "comboCPbw", "10kHz");
+            GlobalVar.SubReciverUi.tuningFreq[0] = 390;
             ProjectTests.Choose(app, "comboSpan", "1000000");
             app.Do(() => Ctl<NumericUpDown>(app, "numThreshold").Value = -50);
             LoadPreset2(app, false);
             Assert.Equal(new object[] { 392.5125, 250000, 6, -90.0, "Two P" },
                 new object[] { Math.Round(GlobalVar.CenterFreqManual.UiVal, 6), GlobalVar.GloabalSpan.UiVal, GlobalVar.BwFilterIdx.UiVal, GlobalVar.SogliaSweepMode.UiVal, GlobalVar.__lblPreset[1] });
             Assert.Equal("392.512500", app.Do(() => Ctl<TextBox>(app, "txtFreq").Text));
+            Assert.Equal(2200, GlobalVar.SubReciverUi.tuningFreq[0], 6);
 
             LoadPreset2(app, true);
             Assert.Equal(new object[] { 390.0125, 500000, -70.0, "Two G" },

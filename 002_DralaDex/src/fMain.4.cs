@@ -147,9 +147,9 @@ namespace DralaDex
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "Enable" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eBool, "false");
                             GlobalVar.SubReciverUi.isActive[i] = Convert.ToBoolean(valore);
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "CenterFreq" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "392512500");
-                            // Same Hz-to-MHz rule and Int32 limit as the main centre frequency,
+                            // Same Hz-to-MHz rule as the main centre frequency, read as Int64,
                             // applied to each of the three sub-receivers.
-                            GlobalVar.SubReciverUi.tuningFreq[i] = (double)(Convert.ToInt32(valore) * (double)1e-6);
+                            GlobalVar.SubReciverUi.tuningFreq[i] = (double)(Convert.ToInt64(valore) * (double)1e-6);
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "BwFilterIdx" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "6");
                             GlobalVar.SubReciverUi.BwIdx[i] = Convert.ToInt16(valore);
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "CPtime" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "0");

@@ -120,11 +120,10 @@ namespace DralaDex {
 						SetSQLConfigurazioniG(global, "Setup_Sub", "Enable" + i.ToString() + "_" + _indexPreset.ToString(), _value, _PK, "",
 											MainSolution.GlobalVar.eParamType.DOUBLE, "false");
 
-						// This is the same MHz-to-Hz conversion as the main receiver, with the
-						// same int range. Each sub-receiver has its own key, e.g. "CenterFreq1_2"
-						// for sub-receiver 1 in preset 2.
-						_mult = (int)Math.Round((MainSolution.GlobalVar.SubReciverUi.tuningFreq[i]) * 1000000);
-						_value = Convert.ToString(_mult);
+						// This is the same MHz-to-Hz conversion as the main receiver, in a long:
+						// a sub-receiver may be tuned above the int range. Each sub-receiver has
+						// its own key, e.g. "CenterFreq1_2" for sub-receiver 1 in preset 2.
+						_value = Convert.ToString((long)Math.Round((MainSolution.GlobalVar.SubReciverUi.tuningFreq[i]) * 1000000));
 						SetSQLConfigurazioniG(global, "Setup_Sub", "CenterFreq" + i.ToString() + "_" + _indexPreset.ToString(), _value, _PK, "",
 											MainSolution.GlobalVar.eParamType.GENERAL, "392512500");
 
