@@ -3,8 +3,8 @@
 # under Mono. DB folder: the first argument, else $HOME/RENSARA/OCTA/db (the program's default).
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build 002_DralaDex/DralaDex.csproj -c Release -nologo -v q
-app=002_DralaDex/bin/Release/net48
+dotnet build DralaDex/DralaDex.csproj -c Release -nologo -v q
+app=DralaDex/bin/Release/net48
 db=${1:-$HOME/RENSARA/OCTA/db}
 sh "$app/db/install-db.sh" "$db"
 [ $# -ge 1 ] && sed -i "s|<add key=\"pathOCTADB\" value=\"[^\"]*\" />|<add key=\"pathOCTADB\" value=\"$db\" />|" "$app/DralaDex.exe.config"

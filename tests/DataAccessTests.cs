@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using Xunit;
 
 /// <summary>
-/// The two databases made by 002_DralaDex/db/install-db.sh in a temporary DB folder.
+/// The two databases made by DralaDex/db/install-db.sh in a temporary DB folder.
 /// </summary>
 public class OctaDbFolder : IDisposable
 {
@@ -20,7 +20,7 @@ public class OctaDbFolder : IDisposable
 
     public static void Install(string folder, [CallerFilePath] string here = "")
     {
-        string script = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(here)), "002_DralaDex", "db", "install-db.sh");
+        string script = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(here)), "DralaDex", "db", "install-db.sh");
         using (Process p = Process.Start(new ProcessStartInfo("sh", "\"" + script + "\" \"" + folder + "\"") { UseShellExecute = false, RedirectStandardError = true }))
         {
             string err = p.StandardError.ReadToEnd();
