@@ -5,7 +5,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Rules of MainSolution the jobs rest on. GlobalVar is shared by every test, so what these tests
+/// Rules of MainSolution the program relies on. GlobalVar is shared by every test, so what these tests
 /// change is put back after each one.
 /// </summary>
 public class MainSolutionTests : IDisposable

@@ -9,7 +9,7 @@ using MainSolution;
 using Xunit;
 
 /// <summary>
-/// The main window's own jobs: app buttons and tabs, menu, Easy/Expert, translations, status bar,
+/// The main window: app buttons and tabs, menu, Easy/Expert, translations, status bar,
 /// close and the database upgrade at start.
 /// </summary>
 public class MainWindowTests

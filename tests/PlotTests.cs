@@ -4,7 +4,7 @@ using Xunit;
 // Rules the plot controls draw by, as fMain's callers rely on them.
 public class PlotTests
 {
-    // fMain.7 calls AddData once per point of the window (PointDiv[SpectrumPoint] points) and sizes the
+    // fMain.VnaThreadLoop calls AddData once per point of the window (PointDiv[SpectrumPoint] points) and sizes the
     // holds to Ydata.Length: a sweep fills Ydata and the next one starts again at 0.
     [Fact]
     public void AddDataWrapsAfterOneSweepWindow()

@@ -10,7 +10,7 @@ using MainSolution;
 using Xunit;
 
 /// <summary>
-/// Report tab (ctlReport, issue 14): Generate on sessions with stored measurements. Projects and
+/// Report tab (ctlReport): Generate on sessions with stored measurements. Projects and
 /// sessions are opened through fMain's own methods as the project screen does; the measurement
 /// thread is stopped so that only the stored rows count.
 /// </summary>

@@ -7,7 +7,7 @@ using MainSolution;
 using Xunit;
 
 /// <summary>
-/// Service mode (issue 15): the Collaudo tab with its service form and the debug window. The mode is
+/// Service mode: the Collaudo tab with its service form and the debug window. The mode is
 /// set through the program's own state (GlobalVar.ServiceMode before the tabs are built), never by
 /// an unlock value; the device and PLL stand-ins answer.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using MainSolution;
 using Xunit;
 
-/// <summary>The start job: window, login with the stand-in's device or Demo, app buttons and PRJ tabs.</summary>
+/// <summary>Start: window, login with the stand-in's device or Demo, app buttons and PRJ tabs.</summary>
 public class StartTests
 {
     private static string[] Tabs(OctaApp app) => app.Do(() => app.Field<TabControl>("TabControl2").TabPages.Cast<TabPage>().Select(t => t.Name).ToArray());

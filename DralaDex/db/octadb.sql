@@ -1,7 +1,7 @@
 -- OCTA project database, version 1.21.
 -- Created by install-db.sh as octadb.db; the program registers it as octadb_Test_01012019.db.
 
--- key-value settings (IDOggetti is always 1, fMain.12)
+-- key-value settings (IDOggetti is always 1, fMain.ConfigTableAndReports)
 CREATE TABLE tblSysConfigurazioni (
     TipoOggetto TEXT,
     IDOggetti   INTEGER,

@@ -7,7 +7,7 @@ namespace MainSolution
     {
         /// <summary>
         /// Errors of TuningFreqXmlfile.ReadAndConvertEEpromBytesToTable; they differ from
-        /// GlobalVar.EepromError, as both are tested in one switch (fMain.2).
+        /// GlobalVar.EepromError, as both are tested in one switch (fMain.AppTabs).
         /// </summary>
         public enum EepromError
         {

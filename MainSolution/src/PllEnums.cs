@@ -45,7 +45,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// The same state as the service commands see it (fMain.16): START_CALIB is the state before
+    /// The same state as the service commands see it (fMain.CalibrationPpmAndLog): START_CALIB is the state before
     /// the first batch (-1), READY the idle engine, IDLE a single batch to send at once,
     /// START_SWEEP_STOP / START_SWEEP_RUN a sweep that stops at the end / runs round.
     /// </summary>

@@ -11,7 +11,7 @@ namespace MainSolution
     }
 
     /// <summary>
-    /// Trace measure; its value picks the trace bit sent to the DLL (fMain.8).
+    /// Trace measure; its value picks the trace bit sent to the DLL (fMain.SpectrumHwCommands).
     /// peak and Mean are the start-up / default names of the peak and average measures.
     /// </summary>
     public enum TraceMeas
