@@ -147,7 +147,7 @@ public class MainSolutionTests : IDisposable
         uint reference = 1;
         Assert.Equal(-2, GlobalVar.ReadPLLRefFromEEprom(ref reference));
 
-        Assert.Equal(0, GlobalVar.WritePLLRefFromEEprom(50000000));
+        Assert.Equal(0, GlobalVar.WritePLLRefToEEprom(50000000));
         Assert.Equal(0, GlobalVar.ReadPLLRefFromEEprom(ref reference));
         Assert.Equal(50000000u, reference);
     }

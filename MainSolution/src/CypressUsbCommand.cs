@@ -71,8 +71,7 @@ namespace MainSolution {
             }
             set
             {
-                uint buf = (uint)((ushort)value & (ushort)0xFF);
-                this.Index |= (ushort)buf;
+                this.Index |= value;
             }
         }
         /// <summary>
@@ -86,8 +85,7 @@ namespace MainSolution {
             }
             set
             {
-                uint buf = (uint)(((ushort)value) << 8 & (ushort)0xFF00);
-                this.Index |= (ushort)buf;
+                this.Index |= (ushort)(value << 8);
             }
         }
         /// <summary>
@@ -97,7 +95,7 @@ namespace MainSolution {
         {
             get
             {
-                return (ushort)this.Value;
+                return this.Value;
             }
             set
             {

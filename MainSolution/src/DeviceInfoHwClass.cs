@@ -199,18 +199,18 @@ namespace MainSolution {
                 {
                     // Each string ends at its first zero byte, or fills its field (up to the next
                     // field's address) when the device leaves no zero byte in it.
-                    Int32 localIndexInternat = DEVICE_HW_INFO_ADDR_NAME - DEVICE_HW_INFO_ADDR_SN;
+                    Int32 fieldLength = DEVICE_HW_INFO_ADDR_NAME - DEVICE_HW_INFO_ADDR_SN;
                     for (int i = DEVICE_HW_INFO_ADDR_SN; i < DEVICE_HW_INFO_ADDR_NAME; i++)
                     {
                         if (Data[i] == 0)
                         {
-                            localIndexInternat = i - DEVICE_HW_INFO_ADDR_SN;
+                            fieldLength = i - DEVICE_HW_INFO_ADDR_SN;
                             break;
                         }
                     }
 
                     ASCIIEncoding asciiSerialNumber = new ASCIIEncoding();
-                    SerialNumber = asciiSerialNumber.GetString(Data, DEVICE_HW_INFO_ADDR_SN, localIndexInternat);
+                    SerialNumber = asciiSerialNumber.GetString(Data, DEVICE_HW_INFO_ADDR_SN, fieldLength);
                     
                     option1 = Data[DEVICE_HW_INFO_ADDR_OPT1];
                     option2 = Data[DEVICE_HW_INFO_ADDR_OPT2];
@@ -219,30 +219,30 @@ namespace MainSolution {
                     VID = BitConverter.ToUInt16(Data, 0);
                     PID = BitConverter.ToUInt16(Data, 2);
 
-                    localIndexInternat = DEVICE_HW_INFO_ADDR_COMPANY - DEVICE_HW_INFO_ADDR_NAME;
+                    fieldLength = DEVICE_HW_INFO_ADDR_COMPANY - DEVICE_HW_INFO_ADDR_NAME;
                     for (int i = DEVICE_HW_INFO_ADDR_NAME; i < DEVICE_HW_INFO_ADDR_COMPANY; i++)
                     {
                         if (Data[i] == 0)
                         {
-                            localIndexInternat = i - DEVICE_HW_INFO_ADDR_NAME;
+                            fieldLength = i - DEVICE_HW_INFO_ADDR_NAME;
                             break;
                         }
                     }
                     ASCIIEncoding asciiName = new ASCIIEncoding();
-                    Name = asciiName.GetString(Data, DEVICE_HW_INFO_ADDR_NAME, localIndexInternat);
+                    Name = asciiName.GetString(Data, DEVICE_HW_INFO_ADDR_NAME, fieldLength);
 
-                    localIndexInternat = DEVICE_HW_INFO_ADDR_MODEL - DEVICE_HW_INFO_ADDR_COMPANY;
+                    fieldLength = DEVICE_HW_INFO_ADDR_MODEL - DEVICE_HW_INFO_ADDR_COMPANY;
                     for (int i = DEVICE_HW_INFO_ADDR_COMPANY; i < DEVICE_HW_INFO_ADDR_MODEL; i++)
                     {
                         if (Data[i] == 0)
                         {
-                            localIndexInternat = i - DEVICE_HW_INFO_ADDR_COMPANY;
+                            fieldLength = i - DEVICE_HW_INFO_ADDR_COMPANY;
                             break;
                         }
                     }
 
                     ASCIIEncoding asciiCompany = new ASCIIEncoding();
-                    Company = asciiCompany.GetString(Data, DEVICE_HW_INFO_ADDR_COMPANY, localIndexInternat);
+                    Company = asciiCompany.GetString(Data, DEVICE_HW_INFO_ADDR_COMPANY, fieldLength);
 
                     // FolderPath and NameProduct change only when both strings are non-empty.
                     // Otherwise they keep their earlier values, initially "". The result looks
@@ -254,18 +254,18 @@ namespace MainSolution {
                     }
 
                     
-                    localIndexInternat = DEVICE_HW_INFO_ADDR_FORMAT - DEVICE_HW_INFO_ADDR_MODEL;
+                    fieldLength = DEVICE_HW_INFO_ADDR_FORMAT - DEVICE_HW_INFO_ADDR_MODEL;
                     for (int i = DEVICE_HW_INFO_ADDR_MODEL; i < DEVICE_HW_INFO_ADDR_FORMAT; i++)
                     {
                         if (Data[i] == 0)
                         {
-                            localIndexInternat = i - DEVICE_HW_INFO_ADDR_MODEL;
+                            fieldLength = i - DEVICE_HW_INFO_ADDR_MODEL;
                             break;
                         }
                     }
 
                     ASCIIEncoding asciiModel = new ASCIIEncoding();
-                    Model = asciiModel.GetString(Data, DEVICE_HW_INFO_ADDR_MODEL, localIndexInternat);
+                    Model = asciiModel.GetString(Data, DEVICE_HW_INFO_ADDR_MODEL, fieldLength);
 
                     Format = BitConverter.ToInt32(Data, DEVICE_HW_INFO_ADDR_FORMAT);
 

@@ -108,9 +108,9 @@ namespace MainSolution {
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
+                // a drawing error leaves this frame as it is; the next paint draws again
             }
         }
         #endregion

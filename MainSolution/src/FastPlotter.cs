@@ -181,9 +181,9 @@ namespace MainSolution {
                         g.DrawString(DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"), Font, b, Width - BorderRight, LabelBorder, new StringFormat { Alignment = StringAlignment.Far });
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error = ex.Message;
+                // a drawing error leaves this frame as it is; the next paint draws again
             }
         }
 

@@ -366,15 +366,14 @@ namespace MainSolution
         /// </summary>
         public static uint ConvertCHtoFreqHz(int ch)
         {
-            uint conversion = (uint)(25000 * ch + 300000000 + 25000 / 2);
-            return conversion;
+            return (uint)(25000 * ch + 300000000 + 25000 / 2);
         }
         public static int CalculateChannel(double freq)
         {
             // This is the inverse of ConvertCHtoFreq. The half-channel offset is removed, and the
             // result is truncated at two decimals and then rounded. 392.5125 MHz gives
             // (92.5/0.025) = 3700. Frequencies below 300.0125 MHz are clamped to channel 0.
-            int retval = (int)Math.Round((double)Math.Truncate(((freq - 300.0 - 0.0125) / 0.025) * 100) / 100);
+            int retval = (int)Math.Round(Math.Truncate(((freq - 300.0 - 0.0125) / 0.025) * 100) / 100);
             if (retval < 0) retval = 0;
             return retval;
         }
@@ -462,7 +461,7 @@ namespace MainSolution
                     }
                 }
 
-                out_string = string.Format(new CultureInfo("en-US"), "{0}", buff_string);
+                out_string = buff_string;
             }
 
             return number_found;
@@ -590,10 +589,10 @@ namespace MainSolution
 
         public static bool SwapMode = false;
 
-        public static IntParameter dBPerDivIdx = new IntParameter(3, 3, 1, 4, 0);
-        public static DoubleParameter RefLevel = new DoubleParameter(-60, -60, 10, 100, -200, 10, 0.1);
-        public static DoubleParameter RefPosition = new DoubleParameter(8, 8, 1, 50, 1, 1, 1);
-        public static IntParameter NDivX = new IntParameter(10, 10, 1, 50, 1);
+        public static IntParameter dBPerDivIdx = new IntParameter(dBPerDivIdx_dB_Default, dBPerDivIdx_dB_Default, 1, 4, 0);
+        public static DoubleParameter RefLevel = new DoubleParameter(RefLevelDefault, RefLevelDefault, 10, RefLevelDbMax, RefLevelDbMin, 10, 0.1);
+        public static DoubleParameter RefPosition = new DoubleParameter(RefPositionDefault, RefPositionDefault, 1, 50, 1, 1, 1);
+        public static IntParameter NDivX = new IntParameter(NDivXDefault, NDivXDefault, 1, NDivXMax, NDivXMin);
         public static IntParameter NDivY = new IntParameter(8, 8, 1, 50, 1);
         public static double[] dBPerDiv_list = { 1, 2, 5, 10, 20 };
         public static IntParameter PlotAvgDepth = new IntParameter(1, 1, 1, 32, 1);
@@ -679,13 +678,13 @@ namespace MainSolution
         /// TetraInfoStrVER[0] - format version
         /// TetraInfoStrVER[1] - Echo//ISi        
         /// </summary>
-        public static string[] TetraInfoStr = new string[9];
-        public static string[] TetraInfoStr2 = new string[9];
-        public static string[] TetraInfoStr3 = new string[9];
+        public static string[] TetraInfoStr = new string[MAXRX];
+        public static string[] TetraInfoStr2 = new string[MAXRX];
+        public static string[] TetraInfoStr3 = new string[MAXRX];
         public static string TetraInfoStrVER;
-        public static EvrivexStatistic[] Tetra_statistic = new EvrivexStatistic[9];
+        public static EvrivexStatistic[] Tetra_statistic = new EvrivexStatistic[MAXRX];
 
-        public static string[] TetraNeig = new string[9];
+        public static string[] TetraNeig = new string[MAXRX];
         public static int tchCount = 0;
         public static int mcchCount = 0;
         public static int NeighListLengh = 5;
@@ -1581,7 +1580,7 @@ namespace MainSolution
                     return ret;
                 }
                 else
-                    return config.AppSettings.Settings[key].Value.ToString();
+                    return config.AppSettings.Settings[key].Value;
 
             }
             catch
@@ -1957,8 +1956,7 @@ namespace MainSolution
                             g.FillEllipse(pointBrush, rect);
                         }
 
-                        int fontSize = size;
-                        Font font = new Font("Segoe UI", (float)fontSize);
+                        Font font = new Font("Segoe UI", size);
                         string text = "";
                         if (PointInfoMap == PointInfo.ID)
                             text += id.ToString();
@@ -2132,7 +2130,7 @@ namespace MainSolution
         #endregion
 
         #region EEPROM PLL REFERENCE
-        public static int WritePLLRefFromEEprom(uint reference)
+        public static int WritePLLRefToEEprom(uint reference)
         {
             int result = 0;
             try

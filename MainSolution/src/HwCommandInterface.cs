@@ -3,7 +3,7 @@ namespace MainSolution
     /// <summary>
     /// Interface to fMain's hardware commands (Cypress control transfers and EEPROM), handed in
     /// by fMain.InitHwCommandInterface so that MainSolution can reach the device (e.g.
-    /// GlobalVar.Write/ReadPLLRefFromEEprom).
+    /// GlobalVar.WritePLLRefToEEprom and ReadPLLRefFromEEprom).
     /// </summary>
     public class HwCommandInterface
     {
