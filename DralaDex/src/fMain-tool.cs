@@ -179,11 +179,11 @@ namespace DralaDex
         {
             bool ret = true;
             double compLevel = 0;
-            double freqOffset = 0;
-            double temperature = 0;
+            double ofsLevIF1 = 0;
+            double ofsF0 = 0;
             // Walks every front-end entry in index order. Only entries enabled for calibration
             // (HwVal 0x01) contribute. When several oscillators are enabled, the last one in index
-            // order sets temperature, freqOffset and the ppmDecoder state.
+            // order sets ofsF0, ofsLevIF1 and the ppmDecoder state.
             for(int i = 0; i < GlobalVar.FrontendWork.frontEndInfo.Count; i++)
 	        {
                 if (GlobalVar.FrontendWork.enCalibration[i].HwVal == 0x01)
@@ -191,7 +191,7 @@ namespace DralaDex
                     switch ((FrontEndIndex)i)
                     {
                         case FrontEndIndex.SawCalibrationLevel:
-                            temperature = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsF0 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
                             ppmDecoder.Enabled = false;
                             // Selecting any calibration oscillator clears the manual
                             // centre-frequency setting. The else branch below clears it as well,
@@ -200,29 +200,29 @@ namespace DralaDex
                             break;
 
                         case FrontEndIndex.LowNoiseSawCalibrationLevel:
-                            temperature = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsF0 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
                             ppmDecoder.Enabled = false;
                             GlobalVar.CenterFreqManual.HwVal = 0;
                             break;
 
 			            case FrontEndIndex.OxcoCalibrationLevel:
-				            temperature = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+				            ofsF0 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
                             ppmDecoder.Enabled = true;
                             GlobalVar.CenterFreqManual.HwVal = 0;
 				            break;
 
 			            case FrontEndIndex.SawFrequOffset:
-                            freqOffset = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsLevIF1 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
 				            ppmDecoder.Enabled = false;
 				            break;
 
 			            case FrontEndIndex.LowNoiseSawFrequOffset:
-                            freqOffset = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsLevIF1 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
 				            ppmDecoder.Enabled = false;
 				            break;
 
 			            case FrontEndIndex.OxcoFrequOffset:
-                            freqOffset = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsLevIF1 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
 				            ppmDecoder.Enabled = true;
 				            break;
 
@@ -259,10 +259,10 @@ namespace DralaDex
                     }
                 }
 	        }
-	        ofsFrequencies = temperature;
+	        ofsFrequencies = ofsF0;
 	        // The frequency result is taken from the calibration level entry, and the level result
 	        // is compLevel plus the frequency offset entry.
-	        ofsLevels = compLevel + freqOffset;	        
+	        ofsLevels = compLevel + ofsLevIF1;	        
 	        return ret;
         }
 

@@ -15,15 +15,6 @@ namespace DralaDex
     public partial class fMain : Form
     {
         /// <summary>
-        /// Doubles each single quote so the text can sit inside a '...' SQL literal, e.g. it's
-        /// becomes it''s. Null gives an empty string.
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Saves the name, description and omni flag of an antenna and replaces its correction
         /// points with AntOffset_X/AntOffset_Y as a new set under a fresh refPuntiAntenna.
         /// AntOffset_Y must be at least as long as AntOffset_X. Errors are logged, not thrown.
@@ -40,8 +31,8 @@ namespace DralaDex
                     string qry;
                     long idLocalAntenna = 0;
                     int OmniVal = (Omni) ? 1 : 0;
-                    string safeName = EscapeSqlLiteral(name);
-                    string safeDesc = EscapeSqlLiteral(desc);
+                    string safeName = SqlText(name);
+                    string safeDesc = SqlText(desc);
                     // With no guid the antenna is matched by idAntenna in the current database
                     // only. With a guid the same update goes to the current and to the settings
                     // database, matched by guid.
@@ -128,7 +119,7 @@ namespace DralaDex
         /// </summary>
         public List<GlobalVar.InfoAntenna> SearchInfoAntenna()
         {
-            List<GlobalVar.InfoAntenna> correctedTestList = new List<GlobalVar.InfoAntenna>();
+            List<GlobalVar.InfoAntenna> antennas = new List<GlobalVar.InfoAntenna>();
             try
             {
                 using (DataAccessLayer.DALUtility _dal = new DataAccessLayer.DALUtility())
@@ -145,7 +136,7 @@ namespace DralaDex
                         tmpInfoAnt.id = Convert.ToInt64(r["idAntenna"]);
                         tmpInfoAnt.type = (Omni == 1) ? Traduci("Omni Antenna", "key_0001") : Traduci("Directional Antenna", "key_0003");
                         tmpInfoAnt.dsc = r["codAntenna"].ToString();
-                        correctedTestList.Add(tmpInfoAnt);
+                        antennas.Add(tmpInfoAnt);
                     }
                 }
             }
@@ -155,7 +146,7 @@ namespace DralaDex
                 Log(msg, "Main");
             }
 
-            return correctedTestList;
+            return antennas;
         }
         /// <summary>
         /// Loads an antenna and its enabled correction points into GlobalVar. An id of 0 or less
@@ -266,7 +257,7 @@ namespace DralaDex
         /// </summary>
         public DataTable GetValorizedLAC()
         {
-            DataTable correctedTestList = null;
+            DataTable lacTable = null;
             try
             {
                 if (GlobalVar.IDloadSessione <= 0) return null;
@@ -277,7 +268,7 @@ namespace DralaDex
                                         + " AND tblMisurazioni.idEvento = tblEventi.idEvento"
                                         + " AND tblMisurazioni.lac > 0"
                                         + " AND tblEventi.idSessione = " + GlobalVar.IDloadSessione.ToString() + " AND tblEventi.eliminated = 0 ORDER by tblMisurazioni.idEvento";
-                    correctedTestList = _dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
+                    lacTable = _dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
                 }
             }
             catch (Exception ex)
@@ -286,7 +277,7 @@ namespace DralaDex
                 Log(msg, "Main");
             }
 
-            return correctedTestList;
+            return lacTable;
         }
 
         /// <summary>
@@ -324,7 +315,7 @@ namespace DralaDex
                     DataTable _tbl;
                     string qry;
 
-                    List<int> correctedTestIds = new List<int>();
+                    List<int> channels = new List<int>();
                     qry = " Select DISTINCT tblMisurazioni.lac,tblMisurazioni.frequency FROM tblMisurazioni, tblSessioni, tblEventi WHERE tblEventi.idSessione = tblSessioni.idSessione"
                         + " AND tblMisurazioni.idEvento = tblEventi.idEvento"
                         + " AND tblMisurazioni.lac > 0"
@@ -335,22 +326,22 @@ namespace DralaDex
                         // Frequency is stored in Hz and CalculateChannel gets MHz, e.g. 935200000
                         // Hz becomes 935.2. Channels of 0 or less are dropped, as are repeats, so
                         // each channel gets one row.
-                        int correctedTestId = GlobalVar.CalculateChannel(Convert.ToInt32(_tbl.Rows[k]["frequency"]) * 1e-6);
-                        if (correctedTestId > 0 && !correctedTestIds.Exists(x => x == correctedTestId))
+                        int channel = GlobalVar.CalculateChannel(Convert.ToInt32(_tbl.Rows[k]["frequency"]) * 1e-6);
+                        if (channel > 0 && !channels.Exists(x => x == channel))
                         {
-                            correctedTestIds.Add(correctedTestId);
+                            channels.Add(channel);
                         }
                     }
                     // Sorting fixes the row order. Row k of retTbl and row k of matriceNeighbour
-                    // both belong to correctedTestIds[k], and chInd relies on that below.
-                    correctedTestIds.Sort();
-                    for (int k = 0; k < correctedTestIds.Count(); k++)
+                    // both belong to channels[k], and chInd relies on that below.
+                    channels.Sort();
+                    for (int k = 0; k < channels.Count(); k++)
                     {
                         retTbl.Rows.Add();
-                        retTbl.Rows[k]["CH"] = correctedTestIds[k].ToString();
-                        retTbl.Rows[k]["Freq"] = GlobalVar.ConvertCHtoFreqHz(correctedTestIds[k]);
+                        retTbl.Rows[k]["CH"] = channels[k].ToString();
+                        retTbl.Rows[k]["Freq"] = GlobalVar.ConvertCHtoFreqHz(channels[k]);
                     }
-                    string[,] matriceNeighbour = new string[correctedTestIds.Count(), 32];
+                    string[,] matriceNeighbour = new string[channels.Count(), 32];
                     // Takes every measurement of the session on a frequency that had LAC > 0 at
                     // least once, including its LAC 0 readings.
                     qry = "SELECT tblMisurazioni.*, tblEventi.angle,tblEventi.Setup FROM tblMisurazioni, tblEventi, tblSessioni WHERE tblMisurazioni.frequency IN( "
@@ -375,9 +366,9 @@ namespace DralaDex
 
                         double _freq = Convert.ToInt64(item["frequency"]);
                         long dlfreq = Convert.ToInt64(item["dlFreq"]);
-                        int correctedTestId = GlobalVar.CalculateChannel(_freq * 1e-6);
+                        int channel = GlobalVar.CalculateChannel(_freq * 1e-6);
                         // Measurements on a channel dropped above are skipped.
-                        int chInd = correctedTestIds.FindIndex(x => x == correctedTestId);
+                        int chInd = channels.FindIndex(x => x == channel);
                         if (chInd < 0) 
                             continue;
 
@@ -405,7 +396,7 @@ namespace DralaDex
                             retTbl.Rows[chInd]["MCC"] = item["mcc"];
                             // A channel equal to its own main channel is tagged MCCH, any other
                             // TCH.
-                            if (correctedTestId == mainch)
+                            if (channel == mainch)
                                 retTbl.Rows[chInd]["MCCH,TCH"] = "MCCH";
                             else
                                 retTbl.Rows[chInd]["MCCH,TCH"] = "TCH";
@@ -692,15 +683,15 @@ namespace DralaDex
         {
             try
             {
-                DataTable correctedTest = null;
+                DataTable eventRows = null;
                 using(DataAccessLayer.DALUtility _dal =new DataAccessLayer.DALUtility())
                 {
                     string qry = "select * from viewCOUNTEVENTI where idSessione = "+ idLoadSessione.ToString() +" ORDER BY idEvento";
-                    correctedTest = _dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
+                    eventRows = _dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
                     int count = 1;
-                    foreach (DataRow test in correctedTest.Rows)
+                    foreach (DataRow row in eventRows.Rows)
                     {
-                        long idEvent = Convert.ToInt64(test["idEvento"]);
+                        long idEvent = Convert.ToInt64(row["idEvento"]);
                         qry = "update tblEventi set counter = " + count.ToString() + " where idEvento = " + idEvent.ToString();
                         DataTable tbl1 = _dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
                         count++;
@@ -752,10 +743,10 @@ namespace DralaDex
                         " tblEventi.idSessione = tblSessioni.idSessione"  +
                        " AND tblEventi.idSessione = " + idSessione.ToString() + " AND tblEventi.eliminated = 0 ORDER by tblEventi.idEvento DESC";
                     DataTable retTbl1 = _dal.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, qry);
-                    string[] APPrecord = new string[OCTA_CMD_EXTIO_SET_BBANDLEV_OFF]; // array di 30 posizioni , ad ogni posizione posso avere un elenco di punti che va aggiunto alla riga cui appartiano 
+                    string[] APPrecord = new string[30]; // array di 30 posizioni , ad ogni posizione posso avere un elenco di punti che va aggiunto alla riga cui appartiano 
                     int indexArray = 0;
                     int CF = -1,SPAN = -1;
-                    bool UNIFORM = false;
+                    bool notUniform = false;
                     bool POINT_FOUND = false;
                     string pointStr = "";
                     if (retTbl1.Rows.Count > 0)
@@ -777,7 +768,7 @@ namespace DralaDex
                                     int iCF = Convert.ToInt32(item["CenterFrequency"]);
                                     if (CF != iCF)
                                     {
-                                        UNIFORM = true;
+                                        notUniform = true;
                                         break;
                                     }
                                 }
@@ -788,20 +779,20 @@ namespace DralaDex
                                     int iSPAN = Convert.ToInt32(item["Span"]);
                                     if (SPAN != iSPAN)
                                     {
-                                        UNIFORM = true;
+                                        notUniform = true;
                                         break;
                                     }
                                 }
 
                                 // Slot 0 is the header. A negative angle goes to slot 1, any other
-                                // to angle / OCTA_CMD_GET_SPECTRUM + 1 with integer division, so
+                                // to angle / 15 + 1 with integer division, so
                                 // angles below that step share slot 1 with negative ones. An angle
                                 // past the last slot throws and the error is shown in the message
                                 // box.
                                 if (angle < 0)
                                     indexArray = 1;
                                 else
-                                    indexArray = (angle / OCTA_CMD_GET_SPECTRUM) + 1;
+                                    indexArray = (angle / 15) + 1;
                                 // Events come newest first, so each slot keeps the latest event's
                                 // points.
                                 if( APPrecord[indexArray] == null)
@@ -810,7 +801,7 @@ namespace DralaDex
                                 }
                             }    
                         }
-                        if (UNIFORM)
+                        if (notUniform)
                         {
                             MessageBox.Show(Traduci("Not uniform test: different configurations found. Export file not enabled", "msg_0203")+"!", Traduci("Warning","msg_0111"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }

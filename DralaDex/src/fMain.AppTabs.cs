@@ -781,9 +781,7 @@ namespace DralaDex
 
                     int _vnaRes = PNA4500DllInterface.PNA4500DllInterfaceClass.StartHwManagemt();
                     string _msgVnaRes = "VNA StartHwManagemt ";
-                    string _strTmp = "";
-                    _strTmp = DeviceInfoHw.DecodingDeviceInfoHwError(_vnaRes);
-                    _msgVnaRes += _strTmp;
+                    _msgVnaRes += DeviceInfoHw.DecodingDeviceInfoHwError(_vnaRes);
                     if (_vnaRes == 0)
                     {
                         _configuredOK = true;
@@ -834,7 +832,7 @@ namespace DralaDex
                 // The EEPROM table is tried first, even when UseHW is false. Any negative return
                 // falls back to the XML file below. Only the four listed codes show a message;
                 // other negative codes fall back silently.
-                int retEeprom = GlobalVar.tuningXml.ReadAndConvertEEpromBytesToTable(OCTA_CMD_EXTIO_SEND_I2C, ref retTable);
+                int retEeprom = GlobalVar.tuningXml.ReadAndConvertEEpromBytesToTable(12, ref retTable);
                 if (retEeprom < (int)GlobalVar.RetState.OK)
                 {
                     switch (retEeprom)

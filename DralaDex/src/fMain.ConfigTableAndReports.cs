@@ -194,7 +194,7 @@ namespace DralaDex
 		{
 			DataTable dataTable = null;
 			// Used as the width of the padding added when fewer LACs than this are found.
-			int numchannel = OCTA_CMD_LOAD_PRESET_CALIB;
+			int numchannel = 10;
 
 			// begin if(IDloadSessione <= 0)
 			if (GlobalVar.IDloadSessione <= 0)
@@ -224,10 +224,10 @@ namespace DralaDex
 
 					DataTable dataTable2 = DE.GetTbl_From_StringSQLite(GlobalVar.DBlist[GlobalVar._idxDBlist]._path, strSQL);
 
-					List<int> numEvents = new List<int>(); // number of lac in the report
+					List<int> lacList = new List<int>(); // the LACs in the report
 					for (int i = 0; i < dataTable2.Rows.Count; i++)
 					{
-						numEvents.Add(Convert.ToInt32(dataTable2.Rows[i]["lac"]));
+						lacList.Add(Convert.ToInt32(dataTable2.Rows[i]["lac"]));
 					}
 
 					// Points without positive X and Y coordinates are left out, so their
@@ -252,7 +252,7 @@ namespace DralaDex
 
 					double[][] value = new double[IDevent.Count][];
 					for (int i = 0; i < IDevent.Count; i++)
-						value[i] = new double[numEvents.Count];
+						value[i] = new double[lacList.Count];
 
 					double cpValue = 0;
 					strSQL = "SELECT tblMisurazioni.cp, tblMisurazioni.lac, tblMisurazioni.idEvento"
@@ -277,7 +277,7 @@ namespace DralaDex
 						cpValue = Convert.ToDouble(row["cp"]);
 						int lac = Convert.ToInt32(row["lac"]);
 						int evt = Convert.ToInt32(row["idEvento"]);
-						int indexLAC = numEvents.FindIndex(a => a == lac);
+						int indexLAC = lacList.FindIndex(a => a == lac);
 						int indexEvent = IDevent.FindIndex(a => a == evt);
 						if (indexLAC >= 0 && indexEvent >= 0)
 						{
@@ -292,15 +292,15 @@ namespace DralaDex
 						}
 					}
 
-					int[] numlac = new int[numEvents.Count];
-					double[] avg = new double[numEvents.Count];
+					int[] numlac = new int[lacList.Count];
+					double[] avg = new double[lacList.Count];
 					if (GlobalVar.IHCbestServerMode == 0) // Mean
 					{
 						int count = 0;
-						for (int i = 0; i < numEvents.Count; i++)
+						for (int i = 0; i < lacList.Count; i++)
 						{
 							avg[i] = 0;
-							numlac[i] = numEvents[i];
+							numlac[i] = lacList[i];
 
 							count = 0;
 							for (int j = 0; j < IDevent.Count; j++)
@@ -339,10 +339,10 @@ namespace DralaDex
 					else // Coverage
 					{
 						int count = 0;
-						for (int i = 0; i < numEvents.Count; i++)
+						for (int i = 0; i < lacList.Count; i++)
 						{
 							avg[i] = 0;
-							numlac[i] = numEvents[i];
+							numlac[i] = lacList[i];
 
 							count = 0;
 							for (int j = 0; j < IDevent.Count; j++)
@@ -400,7 +400,7 @@ namespace DralaDex
 
 					value = new double[IDevent.Count][];
 					for (int i = 0; i < IDevent.Count; i++)
-						value[i] = new double[numEvents.Count];
+						value[i] = new double[lacList.Count];
 
 					// riempio la matrice dei valori ricercati dal database
 					strSQL = "SELECT tblMisurazioni.cp, tblMisurazioni.lac, tblMisurazioni.idEvento, tblEventi.Setup, tblEventi.counter, tblEventi.idAntenna, tblEventi.CenterFrequency,tblEventi.Span, tblEventi.idCPBandwidth"
@@ -623,7 +623,7 @@ namespace DralaDex
 
 							foreach (DataRow row in dataTable2.Rows)
 							{
-								int cp = Convert.ToInt16(row["angle"]);
+								int angle = Convert.ToInt16(row["angle"]);
 								// search the available infoAntenna to decode the idAntenna
 								long idAnt = Convert.ToInt64(row["idAntenna"]);
 								int indexAntenna = ArrayInfoAntenna.FindIndex(x => x.id == idAnt);
@@ -633,20 +633,20 @@ namespace DralaDex
 									antennaType = "";
 
 								// An angle of -1 marks the omni measurement.
-								if (cp == -1)
+								if (angle == -1)
 								{
 									dataTable.Rows[numrows]["OmniMax"] = row["MaxCP"];
 									dataTable.Rows[numrows]["OmniAvg"] = row["CPavg"];
 									dataTable.Rows[numrows]["OmniMin"] = row["MinCP"];
 									infosetup[0] = "CF:" + row["CenterFrequency"].ToString() + "Hz\nSpan:" + row["Span"].ToString() + "Hz\n" + DecodeSetupEvent(row["Setup"].ToString()) + antennaType;
 								}
-								else if ((cp % GlobalVar.CP_StepDeg.UiVal) == 0)
+								else if ((angle % GlobalVar.CP_StepDeg.UiVal) == 0)
 								{
-									dataTable.Rows[numrows]["CPmax" + cp.ToString() + "°"] = row["MaxCP"];
-									dataTable.Rows[numrows]["CPavg" + cp.ToString() + "°"] = row["CPavg"];
-									dataTable.Rows[numrows]["CPmin" + cp.ToString() + "°"] = row["MinCP"];
+									dataTable.Rows[numrows]["CPmax" + angle.ToString() + "°"] = row["MaxCP"];
+									dataTable.Rows[numrows]["CPavg" + angle.ToString() + "°"] = row["CPavg"];
+									dataTable.Rows[numrows]["CPmin" + angle.ToString() + "°"] = row["MinCP"];
 
-									int indexAngle = (cp / GlobalVar.CP_StepDeg.UiVal) + 1;
+									int indexAngle = (angle / GlobalVar.CP_StepDeg.UiVal) + 1;
 									infosetup[indexAngle] = "CF:" + row["CenterFrequency"].ToString() + "Hz\nSpan:" + row["Span"].ToString() + "Hz\n" + DecodeSetupEvent(row["Setup"].ToString()) + antennaType;
 								}
 							}

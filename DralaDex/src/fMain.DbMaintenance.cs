@@ -300,7 +300,7 @@ namespace DralaDex
                 }
 
             }
-            catch (Exception fkg)
+            catch (Exception)
             { }
             return dbv;
         }
@@ -333,7 +333,7 @@ namespace DralaDex
                 
 
         }
-            catch (Exception fkg)
+            catch (Exception)
             { }
             return dbv;
     }
@@ -562,7 +562,7 @@ namespace DralaDex
         {
             // GetSQLConfigurazioni and SetSQLConfigurazioni work on the project at _idxDBlist,
             // so the index is pointed at each project in turn and restored afterwards.
-            int idou = MainSolution.GlobalVar._idxDBlist;
+            int savedIdxDBlist = MainSolution.GlobalVar._idxDBlist;
             try
             {
                 for (int i = 0; i < MainSolution.GlobalVar.DBlist.Count; i++)
@@ -718,7 +718,7 @@ namespace DralaDex
             finally
             {
                 // The index is restored after the whole loop, also when a project failed.
-                MainSolution.GlobalVar._idxDBlist = idou;
+                MainSolution.GlobalVar._idxDBlist = savedIdxDBlist;
             }
         }
 

@@ -234,7 +234,7 @@ namespace DralaDex
                 }
                 using (DALUtility dal = new DALUtility())
                 {
-                    // Text values pass through EscapeSqlText because the statement is built by
+                    // Text values pass through SqlText because the statement is built by
                     // concatenation. The GPS seconds are written with a point as decimal separator,
                     // whatever the thread's culture (the measurement thread stores sub-receiver events).
                     string tmp = "INSERT INTO tblEventi(" +
@@ -247,7 +247,7 @@ namespace DralaDex
                         + posizione.ToString() + ", "
                         + MainSolution.GlobalVar.BwFilterIdx.UiVal.ToString() + ", "
                         + IDsessione.ToString() + ", " + MainSolution.GlobalVar.IDantennaSelected.ToString() + ", '"
-                        + EscapeSqlText(MainSolution.GlobalVar.AntennaGuid) + "', "
+                        + SqlText(MainSolution.GlobalVar.AntennaGuid) + "', "
                         + MainSolution.GlobalVar.refIDPuntiAntenna.ToString() + ", "
                         + MainSolution.GlobalVar.GloabalSpan.UiVal.ToString() + ", "
                         + centrfreq.ToString() + ", "
@@ -267,10 +267,10 @@ namespace DralaDex
                         + MainSolution.GlobalVar.LongitudeDir.ToString()
                         + "', "
                         + MainSolution.GlobalVar.GPSquality.ToString()
-                        + ", '" + EscapeSqlText(MainSolution.GlobalVar.GPSstring) + "' "
-                        + ", '" + EscapeSqlText(setupev) + "' "
-                        + ", '" + EscapeSqlText(pathscreenshot) + "' "
-                        + ", '" + EscapeSqlText(pointlev) + "' "
+                        + ", '" + SqlText(MainSolution.GlobalVar.GPSstring) + "' "
+                        + ", '" + SqlText(setupev) + "' "
+                        + ", '" + SqlText(pathscreenshot) + "' "
+                        + ", '" + SqlText(pointlev) + "' "
                         + ");";
                     // The result is whatever SaveDataToDbSQLite returns for the insert. Other
                     // methods here use that value as the new row id. It stays 0 when an exception
@@ -519,8 +519,8 @@ namespace DralaDex
                         case MainSolution.EditType.New:
 
                             tmp = "INSERT INTO tblProgetti(dscProgetto,note, azienda,utente,luogo) VALUES ('"
-                                + EscapeSqlText(MainSolution.GlobalVar.prj_name) + "', '" + EscapeSqlText(MainSolution.GlobalVar.prj_note) + "', '" + EscapeSqlText(MainSolution.GlobalVar.prj_company) + "', '"
-                                + EscapeSqlText(MainSolution.GlobalVar.prj_operator) + "', '" + EscapeSqlText(MainSolution.GlobalVar.prj_place) + "');";
+                                + SqlText(MainSolution.GlobalVar.prj_name) + "', '" + SqlText(MainSolution.GlobalVar.prj_note) + "', '" + SqlText(MainSolution.GlobalVar.prj_company) + "', '"
+                                + SqlText(MainSolution.GlobalVar.prj_operator) + "', '" + SqlText(MainSolution.GlobalVar.prj_place) + "');";
 
                             // For a new project the id comes back through the ref argument as well
                             // as through the return value.
@@ -532,11 +532,11 @@ namespace DralaDex
                         // Copy runs the same UPDATE as Edit on the given id, so the caller has to
                         // have created the target row first.
                         case MainSolution.EditType.Copy:
-                            tmp = "update tblProgetti set dscProgetto='" + EscapeSqlText(MainSolution.GlobalVar.prj_name) 
-                                + "', note='" + EscapeSqlText(MainSolution.GlobalVar.prj_note) 
-                                + "', azienda= '" + EscapeSqlText(MainSolution.GlobalVar.prj_company) 
-                                + "', utente='" + EscapeSqlText(MainSolution.GlobalVar.prj_operator) 
-                                + "', luogo='" + EscapeSqlText(MainSolution.GlobalVar.prj_place) 
+                            tmp = "update tblProgetti set dscProgetto='" + SqlText(MainSolution.GlobalVar.prj_name) 
+                                + "', note='" + SqlText(MainSolution.GlobalVar.prj_note) 
+                                + "', azienda= '" + SqlText(MainSolution.GlobalVar.prj_company) 
+                                + "', utente='" + SqlText(MainSolution.GlobalVar.prj_operator) 
+                                + "', luogo='" + SqlText(MainSolution.GlobalVar.prj_place) 
                                 + "' where idProgetti=" + IDXproject;
 
                             dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
@@ -561,7 +561,7 @@ namespace DralaDex
                 using (DALUtility dal = new DALUtility())
                 {
                     string tmp;
-                    tmp = "SELECT idSysApplicazione FROM tblSysApplicazioni where Codice ='" + EscapeSqlText(MainSolution.GlobalVar.refApp) + "'";
+                    tmp = "SELECT idSysApplicazione FROM tblSysApplicazioni where Codice ='" + SqlText(MainSolution.GlobalVar.refApp) + "'";
 
                     DataTable t = dal.GetTbl_From_StringSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
                     // Rows[0] throws when no application row matches. That is caught here, the
@@ -588,16 +588,16 @@ namespace DralaDex
                     {
 
                         case MainSolution.EditType.Edit:
-                            tmp = "update tblSessioni set dscSessione='" + EscapeSqlText(MainSolution.GlobalVar.session_name) + "', level='"
-                                + EscapeSqlText(MainSolution.GlobalVar.session_level) + "' where idSessione=" + IDXsessione;
+                            tmp = "update tblSessioni set dscSessione='" + SqlText(MainSolution.GlobalVar.session_name) + "', level='"
+                                + SqlText(MainSolution.GlobalVar.session_level) + "' where idSessione=" + IDXsessione;
                             dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
                             break;
 
                         case MainSolution.EditType.New:
                             string idsysapp = findIDSysApplicazione();
                             tmp = "INSERT INTO tblSessioni(dscSessione,level,idProgetti,idSysApplicazione) VALUES ('"
-                                + EscapeSqlText(MainSolution.GlobalVar.session_name) + "','"
-                                + EscapeSqlText(MainSolution.GlobalVar.session_level) +
+                                + SqlText(MainSolution.GlobalVar.session_name) + "','"
+                                + SqlText(MainSolution.GlobalVar.session_level) +
                                 "'," + MainSolution.GlobalVar.IDloadProject.ToString() + "," + idsysapp + ");";
 
                             IDXsessione = dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
@@ -619,7 +619,7 @@ namespace DralaDex
                                     Console.WriteLine(ex.ToString());
                                 }
                                 tmp = "INSERT INTO tblMappe(mappa,dscMappa,pathImg) VALUES (@img,'"
-                                    + EscapeSqlText(Path.GetFileName(MainSolution.GlobalVar.prj_imageName)) + "', '" + EscapeSqlText(MainSolution.GlobalVar.default_ProjectsPath) + "\\Temp');";
+                                    + SqlText(Path.GetFileName(MainSolution.GlobalVar.prj_imageName)) + "', '" + SqlText(MainSolution.GlobalVar.default_ProjectsPath) + "\\Temp');";
 
 
                                 // The image bytes are bound as the @img parameter and not
@@ -736,7 +736,7 @@ namespace DralaDex
                     // database under the same GUID, so the two copies can be matched even though
                     // their numeric ids differ.
                     tmp = "INSERT INTO tblAntenne(guidAntenna,codAntenna,dscAntenna,omni) VALUES ('" + guidantenna + "', '" +
-                        EscapeSqlText(name) + "', '" + EscapeSqlText(desc) + "', '" + omnixx.ToString() + "');";
+                        SqlText(name) + "', '" + SqlText(desc) + "', '" + omnixx.ToString() + "');";
                     resultx = (int)dal.SaveDataToDbSQLite(MainSolution.GlobalVar.DBlist[MainSolution.GlobalVar._idxDBlist]._path, tmp);
                     result = (int)dal.SaveDataToDbSQLite(MainSolution.GlobalVar.path_dBsettings, tmp);
 
@@ -795,12 +795,6 @@ namespace DralaDex
             // The id from the current database is returned, not the one from the settings
             // database.
             return resultx;
-        }
-        private static string EscapeSqlText(string value)
-        {
-            // null becomes an empty string, and single quotes are doubled so the value stays
-            // inside its SQL string literal. For example O'Neil becomes O''Neil.
-            return value == null ? "" : value.Replace("'", "''");
         }
     }
 }

@@ -190,7 +190,7 @@ namespace DralaDex
                     || (GlobalVar.tuningRowChanged.HwVal != GlobalVar.tuningRowChanged.UiVal) //10/02/21 inserito con HwVal
                     || (GlobalVar.pll1OpMode.HwVal != GlobalVar.pll1OpMode.UiVal)       //07/04/21
                     || (GlobalVar.CalibrationPll1Reference.HwVal != GlobalVar.CalibrationPll1Reference.UiVal)          //07/04/21
-                    || (GlobalVar.ForceSendSweepTable); //Soluzione 3
+                    || (GlobalVar.ForceSendSweepTable);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace DralaDex
             GlobalVar.pll1OpMode.HwVal = GlobalVar.pll1OpMode.UiVal;     //07/04/21
             GlobalVar.CalibrationPll1Reference.HwVal = GlobalVar.CalibrationPll1Reference.UiVal;     //07/04/21
             // The force flag is cleared here, so it causes only one send.
-            GlobalVar.ForceSendSweepTable = false; //Soluzione 3
+            GlobalVar.ForceSendSweepTable = false;
         }
 
         public void InitVar_MAXRX()     //23/03/21
@@ -261,7 +261,7 @@ namespace DralaDex
 
             try
             {
-                status = CmdSendSweepTable(GlobalVar.FreqSweepTable.isActive, GlobalVar.FreqSweepTable.tuningFreq, 4);
+                status = CmdSendSweepTable(GlobalVar.FreqSweepTable.isActive, GlobalVar.FreqSweepTable.tuningFreq, OCTA_CMD_SWEEP_TABLE);
 
                 if (uc_T != null) uc_T.InitAllPlotterTetra();
 
@@ -292,10 +292,9 @@ namespace DralaDex
             }
             catch(Exception er)
             {
-                string errMess = er.Message;
                 // An error is shown in a message box and the status stays as the send left it, 0
                 // if the send itself threw.
-                MessageBox.Show(errMess);
+                MessageBox.Show(er.Message);
             }
             return (status);
         }

@@ -39,7 +39,7 @@ namespace DralaDex
                     #region CARICAMENTO CONFIGURAZIONE DA DB
                     {
                         #region Lettura Label preset
-                        for (int i = 0; i < 6; i++)
+                        for (int i = 0; i < GlobalVar.MAXPRESET; i++)
                         {
                             // Labels are shared by all presets: keys lbl_0 to lbl_5 carry no
                             // preset suffix. Defaults are numbered from 1, giving "Preset1" to
@@ -103,7 +103,7 @@ namespace DralaDex
                             // 1e-6 = 392.5125. Convert.ToInt32 caps the stored value near 2147
                             // MHz. A larger or non-integer value throws, and the catch then skips
                             // every setting after this one.
-                            GlobalVar.CenterFreqManual.UiVal = (double)(Convert.ToInt32(valore) * (double)1e-6);
+                            GlobalVar.CenterFreqManual.UiVal = Convert.ToInt32(valore) * 1e-6;
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Freq", "GlobalSpan_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "5000000");
                             GlobalVar.GloabalSpan.UiVal = Convert.ToInt32(valore);
                         }
@@ -120,7 +120,7 @@ namespace DralaDex
                         valore = (string)GetSQLConfigurazioniG(global, "Setup_Freq", "StepFreq_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "1000");
                         GlobalVar.FrequencyStep.UiVal = Convert.ToDouble(valore);
                         valore = (string)GetSQLConfigurazioniG(global, "Setup_Freq", "StepFreqUnit_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "Hz");
-                        GlobalVar.FrequencyStepUnit = (string)valore;
+                        GlobalVar.FrequencyStepUnit = valore;
                         valore = (string)GetSQLConfigurazioniG(global, "Setup_Freq", "AVGdepth_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "1");
                         GlobalVar.PlotAvgDepth.UiVal = Convert.ToInt32(valore);
                         valore = (string)GetSQLConfigurazioniG(global, "Setup_Freq", "Units_dBm_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "True");
@@ -142,14 +142,14 @@ namespace DralaDex
                         #region parametri Secondary Prot
                         // Keys put the sub-receiver number before the preset index, e.g.
                         // "Enable1_3" is sub-receiver 1 in preset 3.
-                        for (int i = 0; i < 3; i++)
+                        for (int i = 0; i < GlobalVar.NUM_SUBRECEIVER; i++)
                         {
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "Enable" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eBool, "false");
                             GlobalVar.SubReciverUi.isActive[i] = Convert.ToBoolean(valore);
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "CenterFreq" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "392512500");
                             // Same Hz-to-MHz rule as the main centre frequency, read as Int64,
                             // applied to each of the three sub-receivers.
-                            GlobalVar.SubReciverUi.tuningFreq[i] = (double)(Convert.ToInt64(valore) * (double)1e-6);
+                            GlobalVar.SubReciverUi.tuningFreq[i] = Convert.ToInt64(valore) * 1e-6;
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "BwFilterIdx" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "6");
                             GlobalVar.SubReciverUi.BwIdx[i] = Convert.ToInt16(valore);
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "CPtime" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "0");
@@ -160,7 +160,7 @@ namespace DralaDex
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "TrigTimeout" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "3");
                             GlobalVar.SubReciverUi.TrigTimeout[i] = Convert.ToInt16(valore);
                             valore = (string)GetSQLConfigurazioniG(global, "Setup_Sub", "TrigValue" + i.ToString() + "_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "-60");
-                            GlobalVar.SubReciverUi.TrigValue[i] = (double)Convert.ToDouble(valore);
+                            GlobalVar.SubReciverUi.TrigValue[i] = Convert.ToDouble(valore);
                         }
                         #endregion
 
@@ -197,7 +197,7 @@ namespace DralaDex
                         valore = (string)GetSQLConfigurazioniG(global, "Setup_Antenna", "RotorEnabled_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eInteger, "False");
                         GlobalVar.rotor._rotEnabled = Convert.ToBoolean(valore);
                         valore = (string)GetSQLConfigurazioniG(global, "Setup_Antenna", "RotorCOM_" + GlobalVar.__indexPreset.ToString(), IdProg, "", GlobalVar.eParamType.eString, "COM1");
-                        GlobalVar.rotor._rotCOM = (string)valore;
+                        GlobalVar.rotor._rotCOM = valore;
                         #endregion
 
                         #region Plotter Setup
@@ -236,7 +236,7 @@ namespace DralaDex
                         GlobalVar.NDivY.UiVal = Convert.ToInt32(valore);
                         string id = "";
                         //caricamento lista marker
-                        for (int i = 0; i < 8; i++)
+                        for (int i = 0; i < GlobalVar.MARKER_PER_TRACE; i++)
                         {
                             id = string.Format("MK{0}_", i);
                             // Each of the eight markers (MK0_ to MK7_) is one semicolon-separated

@@ -60,11 +60,11 @@ namespace DralaDex {
 
 
 					//FREQ settings 
-					int _mult = (int)Math.Round((MainSolution.GlobalVar.CenterFreqManual.UiVal) * 1000000);
+					int centerFreqHz = (int)Math.Round((MainSolution.GlobalVar.CenterFreqManual.UiVal) * 1000000);
 					// CenterFreqManual is in MHz and is stored as whole Hz: 392.5125 MHz becomes
 					// 392512500, the default. It is rounded to the nearest hertz, and only values
 					// up to 2147.483647 MHz fit in an int.
-					_value = Convert.ToString(_mult);
+					_value = Convert.ToString(centerFreqHz);
 					SetSQLConfigurazioniG(global, "Setup_Freq", "CenterFreq_" + _indexPreset.ToString(), _value, _PK, "",
 										MainSolution.GlobalVar.eParamType.GENERAL, "392512500");
 
@@ -115,7 +115,7 @@ namespace DralaDex {
 										MainSolution.GlobalVar.eParamType.INTEGER, "0");
 
 					//Config SUB RECEIVER
-					for (int i = 0; i <= 2; i++) {
+					for (int i = 0; i < MainSolution.GlobalVar.NUM_SUBRECEIVER; i++) {
 						_value = Convert.ToString(MainSolution.GlobalVar.SubReciverUi.isActive[i]);
 						SetSQLConfigurazioniG(global, "Setup_Sub", "Enable" + i.ToString() + "_" + _indexPreset.ToString(), _value, _PK, "",
 											MainSolution.GlobalVar.eParamType.DOUBLE, "false");
@@ -262,7 +262,7 @@ namespace DralaDex {
 					// There are eight markers, keyed MK0_ to MK7_ plus the preset index. Each
 					// value is one semicolon-separated string with the seven fields listed below,
 					// as in the default.
-					for (int _mk = 0; _mk < 8; _mk++) {
+					for (int _mk = 0; _mk < MainSolution.GlobalVar.MARKER_PER_TRACE; _mk++) {
 						_key = string.Format("MK{0}_", _mk);
 						// Recupero il setting del marker "_mk" ed i valori salvati nei campi:  G_SetEnable_x|G_SetDelta_x|G_SetMode_x|G_SetMHz_x|G_SetUnit_x|G_SetYdB_x|G_SetMTL_x
 						_value = MainSolution.GlobalVar.GenerateMkStatusString(_mk);
@@ -433,7 +433,6 @@ namespace DralaDex {
 				col = System.Drawing.Color.FromArgb(_r, _g, _b);
 				_value = Convert.ToInt32(_ps[0].Trim());
 			} catch(Exception ex) {
-				string err = ex.Message;
 				string _txt = "fMain (StartHWcommunucation): " + ex.Message + "\n" + ex.StackTrace;
 				Log(_txt, "Main");
 			}

@@ -14,7 +14,7 @@ namespace DralaDex
     {
         private void InitVarLocal()
         {
-            CwStopPointIdx = new UshortParameter((ushort)50, 0, 1, (ushort)DELTA_HZ_TETRAFREQ, 0, 100, 1);
+            CwStopPointIdx = new UshortParameter((ushort)50, 0, 1, (ushort)1000, 0, 100, 1);
         }
 
         /// <summary>
@@ -25,22 +25,22 @@ namespace DralaDex
             // Out-of-range or inverted frequencies fall back to the 390 to 395.025 MHz default
             // pair. Both are reset together so that start stays below stop.
             if (GlobalVar.StartFrequency.UiVal < GlobalVar.MinFreq || GlobalVar.StartFrequency.UiVal > GlobalVar.MaxFreq)
-                GlobalVar.StartFrequency.UiVal = 390d;
+                GlobalVar.StartFrequency.UiVal = GlobalVar.StartFrequencyDefault;
             if (GlobalVar.StopFrequency.UiVal < GlobalVar.MinFreq || GlobalVar.StopFrequency.UiVal > GlobalVar.MaxFreq)
-                GlobalVar.StopFrequency.UiVal = 395.025d;
+                GlobalVar.StopFrequency.UiVal = GlobalVar.StopFrequencyDefault;
             if (GlobalVar.StartFrequency.UiVal >= GlobalVar.StopFrequency.UiVal)
             {
-                GlobalVar.StartFrequency.UiVal = 390d;
-                GlobalVar.StopFrequency.UiVal = 395.025d;
+                GlobalVar.StartFrequency.UiVal = GlobalVar.StartFrequencyDefault;
+                GlobalVar.StopFrequency.UiVal = GlobalVar.StopFrequencyDefault;
             }
             CheckTraces(0);
             CheckTraces(1);
             CheckTraces(2);
             CheckTraces(3);
             if (GlobalVar.BwFilterIdx.UiVal < 0 || GlobalVar.BwFilterIdx.UiVal >= GlobalVar.FilterBwPreset.Length)
-                GlobalVar.BwFilterIdx.UiVal = 0;
+                GlobalVar.BwFilterIdx.UiVal = GlobalVar.BwFilterIdxDefault;
             // The sweep point count is limited to 1..16001, with a default of 401.
-            if (GlobalVar.SweepPointN.UiVal < 1 || GlobalVar.SweepPointN.UiVal > 16001) GlobalVar.SweepPointN.UiVal = 401;
+            if (GlobalVar.SweepPointN.UiVal < GlobalVar.SweepPointNMin || GlobalVar.SweepPointN.UiVal > GlobalVar.SweepPointNMax) GlobalVar.SweepPointN.UiVal = GlobalVar.SweepPointNDefault;
         }
         /// <summary>
         /// Corregge le impostazioni dei parametri dei Traces
@@ -55,11 +55,11 @@ namespace DralaDex
             // An undefined value is first mapped to None and then to Mean, so Mean is the
             // effective default.
             if (GlobalVar.TraceMeasOCTA == TraceMeas.None) GlobalVar.TraceMeasOCTA = TraceMeas.Mean;
-            if (GlobalVar.RefLevel.UiVal < -200d || GlobalVar.RefLevel.UiVal > 100d) GlobalVar.RefLevel.UiVal = -60d;
-            if (GlobalVar.RefPosition.UiVal < 0d || GlobalVar.RefPosition.UiVal > 8d) GlobalVar.RefPosition.UiVal = 8d;
+            if (GlobalVar.RefLevel.UiVal < GlobalVar.RefLevelDbMin || GlobalVar.RefLevel.UiVal > GlobalVar.RefLevelDbMax) GlobalVar.RefLevel.UiVal = GlobalVar.RefLevelDefault;
+            if (GlobalVar.RefPosition.UiVal < GlobalVar.RefPositionMin || GlobalVar.RefPosition.UiVal > GlobalVar.RefPositionMax) GlobalVar.RefPosition.UiVal = GlobalVar.RefPositionDefault;
             // An out-of-range index falls back to the last entry of dBPerDiv_list.
             if (GlobalVar.dBPerDivIdx.UiVal < 0 || GlobalVar.dBPerDivIdx.UiVal > GlobalVar.dBPerDiv_list.Length - 1) GlobalVar.dBPerDivIdx.UiVal = GlobalVar.dBPerDiv_list.Length - 1;
-            if (GlobalVar.NDivX.UiVal < 1 || GlobalVar.NDivX.UiVal > 50) GlobalVar.NDivX.UiVal = 10;
+            if (GlobalVar.NDivX.UiVal < GlobalVar.NDivXMin || GlobalVar.NDivX.UiVal > GlobalVar.NDivXMax) GlobalVar.NDivX.UiVal = GlobalVar.NDivXDefault;
         }
         /// <summary>
         /// Verifica o crea la directory di sistema del player
@@ -388,14 +388,14 @@ namespace DralaDex
                 int step = MainSolution.GlobalVar.FilterBwPresetStep[MainSolution.GlobalVar.BwFilterIdx.UiVal];
                 // step / 2 is integer division before the MHz scale: 25000 gives 12500 Hz = 0.0125
                 // MHz, and an odd step loses 0.5 Hz.
-                double startFreqDLL = (double)(step / 2 * 0.000001);
+                double startFreqDLL = step / 2 * 0.000001;
                 double colStartCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal - startFreqDLL;
                 double colStopCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal + startFreqDLL;
                 // When the channel edges fall off the plot (negative coordinate), the span edges
                 // are used instead.
                 if (uc_M.CalcCoordXFromFreq(colStartCoordX) < 0 || uc_M.CalcCoordXFromFreq(colStopCoordX) < 0)
                 {
-                    startFreqDLL = (double)(MainSolution.GlobalVar.GloabalSpan.HwVal / 2d * 0.000001);
+                    startFreqDLL = MainSolution.GlobalVar.GloabalSpan.HwVal / 2d * 0.000001;
                     colStartCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal - startFreqDLL;
                     colStopCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal + startFreqDLL;
                 }
@@ -437,7 +437,7 @@ namespace DralaDex
                 if (uc_A == null)
                     return;
                 int step = MainSolution.GlobalVar.FilterBwPresetStep[MainSolution.GlobalVar.BwFilterIdx.UiVal];
-                double startFreqDLLA = (double)(step / 2 * 0.000001); //  RBW tetra 
+                double startFreqDLLA = step / 2 * 0.000001; //  RBW tetra 
                 double freqMisuraA = MainSolution.GlobalVar.tetraFormInfoHw.tuningFreq[0] * 0.000001;
                 double colStartCoordA = freqMisuraA - startFreqDLLA;
                 double colStopCoordA = freqMisuraA + startFreqDLLA;
@@ -461,12 +461,12 @@ namespace DralaDex
                 int lenCPtab = npower + 1;
                 uc_A.plotterSpectrum.CoordXPowerVal = new double[lenCPtab];
                 int step = MainSolution.GlobalVar.FilterBwPresetStep[MainSolution.GlobalVar.BwFilterIdx.UiVal];
-                double startFreqDLL = (double)(step / 2 * 0.000001);
+                double startFreqDLL = step / 2 * 0.000001;
                 double colStartCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal - startFreqDLL;
                 double colStopCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal + startFreqDLL;
                 if (uc_A.CalcCoordXFromFreq(colStartCoordX) < 0 || uc_A.CalcCoordXFromFreq(colStopCoordX) < 0)
                 {
-                    startFreqDLL = (double)(MainSolution.GlobalVar.GloabalSpan.HwVal / 2d * 0.000001);
+                    startFreqDLL = MainSolution.GlobalVar.GloabalSpan.HwVal / 2d * 0.000001;
                     colStartCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal - startFreqDLL;
                     colStopCoordX = MainSolution.GlobalVar.CenterFreqManual.UiVal + startFreqDLL;
                 }
@@ -690,7 +690,7 @@ namespace DralaDex
                 // setting after it in the block.
                 if (GlobalVar.TimerInterval < 0)
                 {
-                    GlobalVar.TimerInterval = DELTA_HZ_TETRAFREQ;
+                    GlobalVar.TimerInterval = 1000;
                 }
                 GlobalVar.idLanguage = Convert.ToInt16(GlobalVar.GetAppValue("Language", MainSolution.GlobalVar.eParamType.STRING_TYPE, "3"));
                 GlobalVar.UIResfreshTime.UiVal = (int)Convert.ToInt16(GlobalVar.GetAppValue("RefreshTime", MainSolution.GlobalVar.eParamType.STRING_TYPE, "40"));  // 
