@@ -634,7 +634,7 @@ namespace DralaDex
             byte[] req;
             int ind = 0;
             ushort mode = 0;
-            ushort hfdlrate = 0;
+            ushort bytesPerPoint = 0;
             int reqCount = 0;
             // The span is symmetric around tFreq. Integer division truncates, so cpBandwidth 25001
             // gives -12500..12500.
@@ -654,7 +654,7 @@ namespace DralaDex
                     req = new byte[4 + 8 + 2 + 2];
                     ind = 0;
                     mode = 512;
-                    hfdlrate = ptsSize;
+                    bytesPerPoint = ptsSize;
                     byte[] tmp3 = BitConverter.GetBytes(tFreq);
                     Array.Copy(tmp3, 0, req, ind, tmp3.Length);
                     ind = ind + tmp3.Length;
@@ -667,7 +667,7 @@ namespace DralaDex
                     tmp3 = BitConverter.GetBytes(mode);
                     Array.Copy(tmp3, 0, req, ind, tmp3.Length);
                     ind = ind + tmp3.Length;
-                    tmp3 = BitConverter.GetBytes(hfdlrate);
+                    tmp3 = BitConverter.GetBytes(bytesPerPoint);
                     Array.Copy(tmp3, 0, req, ind, tmp3.Length);
                     ind = ind + tmp3.Length;
 
@@ -679,7 +679,7 @@ namespace DralaDex
                         break;
                     }
                     //number of packets x bytes per datapoint
-                    reqCount = 8 + (BitConverter.ToInt32(req, 4) * hfdlrate) + 4;
+                    reqCount = 8 + (BitConverter.ToInt32(req, 4) * bytesPerPoint) + 4;
                     jIdx++;
 
                 } while (rslt < reqCount && jIdx < maxjIdx);
@@ -711,7 +711,7 @@ namespace DralaDex
                         // 2 bytes is 50 minus value/100 (6000 gives -10.0), and 4 bytes is a raw
                         // float. Any other size leaves every point 0 while ind still steps by that
                         // size.
-                        switch (hfdlrate)
+                        switch (bytesPerPoint)
                         {
                             case 1:
                                 v = 50.0 - (Convert.ToDouble(req[ind]));
@@ -726,7 +726,7 @@ namespace DralaDex
                                 break;
                         }
                         recv_data[i] = Convert.ToSingle(v);
-                        ind += hfdlrate;
+                        ind += bytesPerPoint;
                     }
 
                     MeasData = new float[recv_ch];
@@ -1077,9 +1077,8 @@ namespace DralaDex
         // ------------------------------------------
         private int[] ConvertHwConfigsForRec()
         {
-            int idx = 8;
             // Eight slots are returned but only 0..4 are set; 5..7 stay 0.
-            int[] configs = new int[idx];
+            int[] configs = new int[8];
             Array.Clear(configs, 0, configs.Length);
 
             double refclk = 0.0f;

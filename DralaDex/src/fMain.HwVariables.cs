@@ -294,7 +294,7 @@ namespace DralaDex
                                         ret = CmdCalibClockFreqSampling(fs + fs0);
                                         str = " Wr EE " + GlobalVar.FrontendWork.frontEndInfo[i].Descr;
                                     }
-                                    else if (i == (int)FrontEndIndex.ExtIOClkFreqCorr + 1) // 1
+                                    else if (i == (int)FrontEndIndex.ClockFrequency) // 1
                                     {
                                         double fs0 = GlobalVar.FormatToHz(GlobalVar.CalibrationIf2Frequency.Value, GlobalVar.CalibrationIf2Frequency.Unit);
                                         double fs = GlobalVar.FormatToHz(GlobalVar.FrontendWork.frontEndInfo[i].Value, GlobalVar.FrontendWork.frontEndInfo[i].Unit);
@@ -362,7 +362,7 @@ namespace DralaDex
                                         GlobalVar.FrontendWork.frontEndInfo[1].Value = GlobalVar.FormatFromHz(val0, GlobalVar.FrontendWork.frontEndInfo[1].Unit);
                                         str = " Rd EE " + GlobalVar.FrontendWork.frontEndInfo[i].Descr + ", clock Fs = " + fs.ToString(GlobalVar.FrontendWork.frontEndInfo[i].Format) + GlobalVar.FrontendWork.frontEndInfo[i].Unit;
                                     }
-                                    else if (i == (int)FrontEndIndex.ExtIOClkFreqCorr + 1) // 1
+                                    else if (i == (int)FrontEndIndex.ClockFrequency) // 1
                                     {
                                         int fs = 0; double val1 = 0, val0 = 0;
                                         ret = CmdGetBBandFreqOffsetAndClockFreqSampling(ref val0, ref val1, ref fs);
@@ -576,7 +576,7 @@ namespace DralaDex
                 if (statePPMCommand.UiVal != statePPMCommand.HwVal)
                 {
                     statePPMCommand.HwVal = statePPMCommand.UiVal;
-                    switch ((int)statePPMCommand.HwVal)
+                    switch (statePPMCommand.HwVal)
                     {
                         case (int)pllStatus.SWEEP_INIT:
                             foreach (string com in PPMcommands)
@@ -686,7 +686,7 @@ namespace DralaDex
                 if (stateCyCommand.UiVal != stateCyCommand.HwVal)
                 {
                     stateCyCommand.HwVal = stateCyCommand.UiVal;
-                    switch ((int)stateCyCommand.HwVal)
+                    switch (stateCyCommand.HwVal)
                     {
                         case (int)pllStatus.SWEEP_INIT:
 
@@ -752,7 +752,7 @@ namespace DralaDex
         {
             bool ret = true;
             double ofsLv = 0;
-            double ofsFreq = 0;
+            double ofsLevIF1 = 0;
             double ofsF0 = 0;
             for (int i = 0; i < GlobalVar.FrontendWork.frontEndInfo.Count; i++)
             {
@@ -781,16 +781,16 @@ namespace DralaDex
                             GlobalVar.CenterFreqManual.HwVal = 0;
                             break;
                         case (int)FrontEndIndex.OCTA_IF1filtBypassATT:
-                            // This value is added to the level sum despite the variable name.
-                            ofsFreq = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            // This value is added to the level sum.
+                            ofsLevIF1 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
                             ppmDecoder.Enabled = false;
                             break;
                         case (int)FrontEndIndex.OCTA_IF1filtBypass:
-                            ofsFreq = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsLevIF1 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
                             ppmDecoder.Enabled = false;
                             break;
                         case (int)FrontEndIndex.ExtIOServFromBand:
-                            ofsFreq = GlobalVar.FrontendWork.frontEndInfo[i].Value;
+                            ofsLevIF1 = GlobalVar.FrontendWork.frontEndInfo[i].Value;
                             ppmDecoder.Enabled = true;
                             break;
                         case (int)FrontEndIndex.OCTA_IF2filtFreq008:
@@ -821,7 +821,7 @@ namespace DralaDex
                 }
             }
             ofsFrequencies = ofsF0;
-            ofsLevels = ofsLv + ofsFreq;
+            ofsLevels = ofsLv + ofsLevIF1;
             return ret;
         }
 

@@ -57,12 +57,12 @@ namespace DralaDex
                 // With GPS on, OCTA_GPS_ON is set and 0x200 cleared. With GPS off, 0x200 is set
                 // and 0x100 cleared.
                 config = config | OCTA_GPS_ON;
-                config = config & (~0x00000200);
+                config = config & (~OCTA_GPS_OFF);
             }
             else
             {
-                config = config & (~0x00000100);
-                config = config | 0x00000200;
+                config = config & (~OCTA_GPS_ON);
+                config = config | OCTA_GPS_OFF;
             }
 
             if (GlobalVar.SwapMode)
@@ -137,7 +137,7 @@ namespace DralaDex
             HwData = ConvertHwConfigsForRec();
 
             // Calcola il valore di Data"
-            int dataSize = OCTA_CMD_EXTIO_WR_BBANDLEV_OFF 
+            int dataSize = 28 
                 + isRxActive.Length + 4 * rxTuningFreq.Length +
                 4 + 4 * HwData.Length;
             int offset = 0;
@@ -173,12 +173,12 @@ namespace DralaDex
             Array.Copy(BitConverter.GetBytes(GlobalVar.FilterBwPreset[GlobalVar.BwFilterIdx.UiVal]), 0, Data, offset, 4);
             offset += 4;
 
-            Array.Copy(BitConverter.GetBytes((int)tracesLenPar), 0, Data, offset, 4);
+            Array.Copy(BitConverter.GetBytes(tracesLenPar), 0, Data, offset, 4);
             offset += 4;
 
             // Only the tuning-frequency count is written. The receiver flag bytes that follow
             // carry no count of their own.
-            Array.Copy(BitConverter.GetBytes((int)rxTuningFreq.Length), 0, Data, offset, 4);
+            Array.Copy(BitConverter.GetBytes(rxTuningFreq.Length), 0, Data, offset, 4);
             offset += 4;
 
             for (int i = 0; i < isRxActive.Length; i++)
@@ -193,12 +193,12 @@ namespace DralaDex
                 offset += 4;
             }
 
-            Array.Copy(BitConverter.GetBytes((int)HwData.Length), 0, Data, offset, 4);
+            Array.Copy(BitConverter.GetBytes(HwData.Length), 0, Data, offset, 4);
             offset += 4;
 
             for (int i = 0; i < HwData.Length; i++)
             {
-                Array.Copy(BitConverter.GetBytes((int)HwData[i]), 0, Data, offset, 4);
+                Array.Copy(BitConverter.GetBytes(HwData[i]), 0, Data, offset, 4);
                 offset += 4;
             }
 
@@ -595,7 +595,7 @@ namespace DralaDex
             int dataType = 4;                       // Data of configuration data type
 
             // The messages to be formatted in the Data array
-            Byte[] Data = new Byte[OCTA_CMD_EXTIO_SEND_I2C];
+            Byte[] Data = new Byte[12];
 
             Array.Copy(BitConverter.GetBytes(dataType), 0, Data, offset, 4);
             offset += 4;
@@ -707,7 +707,7 @@ namespace DralaDex
             int offset = 0;     // Buffer offset
 
             // The messages to be formatted in the Data array
-            byte[] Data = new byte[OCTA_CMD_EXTIO_SEND_I2C];
+            byte[] Data = new byte[12];
 
             Array.Copy(BitConverter.GetBytes(code), 0, Data, offset, 4);
             offset += 4;
@@ -772,7 +772,7 @@ namespace DralaDex
                 int arrayLen = 0;
                 string dbgStr = "";
 
-                if (PNA4500DllInterfaceClass.DecodeCmdVNALib(8, ref Data, ref arrayLen) < 0)
+                if (PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_GET_HWPARAMS_FROM_HWSFILE, ref Data, ref arrayLen) < 0)
                 {
                     dbgStr = "CmdGetHwParamsFromHwsFile() failed: unknown error on dll";
                     PrintDebug(dbgStr);
@@ -829,7 +829,7 @@ namespace DralaDex
                 int arrayLen = 0;
                 string dbgStr = "";
 
-                if (PNA4500DllInterfaceClass.DecodeCmdVNALib(7, ref Data, ref arrayLen) < 0)
+                if (PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_SET_HWPARAMS_TO_HWSFILE, ref Data, ref arrayLen) < 0)
                 {
                     dbgStr = "CmdSetHwParamsToHwsFile() failed: unknown error on dll";
                     PrintDebug(dbgStr);
@@ -868,7 +868,7 @@ namespace DralaDex
 
             //Preparo pacchetto dati da passare alla DLL 
 
-            result = PNA4500DllInterfaceClass.DecodeCmdVNALib(16, ref Data, ref DataLength);
+            result = PNA4500DllInterfaceClass.DecodeCmdVNALib(OCTA_CMD_GET_INFO_DEV, ref Data, ref DataLength);
 
             // parse buffer
 
@@ -890,7 +890,7 @@ namespace DralaDex
             int offset = 0;    // Buffer offset
 
             // The messages to be formatted in the Data array
-            byte[] Data = new byte[OCTA_CMD_EXTIO_SEND_I2C];
+            byte[] Data = new byte[12];
 
             Array.Copy(BitConverter.GetBytes(hwOperatingnMode), 0, Data, offset, 4);
             offset += 4;
@@ -964,7 +964,7 @@ namespace DralaDex
             }
 
             // The messages to be formatted in the Data array
-            byte[] Data = new byte[OCTA_CMD_SET_INIT_PARAMS];
+            byte[] Data = new byte[20];
 
             Array.Copy(BitConverter.GetBytes(hwChannelIdx), 0, Data, offset, 4);
             offset += 4;
@@ -1014,7 +1014,7 @@ namespace DralaDex
         private int CmdCalibClockFreqSampling(double ftuneMeasured)
         {
             int result = 0;
-            byte[] Data = new byte[OCTA_CMD_EXTIO_SEND_I2C];
+            byte[] Data = new byte[12];
             int offset = 0;
             int arrayLen = 0;
 
@@ -1100,7 +1100,7 @@ namespace DralaDex
                         // The difference is taken in signed int, so a measured IF below nominal
                         // gives a negative offset: nominal 10700000 and measured 10699850 give
                         // -150.
-                        IFoffset = (int)((int)ifMeasured - (int)ifNominal);
+                        IFoffset = (int)ifMeasured - (int)ifNominal;
                         FreqSampling = (int)clockFreqSampling_Hz;
 
                         dbgStr = "IF nominal is " + ifNominal.ToString() + " Hz, IF measured is " + ifMeasured.ToString() + " Hz, Adc Freq sampling is " + clockFreqSampling_Hz.ToString() + " Hz";

@@ -43,8 +43,8 @@ namespace DralaDex
 
             string nmea_str = "";
 
-            int countmin = 0;
-            float powerfound = -200;
+            int tetraChannel = 0;
+            float channelPower = -200;
 
             int chk = 0;
             int cp = 0;
@@ -76,7 +76,7 @@ namespace DralaDex
                 // Hardware access is held off while the control is loading.
                 while (ctlOnload == true)
                 {
-                    Thread.Sleep(OCTA_CMD_LOAD_PRESET_CALIB);
+                    Thread.Sleep(10);
                 }
 
                 try
@@ -118,7 +118,7 @@ namespace DralaDex
                         int ret_rotor = 0;
                         // Rotor commands are spaced out: one is sent only every few passes, and
                         // the counter is reset after each send.
-                        if (rotor_timeout_cmd > OCTA_CMD_SET_INIT_PARAMS)
+                        if (rotor_timeout_cmd > 20)
                         {
                             switch (GlobalVar.rotor._nextcmd)
                             {
@@ -197,9 +197,9 @@ namespace DralaDex
                         GlobalVar.isSweepMode.HwVal = GlobalVar.isSweepMode.UiVal;
                     }
 
-                    // Only sub-receivers 0 to 2 are scanned. Inactive slots are skipped at line
-                    // 269.
-                    if (ScansioneSubReceiver && (counterSubreceiver >= 0) && (counterSubreceiver < 3))
+                    // Only sub-receivers 0 to 2 are scanned. Inactive slots are skipped by the
+                    // else NextSubScan() branch below.
+                    if (ScansioneSubReceiver && (counterSubreceiver >= 0) && (counterSubreceiver < GlobalVar.NUM_SUBRECEIVER))
                     {
                         if (GlobalVar.SubReciverUi.isActive[counterSubreceiver])
                         {
@@ -229,8 +229,8 @@ namespace DralaDex
                                 if(!GlobalVar.SubReciverUi.TrigEnable[counterSubreceiver])
                                 {
                                     // The timeout is a CP_TimeList entry scaled by
-                                    // DELTA_HZ_TETRAFREQ and compared against milliseconds.
-                                    if ((GlobalVar.TimerSubReceiver[counterSubreceiver].IsRunning) && (GlobalVar.TimerSubReceiver[counterSubreceiver].ElapsedMilliseconds >= (GlobalVar.CP_TimeList[(int)GlobalVar.SubReciverUi.CP_TimeSub[counterSubreceiver]] * DELTA_HZ_TETRAFREQ)))
+                                    // 1000 and compared against milliseconds.
+                                    if ((GlobalVar.TimerSubReceiver[counterSubreceiver].IsRunning) && (GlobalVar.TimerSubReceiver[counterSubreceiver].ElapsedMilliseconds >= (GlobalVar.CP_TimeList[GlobalVar.SubReciverUi.CP_TimeSub[counterSubreceiver]] * 1000)))
                                     {
                                         // The average is formed only after at least one sample, so
                                         // a window with no samples keeps waiting instead of
@@ -254,7 +254,7 @@ namespace DralaDex
                                     if (!SubReceiverTrigStarted)
                                     {
                                         //START TIMEOUT TRIG
-                                        if ((GlobalVar.TimerSubReceiver[counterSubreceiver].IsRunning) && (GlobalVar.TimerSubReceiver[counterSubreceiver].ElapsedMilliseconds >= (GlobalVar.CP_TimeList[(int)GlobalVar.SubReciverUi.TrigTimeout[counterSubreceiver]] * DELTA_HZ_TETRAFREQ)))
+                                        if ((GlobalVar.TimerSubReceiver[counterSubreceiver].IsRunning) && (GlobalVar.TimerSubReceiver[counterSubreceiver].ElapsedMilliseconds >= (GlobalVar.CP_TimeList[(int)GlobalVar.SubReciverUi.TrigTimeout[counterSubreceiver]] * 1000)))
                                         {
                                             GlobalVar.TimerSubReceiver[counterSubreceiver].Stop();
                                             GlobalVar.TimerSubReceiver[counterSubreceiver].Reset();
@@ -269,7 +269,7 @@ namespace DralaDex
                                     else
                                     {
                                         //CP TIMEOUT
-                                        if ((GlobalVar.TimerSubReceiver[counterSubreceiver].IsRunning) && (GlobalVar.TimerSubReceiver[counterSubreceiver].ElapsedMilliseconds >= (GlobalVar.CP_TimeList[(int)GlobalVar.SubReciverUi.CP_TimeSub[counterSubreceiver]] * DELTA_HZ_TETRAFREQ)))
+                                        if ((GlobalVar.TimerSubReceiver[counterSubreceiver].IsRunning) && (GlobalVar.TimerSubReceiver[counterSubreceiver].ElapsedMilliseconds >= (GlobalVar.CP_TimeList[GlobalVar.SubReciverUi.CP_TimeSub[counterSubreceiver]] * 1000)))
                                         {
                                             if (GlobalVar.CPsub[counterSubreceiver].countcp > 0)
                                             {
@@ -401,7 +401,7 @@ namespace DralaDex
                     if (GlobalVar.IsServiceSweepMode.HwVal == 1)
                     {
                         // In service sweep the index advances every pass. The row used is index -
-                        // 1, as seen at line 389.
+                        // 1, as seen in the tuningTableService lookup below.
                         GlobalVar.tuningTableIdx.UiVal++;
 
 
@@ -550,7 +550,7 @@ namespace DralaDex
                         // SCANSIONE SUB CP in corrso
                         if (ScansioneSubReceiver)
                         {
-                            if ((counterSubreceiver >= 0) && (counterSubreceiver < 3))
+                            if ((counterSubreceiver >= 0) && (counterSubreceiver < GlobalVar.NUM_SUBRECEIVER))
                             {
                                 if (SubReceiverOnProgress)
                                 {
@@ -716,7 +716,7 @@ namespace DralaDex
                                 double AF = CalculateAntennaFactor(RF_freq);
                                 if (!GlobalVar.Units_dBm)
                                     AF += 107;
-                                inputSpectrumPower = (double)(spectrum[i] + AF+ calibLevelOffset);
+                                inputSpectrumPower = spectrum[i] + AF+ calibLevelOffset;
 
                                 // PlotArray is a ring buffer with one row per read. The current
                                 // read always goes into row PlotAvgIndex, even before averaging
@@ -1006,16 +1006,16 @@ namespace DralaDex
                                 float[] powerValues = new float[] { };
                                 double tmp_freq = GlobalVar.tetraFormInfoHw.tuningFreq[i] * 0.000001;
                                 // Spectrum                                
-                                ret = CmdReadTetraSpectrum((uint)GlobalVar.tetraFormInfoHw.tuningFreq[i], 25000, 2, ref spectrumDataLenT, ref powerValues, ref countmin, ref powerfound);
+                                ret = CmdReadTetraSpectrum(GlobalVar.tetraFormInfoHw.tuningFreq[i], 25000, 2, ref spectrumDataLenT, ref powerValues, ref tetraChannel, ref channelPower);
                                 chk = 7;
                                 if (ret >= 0 && spectrumDataLenT > 0)
                                 {
                                     
                                     double AF = CalculateAntennaFactor(GlobalVar.tetraFormInfoHw.tuningFreq[i]) + calibLevelOffset;
                                     if (uc_T != null)
-                                        if (GlobalVar.refCtl == "Tetra") uc_T.SetDataSpectrum(i, countmin, tmp_freq, powerValues, spectrumDataLenT, AF);
+                                        if (GlobalVar.refCtl == "Tetra") uc_T.SetDataSpectrum(i, tetraChannel, tmp_freq, powerValues, spectrumDataLenT, AF);
                                     if (uc_A != null)
-                                        if ((GlobalVar.refCtl == "Analyze") && (i==0)) uc_A.SetDataSpectrum(i, countmin, tmp_freq, powerValues, spectrumDataLenT, AF);
+                                        if ((GlobalVar.refCtl == "Analyze") && (i==0)) uc_A.SetDataSpectrum(i, tetraChannel, tmp_freq, powerValues, spectrumDataLenT, AF);
 
                                     
                                     chk = 8;
@@ -1023,7 +1023,7 @@ namespace DralaDex
 
                                 // Constellation
                                 ret = 1;
-                                ret = CmdReadConstellationData(i, (uint)GlobalVar.tetraFormInfoHw.tuningFreq[i], 401, ref nTetraDataLen, ref constPoints);
+                                ret = CmdReadConstellationData(i, GlobalVar.tetraFormInfoHw.tuningFreq[i], 401, ref nTetraDataLen, ref constPoints);
                                 chk = 9;
                                 // In fixed-receiver mode the constellation is accepted only with
                                 // exactly 401 points. The sweep branch accepts any positive count.
@@ -1034,7 +1034,7 @@ namespace DralaDex
                                     if (uc_A != null)
                                         if ((GlobalVar.refCtl == "Analyze") && (i == 0)) uc_A.SetDataConstellation(i, constPoints, nTetraDataLen);
 
-                                    chk = OCTA_CMD_LOAD_PRESET_CALIB;
+                                    chk = 10;
                                 }
 
                                 // Tetra Statistic
@@ -1061,17 +1061,17 @@ namespace DralaDex
                                         // because it may be shorter than FreqTable.
                                         if (indexCP >= 0 && indexCP< VectorErr.Length) VectorErr[indexCP] = (float)statistics_verr._verr_perc;
 
-                                        chk = OCTA_CMD_GET_MIN_MEAS_TIME;
+                                        chk = 11;
 
                                         lastgood_statistic[i] = statistics_verr;
                                         GlobalVar.Tetra_statistic[i].Value = lastgood_statistic[i]._verr_perc;
 
-                                        GlobalVar.TetraInfoStr3[i] = (GlobalVar.Tetra_statistic[i].Value.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                    (GlobalVar.Tetra_statistic[i].MinVal.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                    (GlobalVar.Tetra_statistic[i].MaxVal.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                    (GlobalVar.Tetra_statistic[i].AVG.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                GlobalVar.Tetra_statistic[i].Counter.ToString().PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                GlobalVar.Tetra_statistic[i]._timer.Elapsed.ToString(@"d\.hh\:mm\:ss").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB);
+                                        GlobalVar.TetraInfoStr3[i] = (GlobalVar.Tetra_statistic[i].Value.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                    (GlobalVar.Tetra_statistic[i].MinVal.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                    (GlobalVar.Tetra_statistic[i].MaxVal.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                    (GlobalVar.Tetra_statistic[i].AVG.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                GlobalVar.Tetra_statistic[i].Counter.ToString().PadLeft(10) + "\n" +
+                                                                GlobalVar.Tetra_statistic[i]._timer.Elapsed.ToString(@"d\.hh\:mm\:ss").PadLeft(10);
 
                                         GlobalVar.VerAnalyzePlot = GlobalVar.Tetra_statistic[i].Value;
                                         if (uc_A != null) 
@@ -1094,15 +1094,15 @@ namespace DralaDex
                                             double min = GlobalVar.Tetra_statistic[i]._timer.ElapsedMilliseconds / 60000D;
                                             double cppm = (double)GlobalVar.Tetra_statistic[i].Counter / min;
 
-                                            GlobalVar.TetraInfoStrVER = (GlobalVar.Tetra_statistic[i].Value.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        (GlobalVar.Tetra_statistic[i].MinVal.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        (GlobalVar.Tetra_statistic[i].MaxVal.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        (GlobalVar.Tetra_statistic[i].AVG.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        (GlobalVar.Tetra_statistic[i].Disp.ToString("0.00") + "%").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        GlobalVar.Tetra_statistic[i].Standard_Deviation().ToString("0.00").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        GlobalVar.Tetra_statistic[i].Counter.ToString().PadLeft(OCTA_CMD_LOAD_PRESET_CALIB) + "\n" +
-                                                                        cppm.ToString("##").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB, ' ') + "\n" +
-                                                                        GlobalVar.Tetra_statistic[i]._timer.Elapsed.ToString(@"d\.hh\:mm\:ss").PadLeft(OCTA_CMD_LOAD_PRESET_CALIB);
+                                            GlobalVar.TetraInfoStrVER = (GlobalVar.Tetra_statistic[i].Value.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                        (GlobalVar.Tetra_statistic[i].MinVal.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                        (GlobalVar.Tetra_statistic[i].MaxVal.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                        (GlobalVar.Tetra_statistic[i].AVG.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                        (GlobalVar.Tetra_statistic[i].Disp.ToString("0.00") + "%").PadLeft(10) + "\n" +
+                                                                        GlobalVar.Tetra_statistic[i].Standard_Deviation().ToString("0.00").PadLeft(10) + "\n" +
+                                                                        GlobalVar.Tetra_statistic[i].Counter.ToString().PadLeft(10) + "\n" +
+                                                                        cppm.ToString("##").PadLeft(10, ' ') + "\n" +
+                                                                        GlobalVar.Tetra_statistic[i]._timer.Elapsed.ToString(@"d\.hh\:mm\:ss").PadLeft(10);
                                         }
 
                                     }
@@ -1111,7 +1111,7 @@ namespace DralaDex
                                 ret = 0;
                                 TetraInfo tmpinfo = new TetraInfo();
                                 ret = CmdReadTetraDecode(i, GlobalVar.isSweepMode.HwVal, GlobalVar.tetraFormInfoHw.tuningFreq[i], ref tmpinfo);
-                                chk = OCTA_CMD_EXTIO_SEND_I2C;
+                                chk = 12;
                                 if (ret == 0)
                                 {
                                     TetraInfo tmp = new TetraInfo();
@@ -1124,8 +1124,7 @@ namespace DralaDex
                                     if(indexCP>=0) tmp.LEV = GlobalPowerValues[indexCP];
                                     else
                                     {
-                                        double[] LEV = new double[] { -200 };
-                                        tmp.LEV = LEV[0];
+                                        tmp.LEV = -200;
                                     }
                                     
                                     tmp.FLAGS = 0;
@@ -1157,8 +1156,8 @@ namespace DralaDex
 
 
                                     // The decode count saturates at 2. It is reset to 0 when the
-                                    // hardware is reprogrammed (line 489), so "> 0" means at least
-                                    // one decode since the last retune.
+                                    // hardware is reprogrammed (the per-receiver reset above), so
+                                    // "> 0" means at least one decode since the last retune.
                                     if (DecodedTetraCount[i] < 2)
                                     {
                                         DecodedTetraCount[i]++;
@@ -1177,11 +1176,11 @@ namespace DralaDex
                                         // NETtable is indexed by the channel-power slot and is
                                         // read only when indexCP is inside it.
                                         if(indexCP >=0 && indexCP < GlobalVar.NETtable.Length) tmp.NET = GlobalVar.NETtable[indexCP];
-                                        chk = OCTA_CMD_EXTIO_RECV_I2C;
+                                        chk = 13;
 
                                         string s1 = lastgood_statistic[i]._ferr_Hz.ToString() + "Hz";
 
-                                        chk = OCTA_CMD_EXTIO_SENDRECV_I2C;
+                                        chk = 14;
                                         GlobalVar.TetraNeig[i] = CalculateNeighList(GlobalVar.TetraNeig[i], tmp);
 
                                         GlobalVar.TetraInfoStr[i] = tmp.main._dl_freq.ToString().PadLeft(GlobalVar.PadLeftForm) + "\n" +
@@ -1226,19 +1225,19 @@ namespace DralaDex
                         {
                             if ((GlobalVar.FreqSweepTable.isActive[i] == 1))
                             {
-                                uint localfreq = (uint)GlobalVar.FreqSweepTable.tuningFreq[i];
+                                uint localfreq = GlobalVar.FreqSweepTable.tuningFreq[i];
                                 double localfreqdouble = GlobalVar.FreqSweepTable.tuningFreq[i] * 0.000001;
                                 int tmpchannel = GlobalVar.CalculateChannel(localfreqdouble);
                                 int spectrumDataLenSW = 0;
                                 float[] powerValues = new float[] { };
                                 // Spectrum
-                                ret = CmdReadTetraSpectrum(localfreq, 25000, 2, ref spectrumDataLenSW, ref powerValues, ref countmin, ref powerfound);
+                                ret = CmdReadTetraSpectrum(localfreq, 25000, 2, ref spectrumDataLenSW, ref powerValues, ref tetraChannel, ref channelPower);
                                 chk = 7;
                                 if (ret >= 0 && spectrumDataLenSW > 0)
                                 {
                                     double AF = CalculateAntennaFactor(localfreq) + calibLevelOffset;
                                     if (uc_T != null)
-                                        if (GlobalVar.refCtl == "Tetra") uc_T.SetDataSpectrum(i, countmin, localfreqdouble, powerValues, spectrumDataLenSW, AF);
+                                        if (GlobalVar.refCtl == "Tetra") uc_T.SetDataSpectrum(i, tetraChannel, localfreqdouble, powerValues, spectrumDataLenSW, AF);
                                     chk = 8;
                                 }
 
@@ -1250,7 +1249,7 @@ namespace DralaDex
                                 {
                                     if (uc_T != null)
                                         if (GlobalVar.refCtl == "Tetra") uc_T.SetDataConstellation(i, constPoints, nTetraDataLen);
-                                    chk = OCTA_CMD_LOAD_PRESET_CALIB;
+                                    chk = 10;
                                 }
 
                                 // Tetra Statistic
@@ -1261,14 +1260,14 @@ namespace DralaDex
                                 int indexCP = Array.IndexOf(GlobalVar.FreqTable, localfreq);
                                 if (ret == 0)
                                 {
-                                    chk = OCTA_CMD_GET_SPECTRUM;
+                                    chk = 15;
                                     // Statistics are stored only for frequencies that have a slot.
                                     // The slot receives the running average, not the last value.
                                     if (indexCP >= 0 && indexCP < VectorErr.Length)
                                     {
                                         lastgood_statistic[i] = statistics_verr;
                                         GlobalVar.Tetra_statistic[i].Value = lastgood_statistic[i]._verr_perc;
-                                        VectorErr[indexCP] = (float)GlobalVar.Tetra_statistic[i].AVG;
+                                        VectorErr[indexCP] = GlobalVar.Tetra_statistic[i].AVG;
                                     }
                                 }
 
@@ -1291,8 +1290,7 @@ namespace DralaDex
                                     tmp.DEG = 0;
                                     if (indexCP < 0)
                                     {
-                                        double[] LEV = new double[] { -200 };
-                                        tmp.LEV = LEV[0];
+                                        tmp.LEV = -200;
                                     }
                                     else
                                         tmp.LEV = GlobalPowerValues[indexCP];
@@ -1332,11 +1330,11 @@ namespace DralaDex
                                     {
                                         // Index in FreqTable of the exact swept frequency, -1 if
                                         // absent. It is passed to the sweep table reader.
-                                        int index00 = Array.FindIndex(GlobalVar.FreqTable, x => x == localfreq);
+                                        int freqTableIdx = Array.FindIndex(GlobalVar.FreqTable, x => x == localfreq);
 
                                         if (GlobalVar.refApp == "PM")
                                         {
-                                            int indexCH = DataTetraReadSweep(index00, tmp, localfreq);
+                                            int indexCH = DataTetraReadSweep(freqTableIdx, tmp, localfreq);
                                             if (indexCP >= 0 && indexCP < CHdecoded.Length) CHdecoded[indexCP] = indexCH;
                                         }
 
@@ -1346,7 +1344,7 @@ namespace DralaDex
 
 
                                         if (indexCP >= 0 && indexCP < GlobalVar.NETtable.Length) tmp.NET = GlobalVar.NETtable[indexCP];
-                                        chk = OCTA_GET_TETRA_DECODE;
+                                        chk = 17;
 
 
                                         string s1 = statistics_verr._verr_perc.ToString() + "%";
@@ -1392,7 +1390,7 @@ namespace DralaDex
 
 
                     // STOP SCAN CP
-                    if (TimerCP.IsRunning && (TimerCP.ElapsedMilliseconds >= GlobalVar.CP_TimeList[GlobalVar.CP_Time.UiVal] * DELTA_HZ_TETRAFREQ))
+                    if (TimerCP.IsRunning && (TimerCP.ElapsedMilliseconds >= GlobalVar.CP_TimeList[GlobalVar.CP_Time.UiVal] * 1000))
                     {
                         if (GlobalVar.isSweepMode.HwVal == 0 && GlobalVar.isSweepEnd)
                         {
@@ -1476,7 +1474,7 @@ namespace DralaDex
                         else if (GlobalVar.timerRec.IsRunning)
                         {                           
                             // Seconds left before the recording stop check fires. It includes the
-                            // same extra 1000 ms used at line 539.
+                            // same extra 1000 ms used by that check.
                             int tmp = (int)((GlobalVar.RecDurationTime_ms + 1000 - GlobalVar.timerRec.ElapsedMilliseconds) / 1000);   
                             SetTStatusScanCb(Traduci("RECORDING ... ", "msg_0059") + tmp + " s");
                         }
