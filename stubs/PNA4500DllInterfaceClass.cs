@@ -286,7 +286,7 @@ namespace PNA4500DllInterface
             {
                 nPow = (int)Math.Floor((double)(specStop - specStart) / cpStep + 0.5);
                 // TETRA raster: odd number, one channel on the centre (as GlobalVar.CheckStartStop_daCenter)
-                if (cpStep == 25000 && nPow % 2 == 0) nPow--;
+                if (cpStep == ReceiverScenario.ChannelHz && nPow % 2 == 0) nPow--;
                 if (nPow < 0) nPow = 0;
             }
             Put(data, 8, nSpec);
@@ -298,7 +298,7 @@ namespace PNA4500DllInterface
         /// <summary>Centre of power channel i, laid out like the program's frequency table.</summary>
         private static double PowerChannelFreq(int i)
         {
-            double width = cpStep == 25000 ? cpStep : (double)(specStop - specStart) / nPow;
+            double width = cpStep == ReceiverScenario.ChannelHz ? cpStep : (double)(specStop - specStart) / nPow;
             return Centre() + (specStart + specStop) / 2.0 + (i - (nPow - 1) / 2.0) * width;
         }
 
@@ -632,18 +632,18 @@ namespace PNA4500DllInterface
         }
 
         /// <summary>EEPROM write/read of n bytes at addr of chip cs; offsets of the fields in the frame.</summary>
-        private static int Eeprom(byte[] data, ref int len, int csOff, int addrOff, int cntOff, int pay, bool write)
+        private static int Eeprom(byte[] data, ref int len, int csOff, int addrOff, int cntOff, int payOff, bool write)
         {
-            if (data.Length < pay) return -1;
+            if (data.Length < payOff) return -1;
             byte cs = data[csOff];
             int total = BitConverter.ToInt32(data, 0);
             int addr = BitConverter.ToUInt16(data, addrOff), n = BitConverter.ToUInt16(data, cntOff);
-            if (total != data.Length || pay + n > total) return -1;
+            if (total != data.Length || payOff + n > total) return -1;
             byte[] chip = Chip(cs);
             for (int i = 0; i < n; i++)
             {
-                if (write) chip[(addr + i) & 0xFFFF] = data[pay + i];
-                else data[pay + i] = chip[(addr + i) & 0xFFFF];
+                if (write) chip[(addr + i) & 0xFFFF] = data[payOff + i];
+                else data[payOff + i] = chip[(addr + i) & 0xFFFF];
             }
             len = total;
             return 0;

@@ -114,13 +114,13 @@ namespace PNA4500DllInterface
                 XmlElement e = n as XmlElement;
                 if (e == null) continue;
                 if (e.Name == "carrier")
-                    sc.Carriers.Add(new Carrier(MHz(e, "freq"), Num(e, "level", sc.NoiseFloor), null));
+                    sc.Carriers.Add(new Carrier(HzFromMHz(e, "freq"), Num(e, "level", sc.NoiseFloor), null));
                 else if (e.Name == "cell")
                 {
                     Cell c = new Cell();
-                    c.DlHz = (uint)Math.Round(MHz(e, "freq"));
+                    c.DlHz = (uint)Math.Round(HzFromMHz(e, "freq"));
                     c.MainCarrier = (uint)ChannelOf(c.DlHz);
-                    c.UlHz = e.HasAttribute("ul") ? (uint)Math.Round(MHz(e, "ul")) : c.DlHz - 10000000;
+                    c.UlHz = e.HasAttribute("ul") ? (uint)Math.Round(HzFromMHz(e, "ul")) : c.DlHz - 10000000;
                     c.Mcc = (uint)Num(e, "mcc", 0);
                     c.Mnc = (uint)Num(e, "mnc", 0);
                     c.La = (uint)Num(e, "la", 0);
@@ -132,7 +132,7 @@ namespace PNA4500DllInterface
                     cells.Add(c);
                     sc.Carriers.Add(new Carrier(c.DlHz, Num(e, "level", sc.NoiseFloor), c));
                     foreach (XmlElement k in e.GetElementsByTagName("carrier"))
-                        sc.Carriers.Add(new Carrier(MHz(k, "freq"), Num(k, "level", sc.NoiseFloor), c));
+                        sc.Carriers.Add(new Carrier(HzFromMHz(k, "freq"), Num(k, "level", sc.NoiseFloor), c));
                 }
             }
 
@@ -141,13 +141,13 @@ namespace PNA4500DllInterface
             {
                 foreach (XmlElement k in c.Element.GetElementsByTagName("neighbour"))
                 {
-                    uint dl = (uint)Math.Round(MHz(k, "freq"));
+                    uint dl = (uint)Math.Round(HzFromMHz(k, "freq"));
                     Cell other = cells.Find(x => x.DlHz == dl) ?? new Cell { DlHz = dl, UlHz = dl - 10000000, Mcc = c.Mcc, Mnc = c.Mnc };
                     Cell nb = new Cell
                     {
                         DlHz = dl,
                         MainCarrier = (uint)ChannelOf(dl),
-                        UlHz = k.HasAttribute("ul") ? (uint)Math.Round(MHz(k, "ul")) : other.UlHz,
+                        UlHz = k.HasAttribute("ul") ? (uint)Math.Round(HzFromMHz(k, "ul")) : other.UlHz,
                         Mcc = (uint)Num(k, "mcc", other.Mcc),
                         Mnc = (uint)Num(k, "mnc", other.Mnc),
                         La = (uint)Num(k, "la", other.La)
@@ -170,7 +170,7 @@ namespace PNA4500DllInterface
             return s.StartsWith("0x", StringComparison.OrdinalIgnoreCase) ? Convert.ToInt64(s.Substring(2), 16) : long.Parse(s, CultureInfo.InvariantCulture);
         }
 
-        private static double MHz(XmlElement e, string name)
+        private static double HzFromMHz(XmlElement e, string name)
         {
             return Num(e, name, 0) * 1e6;
         }

@@ -39,7 +39,7 @@ namespace DralaDex
             panelPAN.Visible = GlobalVar.refApp == "PM";
             btnSpectrumCSV.Visible = GlobalVar.refApp == "PM";
             loading = true;
-            comboRx.SelectedIndex = comboRxPan.SelectedIndex = Math.Min(3, (int)GlobalVar.SelectedReceiver);
+            comboRx.SelectedIndex = comboRxPan.SelectedIndex = Math.Min(GlobalVar.NUM_SUBRECEIVER, (int)GlobalVar.SelectedReceiver);
             comboBestServer.SelectedIndex = Math.Max(0, Math.Min(1, GlobalVar.IHCbestServerMode));
             numCoverage.Value = (decimal)Math.Max(-200, Math.Min(0, GlobalVar.IHCcoveragedB));
             comboBestServer.Visible = numCoverage.Visible = GlobalVar.ModeGridIdx;

@@ -30,7 +30,7 @@ namespace DralaDex
             comboCPview.Items.AddRange(GlobalVar.CP_ModeViewList);
             foreach (Color c in GlobalVar.CPcolorList) comboCPcolor.Items.Add(c.Name);
             for (int i = 0; i <= 4; i++) comboSplit.Items.Add((100 - i * 20).ToString() + "/" + (i * 20).ToString());
-            for (int i = 1; i <= 8; i++) comboMk.Items.Add("Mk" + i.ToString());
+            for (int i = 1; i <= GlobalVar.MARKER_PER_TRACE; i++) comboMk.Items.Add("Mk" + i.ToString());
             foreach (int t in GlobalVar.RecDurationTimes) comboRecTime.Items.Add(t.ToString() + " s");
         }
 
@@ -59,9 +59,9 @@ namespace DralaDex
                 OriginalSpan = GlobalVar.GloabalSpan.UiVal;
                 OriginalFreq = GlobalVar.CenterFreqManual.UiVal;
                 GlobalVar.RecalculatePointCP = true;    // the thread places the channel-power bars on this plot
-                numRefLev.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.RefLevel.UiVal));
+                numRefLev.Value = (decimal)Math.Max(GlobalVar.RefLevelDbMin, Math.Min(GlobalVar.RefLevelDbMax, GlobalVar.RefLevel.UiVal));
                 comboDbDiv.SelectedIndex = Math.Min(GlobalVar.dBPerDivIdx.UiVal, comboDbDiv.Items.Count - 1);
-                numDivX.Value = Math.Max(1, Math.Min(50, GlobalVar.NDivX.UiVal));
+                numDivX.Value = Math.Max(GlobalVar.NDivXMin, Math.Min(GlobalVar.NDivXMax, GlobalVar.NDivX.UiVal));
                 numDivY.Value = Math.Max(1, Math.Min(50, GlobalVar.NDivY.UiVal));
                 comboSplit.SelectedIndex = Math.Max(0, Math.Min(4, GlobalVar.PlotPercentuale.UiVal));
                 comboCPview.SelectedIndex = Math.Max(0, Math.Min(comboCPview.Items.Count - 1, (int)GlobalVar.CP_ModeView));

@@ -196,7 +196,7 @@ namespace DralaDex
             {
                 int pos = reffMain.CalcNewIdxPosizione();
                 float[] cp = reffMain.GetIHCValue();
-                double level = -200;
+                double level = GlobalVar.ResetMaxLevel;
                 if (cp != null) foreach (float v in cp) level = Math.Max(level, v);
                 string shot = "";
                 if (GlobalVar.AutomaticScreenshot)

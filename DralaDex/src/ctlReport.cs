@@ -108,7 +108,7 @@ namespace DralaDex
                 {
                     Cursor.Current = Cursors.WaitCursor;
 
-                    long idSel = Convert.ToInt64(GlobalVar.IDloadSessione);
+                    long idSel = GlobalVar.IDloadSessione;
 
                     if (GlobalVar.refApp == "FM" || GlobalVar.refApp == "IHC")
                     {
@@ -323,7 +323,7 @@ namespace DralaDex
 
             reffMain.QryModifyDataTableWithVER(ref dt, _idSess);
 
-            repIHCSub.Database.Tables[0].SetDataSource((DataTable)xSchedaTest.viewIHCSub);
+            repIHCSub.Database.Tables[0].SetDataSource(xSchedaTest.viewIHCSub);
 
             repIHCSub.Database.Tables[1].SetDataSource(reffMain.LISTSoglie);
 

@@ -16,13 +16,13 @@ namespace DralaDex
 
         #region Variables
         private bool loading = false;       // true while InitSetup fills the controls
-        private readonly CheckBox[] chkSub = new CheckBox[3];
-        private readonly TextBox[] txtSub = new TextBox[3];
-        private readonly ComboBox[] comboSubBw = new ComboBox[3];
-        private readonly ComboBox[] comboSubCP = new ComboBox[3];       // CP_TimeSub
-        private readonly CheckBox[] chkTrig = new CheckBox[3];          // TrigEnable
-        private readonly ComboBox[] comboTrigTime = new ComboBox[3];    // TrigTimeout (index of CP_TimeList)
-        private readonly NumericUpDown[] numTrigVal = new NumericUpDown[3];
+        private readonly CheckBox[] chkSub = new CheckBox[GlobalVar.NUM_SUBRECEIVER];
+        private readonly TextBox[] txtSub = new TextBox[GlobalVar.NUM_SUBRECEIVER];
+        private readonly ComboBox[] comboSubBw = new ComboBox[GlobalVar.NUM_SUBRECEIVER];
+        private readonly ComboBox[] comboSubCP = new ComboBox[GlobalVar.NUM_SUBRECEIVER];       // CP_TimeSub
+        private readonly CheckBox[] chkTrig = new CheckBox[GlobalVar.NUM_SUBRECEIVER];          // TrigEnable
+        private readonly ComboBox[] comboTrigTime = new ComboBox[GlobalVar.NUM_SUBRECEIVER];    // TrigTimeout (index of CP_TimeList)
+        private readonly NumericUpDown[] numTrigVal = new NumericUpDown[GlobalVar.NUM_SUBRECEIVER];
         private readonly NumericUpDown[] numLev = new NumericUpDown[4];
         private readonly Panel[] panelColor = new Panel[5];
         #endregion
@@ -51,7 +51,7 @@ namespace DralaDex
         /// </summary>
         private void BuildRows()
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < GlobalVar.NUM_SUBRECEIVER; i++)
             {
                 int k = i, y = 22 + i * 56;
                 chkSub[i] = new CheckBox { Text = "Sub " + (i + 1).ToString(), Location = new Point(10, y + 2), AutoSize = true };
@@ -138,7 +138,7 @@ namespace DralaDex
                 comboCPmode.SelectedItem = GlobalVar.CP_ModeType;
                 comboStepDeg.SelectedItem = GlobalVar.CP_StepDeg.UiVal.ToString();
 
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < GlobalVar.NUM_SUBRECEIVER; i++)
                 {
                     chkSub[i].Checked = GlobalVar.SubReciverUi.isActive[i];
                     txtSub[i].Text = GlobalVar.FormatCenterFreq(GlobalVar.SubReciverUi.tuningFreq[i]);

@@ -79,7 +79,7 @@ namespace DralaDex
         {
             loading = true;
             enTetraScan.Checked = GlobalVar.EnableManualTetraDecoder;
-            numRefLevT.Value = (decimal)Math.Max(-200, Math.Min(100, GlobalVar.RefLevelTetra.UiVal));
+            numRefLevT.Value = (decimal)Math.Max(GlobalVar.RefLevelDbMin, Math.Min(GlobalVar.RefLevelDbMax, GlobalVar.RefLevelTetra.UiVal));
             comboDbDivT.SelectedIndex = Math.Max(0, Math.Min(comboDbDivT.Items.Count - 1, GlobalVar.PointPerDivIdxTetra.UiVal));
             loading = false;
             InitAllPlotterTetra();

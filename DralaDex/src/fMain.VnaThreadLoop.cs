@@ -525,7 +525,7 @@ namespace DralaDex
                         {
                             // Outside sweep mode the receiver table is sent directly, with its
                             // status ORed into the accumulated status.
-                            FpgaSetStatusMsgHW |= CmdSendSweepTable(GlobalVar.tetraFormInfoHw.isActive, GlobalVar.tetraFormInfoHw.tuningFreq, 4);
+                            FpgaSetStatusMsgHW |= CmdSendSweepTable(GlobalVar.tetraFormInfoHw.isActive, GlobalVar.tetraFormInfoHw.tuningFreq, OCTA_CMD_SWEEP_TABLE);
                         }
                        
                         newhw = true;
