@@ -977,7 +977,7 @@ namespace DralaDex
             int rc = (int)Error.NO_ERROR;
             bool cmdLoaded = true;
 
-            // Blocks the calling thread, polling every OCTA_CMD_LOAD_PRESET_CALIB ms, until
+            // Blocks the calling thread, polling every 10 ms, until
             // statePPMCommand is READY or START_CALIB. There is no timeout, and after the commands
             // are loaded the loop still sleeps once more before returning.
             while (cmdLoaded)
@@ -994,12 +994,12 @@ namespace DralaDex
                         // here. Empty entries are not queued but are still checked for FM.
                         if (cmds[i].StartsWith("FM")) // FM is the notation for Tetra OCTADirect
                         {
-                            // An FM command must be at least 3 + OCTA_CMD_GET_MIN_MEAS_TIME
+                            // An FM command must be at least 3 + 11
                             // characters long. Shorter text makes Substring throw here, outside
                             // the try, so the exception leaves the method with this command and
                             // the earlier ones already added to PPMcommands.
                             string sLO1PPMSideband = cmds[i].Substring(2, 1);                                 // find side band value
-                            string sLO1PPMFreqwithUnits = cmds[i].Substring(3, OCTA_CMD_GET_MIN_MEAS_TIME);  // find String from FM command
+                            string sLO1PPMFreqwithUnits = cmds[i].Substring(3, 11);                           // find String from FM command
                             if (ppmDecoder != null)
                             {
                                 // Character 2 is the sideband: "1" gives +1 and any other
@@ -1102,7 +1102,7 @@ namespace DralaDex
                     cmdLoaded = false;
                 }
 
-                Thread.Sleep(OCTA_CMD_LOAD_PRESET_CALIB);
+                Thread.Sleep(10);
             }
 
             return (rc);

@@ -48,8 +48,7 @@ namespace DralaDex
                 int last = val.LastIndexOf(".");
                 if (last > 0)
                 {
-                string dedbug = val.Substring(last + 1);
-                int iver = Convert.ToInt32(dedbug);
+                int iver = Convert.ToInt32(val.Substring(last + 1));
                 if (iver == 0) swver = val.Substring(0, last);
                 }
             }
@@ -507,10 +506,8 @@ namespace DralaDex
                 // The click is mapped proportionally onto the data array. With 1000 points and 500
                 // drawable pixels, a click 250 pixels in gives index 500. The result is clamped to
                 // the last index, and any exception returns 0.
-                double valoreInLimiti = (double)(((double)plot.Ydata.Length / (double)DeltaxDiv) * deltax);
-
-                idx = (int)valoreInLimiti;
-                if (idx >= plot.Ydata.Length) idx = (int)plot.Ydata.Length - 1;
+                idx = (int)((double)plot.Ydata.Length / DeltaxDiv * deltax);
+                if (idx >= plot.Ydata.Length) idx = plot.Ydata.Length - 1;
             }
             catch (Exception ex)
             {
@@ -617,14 +614,13 @@ namespace DralaDex
                 string msg = "";
                 this.ChangeCenterFreq(freqMHz, ref msg);
                 // recompute marker positions
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < GlobalVar.MARKER_PER_TRACE; i++)
                 {
                     // The marker frequency is start + index * span / PointDiv. With start 400,
                     // stop 401, index 500 and 1000 points, it gives 400.5. It must run after
                     // ChangeCenterFreq so the new start and stop are used.
                     double deltaf = GlobalVar.markers[i].FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
-                    double markerz = GlobalVar.StartFrequency.UiVal + deltaf;
-                    GlobalVar.markers[i].AbscissaValue = markerz;
+                    GlobalVar.markers[i].AbscissaValue = GlobalVar.StartFrequency.UiVal + deltaf;
                 }
             }
             // The decoder restarts only when the frequency differs from receiver 0 or receiver 0

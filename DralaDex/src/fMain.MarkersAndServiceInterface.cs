@@ -59,7 +59,7 @@ namespace DralaDex
                 // Disabling moves the selection to the lowest-numbered other enabled marker. If
                 // none is enabled, no marker is selected and SelectedMarker keeps its old value.
                 GlobalVar.DeselectAllMarkers();
-                for (int c = 0; c < 8; c++)
+                for (int c = 0; c < GlobalVar.MARKER_PER_TRACE; c++)
                 {
                     if ((c != markerNumber) && GlobalVar.markers[c].Enabled)
                     {
@@ -122,7 +122,7 @@ namespace DralaDex
         }
         private void SetMksInMainLoop()
         {
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < GlobalVar.MARKER_PER_TRACE; i++)
             {
                 // The index check keeps a marker placed outside the current trace from reading
                 // past Ydata. Such a marker keeps its last value and text.
@@ -464,10 +464,10 @@ namespace DralaDex
                 uc_S.txtFreq.Refresh();
                 if (update)
                 {
-                    string toremove = uc_S.txtFreq.Text;
+                    string centreText = uc_S.txtFreq.Text;
                     // ChangeCenterFreqForm may rewrite the text it is given. The text box is set
                     // back to whatever it leaves there.
-                    int ret = ChangeCenterFreqForm(ref toremove);
+                    int ret = ChangeCenterFreqForm(ref centreText);
                     // Marker 1 follows the new centre only when the change returned 1 and the
                     // caller asked for it. This keeps marker 1 on the calibration tone.
                     if( (ret == 1) && updateMk0forCalibration)
@@ -475,7 +475,7 @@ namespace DralaDex
                         GlobalVar.markers[0].AbscissaValue = GlobalVar.CenterFreqManual.UiVal;
                         GlobalVar.markers[0].FreqOCTAIdx.UiVal = FindIdxMk(GlobalVar.CenterFreqManual.UiVal);
                     }
-                    uc_S.txtFreq.Text = toremove;
+                    uc_S.txtFreq.Text = centreText;
                     uc_S.txtFreq.Refresh();
                 }
             }
@@ -749,9 +749,8 @@ namespace DralaDex
                 GlobalVar.FrontendWork.state[0].UiVal = 0;
                 GlobalVar.FrontendWork.state[1].UiVal = 0;
                 double tmp = GlobalVar.FormatToMHz(GlobalVar.CalibrationIf2Frequency.Value, GlobalVar.CalibrationIf2Frequency.Unit);
-                String tmp1 = tmp.ToString();
                 
-                SetFreqCenterFormCb(tmp1, true, true);
+                SetFreqCenterFormCb(tmp.ToString(), true, true);
             }                
             else
             {
@@ -832,9 +831,8 @@ namespace DralaDex
                 GlobalVar.FrontendWork.enCalibration[2].UiVal = 1;                
                 GlobalVar.FrontendWork.state[2].UiVal = 0;
                 double tmp = GlobalVar.FormatToMHz(GlobalVar.CalibrationIf2Frequency.Value, GlobalVar.CalibrationIf2Frequency.Unit);
-                String tmp1 = tmp.ToString();
 
-                SetFreqCenterFormCb(tmp1, true, true);
+                SetFreqCenterFormCb(tmp.ToString(), true, true);
             }
             else
             {

@@ -582,7 +582,7 @@ namespace DralaDex
             counterSubreceiver++;
             SubReceiverOnProgress = false;
             // The scan closes after the third sub-receiver pass.
-            if (counterSubreceiver >= 3)
+            if (counterSubreceiver >= GlobalVar.NUM_SUBRECEIVER)
             {
                 CloseScan();
                 if (uc_M != null)

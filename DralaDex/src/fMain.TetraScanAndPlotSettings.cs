@@ -90,8 +90,8 @@ namespace DralaDex
             catch (Exception ex)
             {
                 EndSweep = true;
-                string error_10 = "fMain (VerifySweepTab): " + ex.Message + "\n" + ex.StackTrace;
-                Log(error_10, "Main");
+                string msg = "fMain (VerifySweepTab): " + ex.Message + "\n" + ex.StackTrace;
+                Log(msg, "Main");
             }
             return trovato;
         }
@@ -146,8 +146,8 @@ namespace DralaDex
             }
             catch (Exception ex)
             {
-                string error_11 = "fMain (DecodeListSweep): " + ex.Message + "\n" + ex.StackTrace;
-                Log(error_11, "Main");
+                string msg = "fMain (DecodeListSweep): " + ex.Message + "\n" + ex.StackTrace;
+                Log(msg, "Main");
             }
         }
         /// <summary>
@@ -273,8 +273,8 @@ namespace DralaDex
             }
             catch (Exception ex)
             {
-                string error_12 = "fMain (DataTetraRead): " + ex.Message + "\n" + ex.StackTrace;
-                Log(error_12, "Main");
+                string msg = "fMain (DataTetraRead): " + ex.Message + "\n" + ex.StackTrace;
+                Log(msg, "Main");
             }
             return ret;
         }
@@ -293,7 +293,7 @@ namespace DralaDex
                 tmpTetraStruc = GlobalVar.BufferTetraScan[i];
                 if (GlobalVar.MultiLAC)
                 {
-                    if ((freq > tmpTetraStruc.FreqScan + 1000) || (freq < tmpTetraStruc.FreqScan - 1000))
+                    if ((freq > tmpTetraStruc.FreqScan + GlobalVar.DIST_1KHz) || (freq < tmpTetraStruc.FreqScan - GlobalVar.DIST_1KHz))
                         continue;
                     else
                     {
@@ -361,9 +361,8 @@ namespace DralaDex
                     tetraNeighboursManual[tformIndex] = neigh_list.ToArray();
                 }
             }
-            catch (SystemException s)
+            catch (SystemException)
             {
-                string s_17 = s.Message;
             }
         }
         //===================================================================
@@ -472,9 +471,8 @@ namespace DralaDex
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string a9 = ex.Message;
             }
             return retmsg;
         }
@@ -485,9 +483,8 @@ namespace DralaDex
                 // 32 zero slots means an empty neighbour list.
                 tetraNeighboursManual[tformIndex] = new uint[32]; // derefen sehr wichtig
             }
-            catch (SystemException s)
+            catch (SystemException)
             {
-                string s19 = s.Message;
             }
         }
         /// <summary>
@@ -547,9 +544,8 @@ namespace DralaDex
                     }
                 }
             }
-            catch (SystemException ex)
+            catch (SystemException)
             {
-                string ex_23 = ex.Message;
             }
             return ret;
         }
@@ -580,9 +576,8 @@ namespace DralaDex
                     MainSolution.GlobalVar.tetraNeighboursSweep[rxIndex] = neigh_list.ToArray();
                 }
             }
-            catch (SystemException s)
+            catch (SystemException)
             {
-                string s25 = s.Message;
             }
         }
         private void RemoveNeighboursGridSweep(int rxIndex)
@@ -592,9 +587,8 @@ namespace DralaDex
                 // 32 zero slots means an empty neighbour list for this receiver.
                 MainSolution.GlobalVar.tetraNeighboursSweep[rxIndex] = new uint[32]; // derefen sehr wichtig
             }
-            catch (SystemException s)
+            catch (SystemException)
             {
-                string s26 = s.Message;
             }
         }
         /// <summary>
@@ -650,9 +644,8 @@ namespace DralaDex
 
                 bitmap.Save(ImgPath, fm);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error_46 = ex.Message;
             }
             finally
             {
@@ -723,9 +716,8 @@ namespace DralaDex
                 uc_P.polarPlot.Refresh();
                 return 0;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string error_47 = ex.Message;
                 return 1;
             }
         }
@@ -891,7 +883,7 @@ namespace DralaDex
                     double.TryParse(tmpDouble.ToString(), out tmpDouble);
                     int res = ChangeCenterFreq(tmpDouble, ref txt);
                     // markers keep their point index: their frequency follows the new span (as in SetNewManualTetra)
-                    for (int i = 0; i < 8; i++)
+                    for (int i = 0; i < GlobalVar.MARKER_PER_TRACE; i++)
                         GlobalVar.markers[i].AbscissaValue = GlobalVar.StartFrequency.UiVal + GlobalVar.markers[i].FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
                     ret = res < 0 ? -1 : 1;   // a centre that could not be applied is reported
                 }
@@ -1040,7 +1032,7 @@ namespace DralaDex
                     MainSolution.GlobalVar.CheckSpanDLL();
                     RecalcZoomStartStop();
                     // markers keep their point index: their frequency follows the new span (as in SetNewManualTetra)
-                    for (int i = 0; i < 8; i++)
+                    for (int i = 0; i < GlobalVar.MARKER_PER_TRACE; i++)
                         GlobalVar.markers[i].AbscissaValue = GlobalVar.StartFrequency.UiVal + GlobalVar.markers[i].FreqOCTAIdx.UiVal * (GlobalVar.StopFrequency.UiVal - GlobalVar.StartFrequency.UiVal) / GlobalVar.PointDiv[GlobalVar.SpectrumPoint.UiVal];
                     ResizePANpanel();
                 }
@@ -1080,8 +1072,8 @@ namespace DralaDex
                         Var_PointDiv_Idx_Max = CenterFreqCalc + (MainSolution.GlobalVar.PointDiv[MainSolution.GlobalVar.SpectrumPoint.UiVal] / 2);
                         if (Var_PointDiv_Idx_Max >= MainSolution.GlobalVar.PointDiv[3])
                         {
-                            Var_PointDiv_Idx_Max = (int)(MainSolution.GlobalVar.PointDiv[3]);
-                            Var_PointDiv_Idx_Min = (int)(MainSolution.GlobalVar.PointDiv[3] - MainSolution.GlobalVar.PointDiv[MainSolution.GlobalVar.SpectrumPoint.UiVal]);
+                            Var_PointDiv_Idx_Max = MainSolution.GlobalVar.PointDiv[3];
+                            Var_PointDiv_Idx_Min = MainSolution.GlobalVar.PointDiv[3] - MainSolution.GlobalVar.PointDiv[MainSolution.GlobalVar.SpectrumPoint.UiVal];
                         }
                     }
                     else
@@ -1093,10 +1085,10 @@ namespace DralaDex
                     // PointDiv[3] is the full-span point count, so this is the span per point.
                     // Scaling by 1e-6 adds it to the start frequency, which is in MHz.
                     double mhz_div = (double)MainSolution.GlobalVar.GloabalSpan.UiVal / MainSolution.GlobalVar.PointDiv[3];
-                    MainSolution.GlobalVar.StartFreqZoom = (double)(MainSolution.GlobalVar.StartFrequency.UiVal +
+                    MainSolution.GlobalVar.StartFreqZoom = (MainSolution.GlobalVar.StartFrequency.UiVal +
                                     (Var_PointDiv_Idx_Min * (mhz_div * 0.000001)));
 
-                    MainSolution.GlobalVar.StopFreqZoom = (double)(MainSolution.GlobalVar.StartFrequency.UiVal +
+                    MainSolution.GlobalVar.StopFreqZoom = (MainSolution.GlobalVar.StartFrequency.UiVal +
                                     (Var_PointDiv_Idx_Max * (mhz_div * 0.000001)));
                 }
             }
