@@ -20,7 +20,6 @@ public class ReportTests
     /// <summary>Login; a project and a session (with a plan) created and opened with the fMain calls ctlEditPrj makes; app chosen.</summary>
     private static OctaApp Session(string appCode, Action<string> prepareDb = null)
     {
-        GlobalVar.UseHW = true;     // as at program start: a Demo before leaves it false
         var app = new OctaApp(prepareDb: prepareDb).Login();
         app.Do(() => app.Main.StopVnaThread());
         string png = Path.Combine(app.DbFolder, "plan.png");

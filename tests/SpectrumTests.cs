@@ -17,8 +17,7 @@ public class SpectrumTests
     /// <summary>Connect (or Demo), project 1 opened as the Project screen does (preset, span, centre), SV app, one tab.</summary>
     internal static OctaApp StartSV(string tab, bool demo = false)
     {
-        // as at program start: a test before may leave a Demo (UseHW false) or an unfinished measurement behind
-        GlobalVar.UseHW = true;
+        // as at program start: a test before may leave an unfinished measurement behind
         GlobalVar.isSweepMode.UiVal = GlobalVar.isSweepMode.HwVal = 0;
         GlobalVar.PanCPstart = GlobalVar.EnableManualTetraDecoder = false;
         GlobalVar.IDlastEvento = -1;
