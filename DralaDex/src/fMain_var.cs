@@ -677,7 +677,7 @@ namespace DralaDex
             }
         }
         /// <summary>
-        /// Load the settings from the XML file called "localConfig.exe.xml"
+        /// Load the settings from the appSettings of the exe config file "DralaDex.exe.config"
         /// </summary>
         public void SwConfigLoad()
         {
@@ -706,7 +706,7 @@ namespace DralaDex
             }
         }
         /// <summary>
-        /// Save the settings to the XML file called "localConfig.exe.xml"
+        /// Save the settings to the appSettings of the exe config file "DralaDex.exe.config"
         /// </summary>
         public void SwConfigSave()
         {
