@@ -216,8 +216,8 @@ namespace MainSolution {
                     option2 = Data[DEVICE_HW_INFO_ADDR_OPT2];
 
                     // BitConverter uses the machine byte order, which is little-endian on Windows.
-                    VID = BitConverter.ToUInt16(Data, 0);
-                    PID = BitConverter.ToUInt16(Data, 2);
+                    VID = BitConverter.ToUInt16(Data, DEVICE_HW_INFO_ADDR_VID);
+                    PID = BitConverter.ToUInt16(Data, DEVICE_HW_INFO_ADDR_PID);
 
                     fieldLength = DEVICE_HW_INFO_ADDR_COMPANY - DEVICE_HW_INFO_ADDR_NAME;
                     for (int i = DEVICE_HW_INFO_ADDR_NAME; i < DEVICE_HW_INFO_ADDR_COMPANY; i++)

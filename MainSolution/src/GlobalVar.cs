@@ -2142,7 +2142,7 @@ namespace MainSolution
                 // reads the same address and length back.
                 byte[] data = BitConverter.GetBytes(reference);
                 result = 0;
-                result |= HwCommandIntrf._eeWriteCmd(16, 81, 1, 16536, data);
+                result |= HwCommandIntrf._eeWriteCmd(16, TuningFreqXmlfile.EEPROM_CONTROL, TuningFreqXmlfile.EEPROM_ADDR_BYTES, 16536, data);
                 result |= HwCommandIntrf._cyEnCmd(true);
             }
             catch (Exception)
@@ -2167,7 +2167,7 @@ namespace MainSolution
                 Array.Clear(data, 0, data.Length);
                 // Only the length of the zeroed buffer is used, which is 4, the size of a uint.
                 ushort length = (ushort)data.Length;
-                data = HwCommandIntrf._eeReadCmd(16, 81, 1, 16536, length);
+                data = HwCommandIntrf._eeReadCmd(16, TuningFreqXmlfile.EEPROM_CONTROL, TuningFreqXmlfile.EEPROM_ADDR_BYTES, 16536, length);
                 if (data != null)
                 {
                     result = 0;
